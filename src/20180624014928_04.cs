@@ -4,9 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using LibGraph;
-using LibSound;
-using LibGame;
 
 namespace RenreRa
 {

@@ -162,7 +162,7 @@ namespace RenreRa
 			for( int i=0; i<max; i++ )
 			{ iBgSize[i,0] = 200; iBgSize[i,1] = 480; }
 			
-			string fName = "data\\def_c.dat";
+			string fName = "data/def_c.dat";
 			
 			if( !File.Exists( fName ) )
 			{ return; }
@@ -219,7 +219,7 @@ namespace RenreRa
 			
 			for( int i=0; i<imgBg.Length; i++ )
 			{
-				imgBg[i] = new Bitmap( "data\\event\\ch[" + i + "].dat" );
+				imgBg[i] = new Bitmap( "data/event/ch[" + i + "].dat" );
 			}
 			
 			for( int i=0; i<imgCh.Length; i++ )

@@ -295,7 +295,7 @@ namespace RenreRa
             {
                 // Path is relative to the working directory. Image 0 is the window with a name
                 // plate and image 1 the one without.
-                imgBG[i] = Image.FromFile("data\\event\\msg[" + i + "].dat");
+                imgBG[i] = Image.FromFile("data/event/msg[" + i + "].dat");
             }
 
             // カラーマトリクスの生成

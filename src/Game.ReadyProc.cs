@@ -231,7 +231,7 @@ namespace RenreRa
                     // calls would otherwise keep each old image alive.
                     imgBG.Dispose();
                 }
-                imgBG = Image.FromFile("data\\\\gamestart\\ready[" + num + "].dat");
+                imgBG = Image.FromFile("data//gamestart/ready[" + num + "].dat");
                 Set_View(true);
                 Set_Timer(15);
             }

@@ -228,7 +228,7 @@ namespace RenreRa
 
 			//	毎ステージ背景作りなおしも非効率だが仕方ない
 			if(num>=0){
-				imgBG = System.Drawing.Image.FromFile("data\\\\gamestart\\bg["+num+"].dat");
+				imgBG = System.Drawing.Image.FromFile("data//gamestart/bg["+num+"].dat");
 
 				Set_View(true);
 			}else{

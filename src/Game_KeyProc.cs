@@ -50,7 +50,7 @@ namespace RenreRa
 			// skipped below.
 			for(int i=0;i<1000;i++)
 			{
-				path = "replay\\rep_ver"+version.ToString("000")+"_stage"+(stage+1).ToString("00")+"_"+DateTime.Now.ToString("yyMMdd_HHmmss")+"_"+i.ToString("000")+".replay";
+				path = "replay/rep_ver"+version.ToString("000")+"_stage"+(stage+1).ToString("00")+"_"+DateTime.Now.ToString("yyMMdd_HHmmss")+"_"+i.ToString("000")+".replay";
 				if(!File.Exists(path)){	break;	}//同名のリプレイが存在しなければ保存
 			}
 			if(File.Exists(path)){	return;	}//同名のリプレイが存在していたら場合はスルー

@@ -178,7 +178,7 @@ namespace RenreRa {
 		//++++++ メソッド ++++++
 		public void Init() {
 			// The same image supplies both the box and the cursor cell.
-			imgBG = Image.FromFile("data\\\\gamestart\\menu[0].dat");
+			imgBG = Image.FromFile("data//gamestart/menu[0].dat");
 			
 			Init_State();
 			Init_Timer();

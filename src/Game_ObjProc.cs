@@ -300,7 +300,7 @@ namespace RenreRa
 		public void Load(int num,int x, int y,int sw, int sh)
 		{
 			if(num>=0){
-				imgBg = new System.Drawing.Bitmap("data\\gamestart\\chip["+num+"].dat");
+				imgBg = new System.Drawing.Bitmap("data/gamestart/chip["+num+"].dat");
 				Load(imgBg,x,y,sw,sh);
 			}
 		}

@@ -563,9 +563,9 @@ namespace RenreRa
 		// 初期化
 		private void Init_Map()
 		{
-			// Stage number padded to three digits, so stage 7 reads data\m007.dat. A missing file
+			// Stage number padded to three digits, so stage 7 reads data/m007.dat. A missing file
 			// throws from ReadAllBytes.
-			string path = "data\\m" + Const.Now_Stage().ToString("000") + ".dat";
+			string path = "data/m" + Const.Now_Stage().ToString("000") + ".dat";
 
 			byte[] baData = File.ReadAllBytes(path);
 
@@ -1037,8 +1037,8 @@ namespace RenreRa
 		public void Init(bool operate)
 		{
 			// イメージの格納
-			imgMap = new Bitmap("data\\gamestart\\chip[30].dat");
-			imgNumber = new Bitmap("data\\gamestart\\chip[40].dat");
+			imgMap = new Bitmap("data/gamestart/chip[30].dat");
+			imgNumber = new Bitmap("data/gamestart/chip[40].dat");
 
 			// 操作可能ステージの設定
 			Set_Operate(operate);

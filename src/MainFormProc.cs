@@ -258,7 +258,7 @@ namespace RenreRa
         {
             Change_WindowMode();
 
-            this.Icon = new Icon("data\\icon.dat");               //アイコン画像セット
+            this.Icon = new Icon("data/icon.dat");               //アイコン画像セット
             this.AutoScaleBaseSize = new Size(5, 12);           //基本のクライアント領域の大きさ
             this.StartPosition = FormStartPosition.CenterScreen;//画面出す場所
             this.ClientSize = new Size(640, 480);               //クライアント領域の大きさ

@@ -139,7 +139,7 @@ namespace RenreRa
 			int iTemp = Const.Get_World() == 7 ? 1 : 0;
 
 			//背景取得
-			imgBG = Image.FromFile("data\\result\\bg[" + iTemp.ToString("0") + "].dat");
+			imgBG = Image.FromFile("data/result/bg[" + iTemp.ToString("0") + "].dat");
 
 			//BGM再生
 			BGM.Play("okasy.dat");

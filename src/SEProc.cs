@@ -56,7 +56,7 @@ namespace RenreRa
 			// The array grows by one per Add, copying the old entries into the new array; index
 			// order is insertion order, which Get_Hash relies on.
 			BGMList.CopyTo(BGMList = new SoundPlayer[BGMList.Length + 1], 0);
-			BGMList[BGMList.Length - 1] = new SoundPlayer("data\\" + In_sFile);
+			BGMList[BGMList.Length - 1] = new SoundPlayer("data/" + In_sFile);
 
 			sList.CopyTo(sList = new string[sList.Length + 1], 0);
 			sList[sList.Length - 1] = In_sFile;
