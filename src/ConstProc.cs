@@ -1292,8 +1292,14 @@ namespace RenreRa
             // string.
             sURL += "text=" + HttpUtility.UrlEncode(In_sTweet);
 
-            // Opens the URL in the default browser.
-            Process.Start(sURL);
+            // Opens the URL in the default browser; under Mono the shell can't, so xdg-open does.
+            try { Process.Start(sURL); }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                ProcessStartInfo psi = new ProcessStartInfo("xdg-open", "\"" + sURL + "\"");
+                psi.UseShellExecute = false;
+                Process.Start(psi);
+            }
         }
 
         #endregion
