@@ -29,8 +29,9 @@ namespace RenreRa
 		// メッセージウィンドウ
 		private Eve_MsgProc Msg;
 
-		// キャラクタに掛けるフィルタ
+		// キャラクタに掛けるフィルタ（背景とアニメは無加工）
 		private ColorMatrix cmFilter;
+		private ColorMatrix cmNone = new ColorMatrix();
 
 		private BGMProc BGM = BGMProc.Create;
 		private SEProc SE = SEProc.Create;
@@ -383,10 +384,10 @@ namespace RenreRa
 
 		public void View( Graphics g )
 		{
-			Bg.View( g, new ColorMatrix() );
+			Bg.View( g, cmNone );
 			for( int i=0; i<Ch.Length; i++ )
 			{ Ch[i].View( g, cmFilter ); }
-			Anime.View( g, new ColorMatrix() );
+			Anime.View( g, cmNone );
 
 			if( Get_FadeA() > 0 )
 			{
