@@ -1,21 +1,11 @@
-using System;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 namespace RenreRa.Tests
 {
     /// <summary>The title's menus, driven by keys from the title scene (state 0).</summary>
-    public class TitleTests : IDisposable
+    public class TitleTests
     {
-        /// <summary>
-        /// Without a sound device, Mono's SoundPlayer plays a sound until it is stopped, spinning a
-        /// thread that can hang the runner at exit: the last sound effect is stopped after each test.
-        /// </summary>
-        public void Dispose()
-        {
-            SEProc.Create.Stop();
-        }
 
         /// <summary>Z held for one frame: the title's Meas hands over; the next scene is not made yet.</summary>
         static void Confirm(Play play)
@@ -25,17 +15,10 @@ namespace RenreRa.Tests
             play.Hold(DEF.KEY_Z, false);
         }
 
-        /// <summary>
-        /// Presses keys in turn, with a pause as between real frames, so that the sound a key
-        /// starts has begun before the next one stops it.
-        /// </summary>
+        /// <summary>Presses keys in turn.</summary>
         static void Keys(Play play, params int[] keys)
         {
-            foreach (int key in keys)
-            {
-                play.Press(key);
-                Thread.Sleep(100);
-            }
+            foreach (int key in keys) { play.Press(key); }
         }
 
         [Fact]
@@ -149,7 +132,6 @@ namespace RenreRa.Tests
                     title.Meas();
                     play.Hold(key, false);
                     play.Key.Update();
-                    Thread.Sleep(100);
                 }
                 Assert.True(play.Const.Check_Close());
                 play.Const.Init_Close();
