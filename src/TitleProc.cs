@@ -582,8 +582,12 @@ namespace RenreRa
             string sFile = Const.Get_ReplayFile();
             if (sFile != "")
             {
-                Draw(g, "ファイル：" + Path.GetFileName(sFile), 16, 255, 320, 290);
-                Draw(g, "Zキーで再生します。", 16, 255, 320, 325);
+                // Wrapped within the window's width, so that a long name shows whole.
+                using (Font f = new Font("Meiryo", 16, FontStyle.Bold))
+                {
+                    g.DrawString("ファイル：" + Path.GetFileName(sFile), f, Brushes.White, new RectangleF(0, 240, DEF.WIN_W, 100), Const.Get_Center());
+                }
+                Draw(g, "Zキーで再生します。", 16, 255, 320, 360);
             }
         }
 

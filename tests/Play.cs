@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using Xunit;
 
 // The game's scenes share singletons: the tests run one at a time.
@@ -66,6 +68,12 @@ namespace RenreRa.Tests
             Const.Set_GameState(state);
             Const.Set_GameSub(sub);
             Frame();
+        }
+
+        /// <summary>The frame that MainFormProc last put on its canvas.</summary>
+        public Bitmap Shown()
+        {
+            return (Bitmap)((PictureBox)Form.Controls[0]).Image;
         }
 
         public bool At(int state, int sub)

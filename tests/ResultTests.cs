@@ -1,3 +1,7 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace RenreRa.Tests
@@ -23,6 +27,49 @@ namespace RenreRa.Tests
                     play.Press(DEF.KEY_Z);
                     Assert.True(play.At(items[item, 0], items[item, 1]));
                 }
+            }
+        }
+
+        [Fact]
+        public void PostingHandsTheBrowserTheChapterAndTheTimeShown()
+        {
+            // A browser of the test's own, first on PATH: it writes down the address it is given.
+            string dir = Path.Combine(Path.GetTempPath(), "result_test_browser");
+            string url = Path.Combine(dir, "url");
+            Directory.CreateDirectory(dir);
+            File.Delete(url);
+            File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\nprintf '%s' \"$1\" > \"$(dirname \"$0\")/url.part\"\nmv \"$(dirname \"$0\")/url.part\" \"$(dirname \"$0\")/url\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            try
+            {
+                using (var play = new Play())
+                {
+                    play.Const.Set_ResultReport(0);
+                    play.Const.G_Key.Set_RepFlag(false);
+                    play.Const.Set_World(2);
+                    play.Const.Set_ResultScore(1234);
+                    play.Enter(DEF.GAME_RSLT, 10);
+                    play.Press(DEF.KEY_Z);
+                    play.Frames(100);
+                    // The last of the four items.
+                    play.Press(DEF.KEY_DOWN);
+                    play.Press(DEF.KEY_DOWN);
+                    play.Press(DEF.KEY_DOWN);
+                    play.Press(DEF.KEY_Z);
+
+                    Assert.True(SpinWait.SpinUntil(() => File.Exists(url), 5000));
+                    string text = Uri.UnescapeDataString(File.ReadAllText(url).Replace('+', ' '));
+                    Assert.StartsWith("http://twitter.com/intent/tweet?text=", text);
+                    Assert.Contains(play.Const.Get_SubNumber(2) + "「" + play.Const.Get_SubTitle(2) + "」", text);
+                    Assert.Contains("TIME：00:41.13\n", text);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using Xunit;
 
@@ -59,7 +60,7 @@ namespace RenreRa.Tests
         [Fact]
         public void ReplayScreenPlaysAValidFile()
         {
-            string path = Path.Combine(Path.GetTempPath(), "title_test.replay");
+            string path = Path.Combine(Path.GetTempPath(), "rep_ver102_stage02_261214_103412_000.replay");
             byte[] data = new byte[144019];
             data[0] = 0;
             data[1] = DEF.VERSION;
@@ -71,6 +72,13 @@ namespace RenreRa.Tests
                     play.Const.Set_ScoreList(0, 900);
                     play.Enter(DEF.GAME_TITLE, DEF.T_REPLAY);
                     play.Const.Set_ReplayFile(path);    // as the drag and drop does
+                    // The file's name shows whole: nothing is drawn at the window's edges.
+                    play.Frame();
+                    for (int y = 0; y < DEF.WIN_H; y++)
+                    {
+                        Assert.Equal(Color.Black.ToArgb(), play.Shown().GetPixel(0, y).ToArgb());
+                        Assert.Equal(Color.Black.ToArgb(), play.Shown().GetPixel(DEF.WIN_W - 1, y).ToArgb());
+                    }
                     Confirm(play);
                     Assert.Equal(DEF.GAME_GAMESTART, play.Const.Get_GameState());
                     Assert.Equal(DEF.G_MODE_REPLAY, play.Const.Get_GameSub());
@@ -113,6 +121,63 @@ namespace RenreRa.Tests
                 Assert.True(play.Const.Load_Data());
                 Assert.False(play.Const.Check_ClearWorld(0));
             }
+        }
+
+        [Fact]
+        public void OmakePlaysTheAfterStoryAndShowsTheChosenPicture()
+        {
+            using (var play = new Play())
+            {
+                play.Const.Complete_ScoreList();
+                play.Const.Complete_OptionList();
+                play.Enter(DEF.GAME_TITLE, 1);
+                // OMAKE is the fifth item once every chapter is cleared; its first item, after-story 1.
+                Keys(play, DEF.KEY_DOWN, DEF.KEY_DOWN, DEF.KEY_DOWN, DEF.KEY_DOWN, DEF.KEY_Z, DEF.KEY_Z);
+                Assert.True(play.At(DEF.GAME_DEMO, DEF.GAME_DEMO_AFTER_1));
+
+                // Script 001 shows picture 1 and waits for Z.
+                play.Frames(60);
+                Assert.True(play.At(DEF.GAME_DEMO, DEF.GAME_DEMO_AFTER_1));
+                Assert.Equal(Colour("data/event/ch[1].dat"), play.Shown().GetPixel(160, 240));
+                play.Press(DEF.KEY_Z);
+                Assert.True(play.Until(() => play.At(DEF.GAME_TITLE, 7), 60));
+
+                // Back on OMAKE, the cursor on after-story 1: the gallery is two down; picture 4.
+                Keys(play, DEF.KEY_DOWN, DEF.KEY_DOWN, DEF.KEY_Z, DEF.KEY_RIGHT, DEF.KEY_RIGHT, DEF.KEY_RIGHT, DEF.KEY_Z);
+                Assert.Equal(Colour("data/event/ch[3].dat"), play.Shown().GetPixel(320, 240));
+            }
+        }
+
+        [Fact]
+        public void DebugPlaysTheDemoNumberAndSetsEveryRecord()
+        {
+            using (var play = new Play())
+            {
+                play.Enter(DEF.GAME_TITLE, 1);
+                Keys(play, DEF.KEY_DOWN, DEF.KEY_DOWN, DEF.KEY_Z, DEF.KEY_Z);
+                Assert.True(play.At(DEF.GAME_DEMO, -DEF.GAME_DEMO_TEST));
+
+                // Script 999 and the 002 it goes on to wait for Z at each message.
+                for (int i = 0; i < 10 && !play.Until(() => play.At(DEF.GAME_TITLE, 3), 30); i++)
+                {
+                    play.Press(DEF.KEY_Z);
+                }
+                Assert.True(play.At(DEF.GAME_TITLE, 3));
+
+                // Back on the debug screen: set every record, back to the title, then OMAKE (two
+                // below debug) and its first after-story.
+                Assert.False(play.Const.Check_AllClearWorld());
+                Keys(play, DEF.KEY_DOWN, DEF.KEY_Z, DEF.KEY_X, DEF.KEY_DOWN, DEF.KEY_DOWN, DEF.KEY_Z);
+                Confirm(play);
+                Assert.Equal(DEF.GAME_DEMO, play.Const.Get_GameState());
+                Assert.Equal(DEF.GAME_DEMO_AFTER_1, play.Const.Get_GameSub());
+            }
+        }
+
+        /// <summary>The colour of a flat placeholder picture.</summary>
+        static Color Colour(string file)
+        {
+            using (var image = new Bitmap(file)) { return image.GetPixel(0, 0); }
         }
 
         [Fact]
