@@ -19,12 +19,21 @@ namespace RenreRa.Tests
         public readonly ConstProc Const = ConstProc.Create;
         public readonly KeyProc Key = KeyProc.Create;
 
+        // A message box that a wrong turn opens (the close question, a refused replay) is closed
+        // after a while, so that the test fails instead of waiting for an answer.
+        private readonly Timer Boxes = new Timer { Interval = 3000 };
+
         public Play(bool keepSave = false)
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             if (!keepSave) { File.Delete(DEF.SAVE_FILE); }
             Form = new MainFormProc();
             Form.Show();
+            Boxes.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms) { if (f != Form) { f.Close(); return; } }
+            };
+            Boxes.Start();
             Form.Loading();
         }
 
@@ -83,6 +92,7 @@ namespace RenreRa.Tests
 
         public void Dispose()
         {
+            Boxes.Dispose();
             Key.Reset_EveKey();
             Form.Dispose();
             File.Delete(DEF.SAVE_FILE);
