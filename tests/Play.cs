@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -29,10 +30,7 @@ namespace RenreRa.Tests
             if (!keepSave) { File.Delete(DEF.SAVE_FILE); }
             Form = new MainFormProc();
             Form.Show();
-            Boxes.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms) { if (f != Form) { f.Close(); return; } }
-            };
+            Boxes.Tick += (s, e) => CloseBox();
             Boxes.Start();
             Form.Loading();
         }
@@ -77,6 +75,15 @@ namespace RenreRa.Tests
             Const.Set_GameState(state);
             Const.Set_GameSub(sub);
             Frame();
+        }
+
+        /// <summary>Closes a message box open over the game; returns its caption, or null when none is.</summary>
+        public static string CloseBox()
+        {
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is MainFormProc));
+            if (box == null) { return null; }
+            box.Close();
+            return box.Text;
         }
 
         /// <summary>The frame that MainFormProc last put on its canvas.</summary>

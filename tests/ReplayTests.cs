@@ -90,11 +90,7 @@ namespace RenreRa.Tests
             string caption = null;
             using (var timer = new Timer { Interval = 50 })
             {
-                timer.Tick += (s, e) =>
-                {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is MainFormProc));
-                    if (box != null) { caption = box.Text; box.Close(); }
-                };
+                timer.Tick += (s, e) => { caption = Play.CloseBox() ?? caption; };
                 timer.Start();
                 action();
             }
