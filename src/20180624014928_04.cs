@@ -538,7 +538,10 @@ namespace RenreRa
                 // 21 to 39, which at 30 frames per second blinks about every 1.3 seconds.
                 if (Get_Timer() % 40 > 20)
                 {
-                    g.DrawString("ESC:デモをスキップ", new Font("Meiryo", 12f), Brushes.White, 0f, 0f);
+                    using (Font fnt = new Font("Meiryo", 12f))
+                    {
+                        g.DrawString("ESC:デモをスキップ", fnt, Brushes.White, 0f, 0f);
+                    }
                 }
             }
         }

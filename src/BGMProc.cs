@@ -243,6 +243,12 @@ namespace RenreRa
         {
             String sLog;
 
+            // Nothing selected (stopped): nothing to play.
+            if (!this.Check_Select())
+            {
+                return;
+            }
+
             // 最初から再生
             sLog = "seek " + this.Now_List() + " to start";
             // Seeking back to the start lets the same alias replay from the beginning after it has
@@ -327,6 +333,7 @@ namespace RenreRa
 
                         this.Set_Volume(iVol);
                         this.Set_Fade(bFade);
+                        this.Update_Volume();
                     }
                 }
             }

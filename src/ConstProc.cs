@@ -153,7 +153,7 @@ namespace RenreRa
             byte[] reader = File.ReadAllBytes(sReplayFile);
             // A replay must be exactly 144019 bytes. Byte 0 is the chapter and byte 1 is the
             // version times 100.
-            if (reader.Length != 144019)
+            if (reader.Length != 144019 || reader[0] > this.Max_World())
             {
                 MessageBox.Show("選択されたファイルが不正です。", "エラー");
                 return bOK;
@@ -179,7 +179,6 @@ namespace RenreRa
                 return bOK;
             }
 
-            // A chapter byte above 7 would overflow the score array in Check_ClearWorld.
             int world = reader[0];
             if (!this.Check_ClearWorld(world))
             {
@@ -961,7 +960,7 @@ namespace RenreRa
 
             // ファイルの内容を開く
             byte[] brData = File.ReadAllBytes(sFilename);
-            // A missing, empty or misaligned file leaves the defaults from Clear_Data untouched.
+            // A missing, empty, misaligned or short file leaves the defaults from Clear_Data untouched.
             if (brData.Length == 0)
             {
                 return bLoad;
@@ -975,14 +974,18 @@ namespace RenreRa
 
             // ワールドの数
             int iWorld = (this.Max_World() + 1);
+            // Shorter than the 17 slots that Save_Data writes.
+            if (brData.Length < ((iWorld * 2) + 1) * 4)
+            {
+                return bLoad;
+            }
 
             // オプションと基本スコア
             int i, iOL, iSL;
             for (i = 0; i < iWorld; i++)
             {
                 // Layout: for each chapter i, slot 2i holds the options and slot 2i+1 the score,
-                // and slot 16 is the shared final slot. That is 17 slots, or 68 bytes. A file that
-                // is a multiple of 4 but shorter than 68 bytes throws here.
+                // and slot 16 is the shared final slot. That is 17 slots, or 68 bytes.
                 iOL = this.Get_IntData((i * 2), brData);
                 iSL = this.Get_IntData((i * 2) + (1), brData);
 

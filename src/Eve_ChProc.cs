@@ -170,7 +170,7 @@ namespace RenreRa
 			string[] In_Text;
 			In_Text = File.ReadAllLines( fName, System.Text.Encoding.GetEncoding( "shift_jis" ) );
 			
-			if( In_Text.Length <= max )
+			if( In_Text.Length <= 0 )
 			{
 				return;
 			}
@@ -279,6 +279,8 @@ namespace RenreRa
 				// The cut position is a cell index in a grid of frame-sized cells, e.g. column 2
 				// with width 200 starts at pixel 400.
 				Rectangle area = new Rectangle( Get_SX()*Get_SW(), Get_SY()*Get_SH(), Get_SW(), Get_SH() );
+				imgCh[0].Dispose();
+				imgCh[1].Dispose();
 				imgCh[0] = imgBg[Get_File()].Clone( area, imgBg[Get_File()].PixelFormat );
 				imgCh[1] = imgBg[Get_File()].Clone( area, imgBg[Get_File()].PixelFormat );
 				// Slot 1 holds the flipped copy, so View picks the frame by indexing with the 0/1

@@ -329,7 +329,12 @@ namespace RenreRa
             Init_Msg();
 
             // Fonts are built only here, so Set_Font and the size setters take effect on the next
-            // Reset.
+            // Reset. The ones of the last Reset are released first.
+            if (fntName != null)
+            {
+                fntName.Dispose();
+                fntMsg.Dispose();
+            }
             fntName = new Font(Get_Font(), Get_NameSize(), FontStyle.Bold);
             fntMsg = new Font(Get_Font(), Get_Size());
         }
@@ -384,7 +389,9 @@ namespace RenreRa
         public void Dist()
         {
             // フォント放棄
+            fntName.Dispose();
             fntMsg.Dispose();
+            IACalc.Dispose();
 
             // 画像放棄
             for (int i = 0; i < imgBG.Length; i++)

@@ -216,7 +216,10 @@ namespace RenreRa
 
             //テロップ
             string STemp = "Now Loading...";
-            gBack.DrawString(STemp, new Font("Meiryo", 20, FontStyle.Bold), Brushes.White, 410, 440);
+            using (Font fnt = new Font("Meiryo", 20, FontStyle.Bold))
+            {
+                gBack.DrawString(STemp, fnt, Brushes.White, 410, 440);
+            }
 
             //PictureBoxにBitmapオブジェクトを表示
             picCanvas.Image = BackCanvas;

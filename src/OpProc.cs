@@ -81,8 +81,13 @@ namespace RenreRa
 
                 // A gray copy 2 px down and right is drawn first, as a shadow under the white
                 // text.
-                g.DrawString(s1[i], new Font("Meiryo", 32, FontStyle.Bold), new SolidBrush(Color.FromArgb(yy, Color.Gray)), 152 + i * 56,182);
-                g.DrawString(s1[i], new Font("Meiryo", 32, FontStyle.Bold), new SolidBrush(Color.FromArgb(yy, Color.White)), 150 + i * 56,180);
+                using (Font fnt = new Font("Meiryo", 32, FontStyle.Bold))
+                using (SolidBrush brGray = new SolidBrush(Color.FromArgb(yy, Color.Gray)))
+                using (SolidBrush brWhite = new SolidBrush(Color.FromArgb(yy, Color.White)))
+                {
+                    g.DrawString(s1[i], fnt, brGray, 152 + i * 56,182);
+                    g.DrawString(s1[i], fnt, brWhite, 150 + i * 56,180);
+                }
             }
 
             string[] s2 = { "h", "t", "t", "p", ":",
@@ -108,7 +113,11 @@ namespace RenreRa
                 if (255 < yy) { yy = 255; }
 
 
-                g.DrawString(s2[i], new Font("Meiryo", 12, FontStyle.Bold), new SolidBrush(Color.FromArgb(yy, Color.Gray)), 100 + i * 14, 250);
+                using (Font fnt = new Font("Meiryo", 12, FontStyle.Bold))
+                using (SolidBrush brGray = new SolidBrush(Color.FromArgb(yy, Color.Gray)))
+                {
+                    g.DrawString(s2[i], fnt, brGray, 100 + i * 14, 250);
+                }
             }
         }
 

@@ -250,17 +250,22 @@ namespace RenreRa
 			string sN = "TIME : " + Timer_Now.Get_Timer_STR();
 
 			//考察：透過背景は、影響を受けやすい。常に一定にしておくべき
-			g.FillRectangle(new SolidBrush(Color.FromArgb(128, Color.White)), iX - 10, iY - 80, iW, iH);
-			g.DrawRectangle(Pens.Black, iX -10, iY - 80, iW, iH);
-			g.DrawString(Get_SubNumber(), new Font("Meiryo", 20, FontStyle.Bold), Brushes.Black, iX, iY - 70);
-			g.DrawString(Get_SubTitle(), new Font("Meiryo", 20, FontStyle.Bold), Brushes.Black, iX, iY - 40);
-			g.DrawString(sN, new Font("Meiryo", iS, FontStyle.Bold), Brushes.White, iX + 1, iY + 1);
-			g.DrawString(sN, new Font("Meiryo", iS, FontStyle.Bold), Brushes.Black, iX, iY);
-
-			if (Check_Record())
+			using (SolidBrush brBack = new SolidBrush(Color.FromArgb(128, Color.White)))
+			using (Font fnt = new Font("Meiryo", 20, FontStyle.Bold))
+			using (Font fntTime = new Font("Meiryo", iS, FontStyle.Bold))
 			{
-				g.DrawString("HISCORE", new Font("Meiryo", 20, FontStyle.Bold), Brushes.White, iX + 227, iY - 75 + 2);
-				g.DrawString("HISCORE", new Font("Meiryo", 20, FontStyle.Bold), Brushes.Red, iX + 225, iY - 75);
+				g.FillRectangle(brBack, iX - 10, iY - 80, iW, iH);
+				g.DrawRectangle(Pens.Black, iX -10, iY - 80, iW, iH);
+				g.DrawString(Get_SubNumber(), fnt, Brushes.Black, iX, iY - 70);
+				g.DrawString(Get_SubTitle(), fnt, Brushes.Black, iX, iY - 40);
+				g.DrawString(sN, fntTime, Brushes.White, iX + 1, iY + 1);
+				g.DrawString(sN, fntTime, Brushes.Black, iX, iY);
+
+				if (Check_Record())
+				{
+					g.DrawString("HISCORE", fnt, Brushes.White, iX + 227, iY - 75 + 2);
+					g.DrawString("HISCORE", fnt, Brushes.Red, iX + 225, iY - 75);
+				}
 			}
 		}
 
@@ -380,7 +385,10 @@ namespace RenreRa
 
 			if (iVal > 0)
 			{
-				g.FillRectangle(new SolidBrush(Color.FromArgb(iVal, Color.White)), 0, 0, 640, 480);
+				using (SolidBrush br = new SolidBrush(Color.FromArgb(iVal, Color.White)))
+				{
+					g.FillRectangle(br, 0, 0, 640, 480);
+				}
 			}
 		}
 
@@ -474,7 +482,10 @@ namespace RenreRa
 
 			if (iVal > 0)
 			{
-				g.FillRectangle(new SolidBrush(Color.FromArgb(iVal, Color.BlueViolet)), 0, 0, 640, 480);
+				using (SolidBrush br = new SolidBrush(Color.FromArgb(iVal, Color.BlueViolet)))
+				{
+					g.FillRectangle(br, 0, 0, 640, 480);
+				}
 			}
 			
 			string[] sList;
@@ -554,9 +565,12 @@ namespace RenreRa
 					break;
 			}
 
-			for (int i = 0; i < sList.Length; i++)
+			using (Font fnt = new Font("Meiryo", 24, FontStyle.Bold))
 			{
-				g.DrawString(sList[i], new Font("Meiryo", 24, FontStyle.Bold), Brushes.White, 320, 180 + i * 36, Const.Get_Center());
+				for (int i = 0; i < sList.Length; i++)
+				{
+					g.DrawString(sList[i], fnt, Brushes.White, 320, 180 + i * 36, Const.Get_Center());
+				}
 			}
 		}
 
@@ -604,7 +618,10 @@ namespace RenreRa
 
 		private void View_Replay(Graphics g)
 		{
-			g.FillRectangle(new SolidBrush(Color.FromArgb(160, Color.Black)), 0, 0, 640, 480);
+			using (SolidBrush br = new SolidBrush(Color.FromArgb(160, Color.Black)))
+			{
+				g.FillRectangle(br, 0, 0, 640, 480);
+			}
 			
 			string[] sList = new string[]
 			{
@@ -612,9 +629,12 @@ namespace RenreRa
 				"保存しますか？"
 			};
 
-			for (int i = 0; i < sList.Length; i++)
+			using (Font fnt = new Font("Meiryo", 28, FontStyle.Bold))
 			{
-				g.DrawString(sList[i], new Font("Meiryo", 28, FontStyle.Bold), Brushes.White, 20, 50 + i * 40);
+				for (int i = 0; i < sList.Length; i++)
+				{
+					g.DrawString(sList[i], fnt, Brushes.White, 20, 50 + i * 40);
+				}
 			}
 
 			int iOpa;
@@ -628,10 +648,15 @@ namespace RenreRa
 				iOpa = 128;
 			}
 
-			g.DrawString("はい", new Font("Meiryo", 32, FontStyle.Bold), new SolidBrush(Color.FromArgb(iOpa, Color.White)), 130, 240);
 			// The two alphas swap: 353+20-255 = 118 when yes is selected, 373-128 = 245 when no
 			// is.
-			g.DrawString("いいえ", new Font("Meiryo", 32, FontStyle.Bold), new SolidBrush(Color.FromArgb(353 + 20 - iOpa, Color.White)), 360, 240);
+			using (Font fnt = new Font("Meiryo", 32, FontStyle.Bold))
+			using (SolidBrush brYes = new SolidBrush(Color.FromArgb(iOpa, Color.White)))
+			using (SolidBrush brNo = new SolidBrush(Color.FromArgb(353 + 20 - iOpa, Color.White)))
+			{
+				g.DrawString("はい", fnt, brYes, 130, 240);
+				g.DrawString("いいえ", fnt, brNo, 360, 240);
+			}
 		}
 
 		//---アイドル処理---

@@ -1,3 +1,6 @@
+using System;
+using System.Drawing;
+using System.IO;
 using Xunit;
 
 namespace RenreRa.Tests
@@ -46,6 +49,43 @@ namespace RenreRa.Tests
                 Assert.False(Event.Check_State());
                 Assert.Equal(DEF.GAME_TITLE, play.Const.Get_GameState());
                 Assert.Equal(3, play.Const.Get_GameSub());
+            }
+        }
+
+        [Fact]
+        public void SheetSizesComeFromDefC()
+        {
+            // One line for sheet 1, cells of 100x240: fewer lines than there are sheets.
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data/def_c.dat");
+            File.WriteAllText(path, "1,100,240,0\n");
+            try
+            {
+                using (var play = new Play())
+                {
+                    // Script 001 shows a cell of sheet 1 centred on x 160, at the top.
+                    play.Enter(DEF.GAME_DEMO, DEF.GAME_DEMO_AFTER_1);
+                    play.Frames(60);
+                    int ch = TitleTests.Colour("data/event/ch[1].dat").ToArgb();
+                    Assert.Equal(ch, play.Shown().GetPixel(150, 200).ToArgb());
+                    Assert.NotEqual(ch, play.Shown().GetPixel(80, 200).ToArgb());
+                    Assert.NotEqual(ch, play.Shown().GetPixel(150, 260).ToArgb());
+                }
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void ANewCutReleasesThePicturesOfTheLast()
+        {
+            using (var play = new Play())
+            {
+                var layer = new Eve_ChProc();
+                layer.Load(1);
+                layer.Set_Cut_XY(0, 0, 10);
+                Bitmap[] last = (Bitmap[])layer.imgCh.Clone();
+                layer.Set_Cut_XY(0, 0, 10);
+                foreach (Bitmap picture in last) { Assert.Throws<ArgumentException>(() => picture.Width); }
+                layer.Dist();
             }
         }
 

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace RenreRa.Tests
@@ -27,6 +28,11 @@ namespace RenreRa.Tests
                     Assert.Equal(medals[w % 4] | (w > 3 ? medals[(w + 1) % 4] : 0), c.Get_OptionList(w));
                 }
                 Assert.Equal(1, c.Get_Operate());
+
+                // A save cut short, though a multiple of 4 bytes, is not read: what is there stays.
+                File.WriteAllBytes(DEF.SAVE_FILE, new byte[8]);
+                Assert.False(c.Load_Data());
+                Assert.Equal(17000, c.Get_ScoreList(0));
             }
         }
     }

@@ -175,7 +175,7 @@ namespace RenreRa.Tests
         }
 
         /// <summary>The colour of a flat placeholder picture.</summary>
-        static Color Colour(string file)
+        internal static Color Colour(string file)
         {
             using (var image = new Bitmap(file)) { return image.GetPixel(0, 0); }
         }
