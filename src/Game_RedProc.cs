@@ -153,7 +153,7 @@ namespace RenreRa
                     break;
                 case 97:
                     iX -= iVal;
-                    iY -= iVal;
+                    iY += iVal;
                     break;
             }
             this.Set_Pos(iX, iY);

@@ -116,6 +116,30 @@ namespace RenreRa.Tests
         }
 
         [Fact]
+        public void BeamOnTheOtherDiagonalSweepsAcrossItselfOntoAPlayerWhoWaits()
+        {
+            // World 5's first map gets a beam (97, top left to bottom right) up and right of the
+            // start; it sweeps down and left, as beams 94 to 96 sweep across themselves.
+            string map = "data/m500.dat";
+            using (var play = new Play())
+            {
+                byte[] plain = File.ReadAllBytes(map);
+                try
+                {
+                    byte[] beamed = (byte[])plain.Clone();
+                    beamed[2 + 6 * plain[1] + 5] = 97;
+                    File.WriteAllBytes(map, beamed);
+
+                    Start(play, 5, DEF.G_MODE_NORMAL);
+                    play.Frames(200);
+                    Assert.False(WalkToGoal(play));
+                    Assert.Equal(0, play.Const.Get_Stage());
+                }
+                finally { File.WriteAllBytes(map, plain); }
+            }
+        }
+
+        [Fact]
         public void TimeAttackLastGoalGoesToTheResultWhoseRetryStartsAgain()
         {
             using (var play = new Play())
