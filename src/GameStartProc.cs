@@ -906,7 +906,7 @@ namespace RenreRa
 						break;
 					}
 				}
-				g.DrawString(sVal, new Font("Meiryo", 8), Brushes.White, 0, 0);
+				using (Font fnt8 = new Font("Meiryo", 8)) g.DrawString(sVal, fnt8, Brushes.White, 0, 0);
 
 				if (Player[Get_Camera()].Get_State() != 7)
 				{
@@ -1037,7 +1037,7 @@ namespace RenreRa
 			int gw = 6;
 			int pn = 16;
 
-			g.FillRectangle(new SolidBrush(Color.FromArgb(64, Color.Black)), sX, sY, wth, hih);
+			using (Brush bgBrush = new SolidBrush(Color.FromArgb(64, Color.Black))) g.FillRectangle(bgBrush, sX, sY, wth, hih);
 
 			// Timer modulo 20 gives 0..19, and *255/19 maps that to 0..255, so the switch dots
 			// pulse.
@@ -1124,8 +1124,8 @@ namespace RenreRa
 					int tX = 320;
 					int tY = 240;
 
-					g.DrawString(Const.Now_SubNumber(), new Font("Meiryo", (sVal * 3) / 4), displayBrush, tX, tY - 50, Const.Get_Center());
-					g.DrawString(Const.Now_SubTitle(), new Font("Meiryo", sVal), displayBrush, tX, tY + 10, Const.Get_Center());
+					using (Font fnt = new Font("Meiryo", (sVal * 3) / 4)) g.DrawString(Const.Now_SubNumber(), fnt, displayBrush, tX, tY - 50, Const.Get_Center());
+					using (Font fnt = new Font("Meiryo", sVal)) g.DrawString(Const.Now_SubTitle(), fnt, displayBrush, tX, tY + 10, Const.Get_Center());
 
 					displayBrush.Dispose();
 				}

@@ -418,7 +418,7 @@ namespace RenreRa
 		{
 			if(Check_Siren())
 			{
-				g.FillRectangle(new SolidBrush(Color.FromArgb(Get_Siren(),Color.Red)),0,0,640,480);
+				using(SolidBrush brush = new SolidBrush(Color.FromArgb(Get_Siren(),Color.Red)))	{g.FillRectangle(brush,0,0,640,480);}
 			}
 		}
 
@@ -428,7 +428,7 @@ namespace RenreRa
 			{
 				// Full-screen 640x480 overlay in the fade colour. It is skipped once alpha reaches
 				// 0.
-				g.FillRectangle(Get_Color(),0,0,640,480);
+				using(SolidBrush brush = Get_Color())	{g.FillRectangle(brush,0,0,640,480);}
 			}
 		}
 		

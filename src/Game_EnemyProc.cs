@@ -109,11 +109,11 @@ namespace RenreRa
 			if(Get_State()==54
 			|| Get_State()==55)
 			{
-				g.FillPolygon(new SolidBrush(Color.FromArgb(Alpha,Color.Red)),le_p);
+				using(SolidBrush brush = new SolidBrush(Color.FromArgb(Alpha,Color.Red)))	{g.FillPolygon(brush,le_p);}
 			}
 			else
 			{
-				g.FillPolygon(new SolidBrush(Color.FromArgb(Alpha,Color.Yellow)),le_p);
+				using(SolidBrush brush = new SolidBrush(Color.FromArgb(Alpha,Color.Yellow)))	{g.FillPolygon(brush,le_p);}
 			}
 		}
 	}

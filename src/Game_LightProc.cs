@@ -108,10 +108,9 @@ namespace RenreRa {
 				   wk_iX-wk_iHit <= 768 &
 				   wk_iY+wk_iHit >= -128 &
 				   wk_iY-wk_iHit <= 608	) {
-					g.FillEllipse(
-						new SolidBrush(System.Drawing.Color.
-							FromArgb(128, 255, 255, 0)),
-						wk_iX, wk_iY, wk_iHit, wk_iHit);
+					using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
+							FromArgb(128, 255, 255, 0)))
+						g.FillEllipse(wk_br, wk_iX, wk_iY, wk_iHit, wk_iHit);
 				}
 			}
 		}

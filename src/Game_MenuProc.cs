@@ -225,10 +225,9 @@ namespace RenreRa {
 			if(Check_View()) {
 				// The miss menu is drawn without the dark overlay.
 				if(Get_State() != 1) {
-					g.FillRectangle(
-						new SolidBrush(System.Drawing.Color.
-							FromArgb(64, System.Drawing.Color.Black)),
-						0, 0, 640, 480);
+					using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
+							FromArgb(64, System.Drawing.Color.Black)))
+						g.FillRectangle(wk_br, 0, 0, 640, 480);
 				}
 				View_Box(g);
 				// Text and cursor appear only after the box has finished sliding.
@@ -254,11 +253,10 @@ namespace RenreRa {
 			int wk_iY = Get_PY()+15;
 			for(int i = Min_Pause(); i<= Max_Pause(); i++) {
 				int wk_iCol = (i == Get_Pause()) ? 255 : 128;
-				g.DrawString(Get_String(i),
-					new Font("Meiryo", 20, FontStyle.Bold),
-					new SolidBrush(System.Drawing.Color.
-						FromArgb(wk_iCol, System.Drawing.Color.Black)),
-					wk_iX, wk_iY);
+				using(Font wk_fnt = new Font("Meiryo", 20, FontStyle.Bold))
+				using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
+						FromArgb(wk_iCol, System.Drawing.Color.Black)))
+					g.DrawString(Get_String(i), wk_fnt, wk_br, wk_iX, wk_iY);
 				// 27 px per row. View_Cur uses the same spacing to line the cursor up with the
 				// selected row.
 				wk_iY += 27;

@@ -300,6 +300,7 @@ namespace RenreRa
 		public void Load(int num,int x, int y,int sw, int sh)
 		{
 			if(num>=0){
+				if(imgBg!=null)	{imgBg.Dispose();}
 				imgBg = new System.Drawing.Bitmap("data/gamestart/chip["+num+"].dat");
 				Load(imgBg,x,y,sw,sh);
 			}
@@ -328,6 +329,7 @@ namespace RenreRa
 				// SX and SY are cell indices, not pixels. With SX=0, SY=3 and cells of 64x128, the
 				// crop is (0,384,64,128).
 				r = new Rectangle(Get_SX()*Get_SW(),Get_SY()*Get_SH(),Get_SW(),Get_SH());
+				for(int i=0;i<imgCh.Length;i++)	{if(imgCh[i]!=null)	{imgCh[i].Dispose();}}
 				imgCh[0] = bmp.Clone(r,bmp.PixelFormat);			// クロップするだけで左右反転の処理を最後の引数部分に記入すると動かないので
 				imgCh[1] = bmp.Clone(r,bmp.PixelFormat);			// imgChを２つに分けます
 				// Index 1 is the mirrored copy, so imgCh[Get_Mirror()] picks the facing directly.

@@ -1149,13 +1149,13 @@ namespace RenreRa
                 color_Normal_B = In_iMax;
             }
 
-            g_b.FillEllipse(new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(color_Active, color_Max_X, color_Other, color_Other)), In_iDist_X - In_iDist / 2, In_iDist_Y - In_iDist / 2, In_iDist, In_iDist);
+            using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(color_Active, color_Max_X, color_Other, color_Other))) g_b.FillEllipse(brush, In_iDist_X - In_iDist / 2, In_iDist_Y - In_iDist / 2, In_iDist, In_iDist);
             g_b.DrawEllipse(System.Drawing.Pens.Black, In_iDist_X - In_iDist / 2, In_iDist_Y - In_iDist / 2, In_iDist, In_iDist);
             In_iDist_X += In_iInterval_X;
-            g_b.FillEllipse(new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(color_Normal_G, color_Other, color_Max_Y, color_Other)), In_iDist_X - In_iDist_G / 2, In_iDist_Y - In_iDist_G / 2, In_iDist_G, In_iDist_G);
+            using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(color_Normal_G, color_Other, color_Max_Y, color_Other))) g_b.FillEllipse(brush, In_iDist_X - In_iDist_G / 2, In_iDist_Y - In_iDist_G / 2, In_iDist_G, In_iDist_G);
             g_b.DrawEllipse(System.Drawing.Pens.Black, In_iDist_X - In_iDist / 2, In_iDist_Y - In_iDist / 2, In_iDist, In_iDist);
             In_iDist_X += In_iInterval_X;
-            g_b.FillEllipse(new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(color_Normal_B, color_Other, color_Other, color_Max_Z)), In_iDist_X - In_iDist_B / 2, In_iDist_Y - In_iDist_B / 2, In_iDist_B, In_iDist_B);
+            using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(color_Normal_B, color_Other, color_Other, color_Max_Z))) g_b.FillEllipse(brush, In_iDist_X - In_iDist_B / 2, In_iDist_Y - In_iDist_B / 2, In_iDist_B, In_iDist_B);
             g_b.DrawEllipse(System.Drawing.Pens.Black, In_iDist_X - In_iDist / 2, In_iDist_Y - In_iDist / 2, In_iDist, In_iDist);
         }
         public void View_Cur(System.Drawing.Graphics g)
@@ -1175,7 +1175,7 @@ namespace RenreRa
               new System.Drawing.Point(In_iDist_X + use_D, In_iDist_Y - In_iDist_R)
           };
 
-            g.FillPolygon(new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(192, 237, 125, 49)), p);
+            using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(192, 237, 125, 49))) g.FillPolygon(brush, p);
         }
         public void View_Float(System.Drawing.Graphics g)
         {
@@ -1186,15 +1186,16 @@ namespace RenreRa
                 int iPieH = 12;
                 int iPieY = this.Get_PY() - Camera.Get_Y();
                 iPieY += 64 - iPieH;
-                g.FillPie(
-                    new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, 0, 255, 255)),
-                    this.Get_PX() - Camera.Get_X(),
-                    iPieY,
-                    iPieW,
-                    iPieH,
-                    0,
-                    180
-                );
+                using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(128, 0, 255, 255)))
+                    g.FillPie(
+                        brush,
+                        this.Get_PX() - Camera.Get_X(),
+                        iPieY,
+                        iPieW,
+                        iPieH,
+                        0,
+                        180
+                    );
             }
         }
         /// <summary>

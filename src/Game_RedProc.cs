@@ -173,13 +173,14 @@ namespace RenreRa
                 int In_iDist_X = this.Get_View_PX() + 32;
                 int In_iDist_Y = this.Get_View_PY() + 32;
 
-                g.DrawLine(
-                    new System.Drawing.Pen(System.Drawing.Color.FromArgb(i_A, System.Drawing.Color.Red), 6),
-                    In_iDist_X,
-                    In_iDist_Y,
-                    In_iDist_X + this.Get_H_W(),
-                    In_iDist_Y + this.Get_H_H()
-                );
+                using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(i_A, System.Drawing.Color.Red), 6))
+                    g.DrawLine(
+                        pen,
+                        In_iDist_X,
+                        In_iDist_Y,
+                        In_iDist_X + this.Get_H_W(),
+                        In_iDist_Y + this.Get_H_H()
+                    );
             }
         }
         #endregion

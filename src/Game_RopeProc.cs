@@ -104,20 +104,22 @@ namespace RenreRa
 
             // The line is drawn 30 pixels above the centre of the tile.
             int In_Y = -30;
-            g.DrawLine(
-                new System.Drawing.Pen(System.Drawing.Color.FromArgb(128, System.Drawing.Color.White), 4),
-                In_iDist_X,
-                In_iDist_Y + In_Y,
-                In_iDist_X + In_iSizeH,
-                In_iDist_Y + In_Y
-            );
-            g.DrawLine(
-                new System.Drawing.Pen(System.Drawing.Color.FromArgb(128, System.Drawing.Color.Black), 2),
-                In_iDist_X,
-                In_iDist_Y + In_Y,
-                In_iDist_X + In_iSizeH,
-                In_iDist_Y + In_Y
-            );
+            using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(128, System.Drawing.Color.White), 4))
+                g.DrawLine(
+                    pen,
+                    In_iDist_X,
+                    In_iDist_Y + In_Y,
+                    In_iDist_X + In_iSizeH,
+                    In_iDist_Y + In_Y
+                );
+            using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(128, System.Drawing.Color.Black), 2))
+                g.DrawLine(
+                    pen,
+                    In_iDist_X,
+                    In_iDist_Y + In_Y,
+                    In_iDist_X + In_iSizeH,
+                    In_iDist_Y + In_Y
+                );
         }
         #endregion
     }

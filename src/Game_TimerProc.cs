@@ -137,7 +137,7 @@ namespace RenreRa
                 // The limit label wins over the best and plain labels and is always red, whatever
                 // Check_Black says.
                 str = "LIMIT: " + str;
-                g.DrawString(str, new Font("Meiryo", iSize, FontStyle.Bold), Brushes.Red, iPosX, iPosY);
+                using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.Red, iPosX, iPosY);
                 return;
             }
 
@@ -148,11 +148,11 @@ namespace RenreRa
                 str = "BEST : " + str;
                 if (Check_Black())
                 {
-                    g.DrawString(str, new Font("Meiryo", iSize, FontStyle.Bold), Brushes.Black, iPosX, iPosY);
+                    using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.Black, iPosX, iPosY);
                 }
                 else
                 {
-                    g.DrawString(str, new Font("Meiryo", iSize, FontStyle.Bold), Brushes.White, iPosX, iPosY);
+                    using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.White, iPosX, iPosY);
                 }
                 return;
             }
@@ -161,11 +161,11 @@ namespace RenreRa
             str = "TIME : " + str;
             if (Check_Black())
             {
-                g.DrawString(str, new Font("Meiryo", iSize, FontStyle.Bold), Brushes.Black, iPosX, iPosY);
+                using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.Black, iPosX, iPosY);
             }
             else
             {
-                g.DrawString(str, new Font("Meiryo", iSize, FontStyle.Bold), Brushes.White, iPosX, iPosY);
+                using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.White, iPosX, iPosY);
             }
         }
 
