@@ -1030,8 +1030,8 @@ namespace RenreRa
             }
 
             // Frame column advances once every In_iAnimeMax ticks and wraps at 6 columns; e.g.
-            // timer 17 in state 0 (max 5) gives 17/5=3, 3%6=3. A negative timer from the
-            // afterimage pass gives a negative column.
+            // timer 17 in state 0 (max 5) gives 17/5=3, 3%6=3. The afterimage pass can rewind the
+            // timer below 0; Set_AnimeTimer wraps that by 360, so the column is never negative.
             cut_X = this.Get_AnimeTimer() / In_iAnimeMax % 6;
             this.Set_Cut_XY(cut_X, cut_Y);
         }
