@@ -718,8 +718,9 @@ namespace RenreRa
 			{
 				case 5:
 				{
-					// World 5 keeps its option only if Set_Opt_Nyaaa was never set during the
-					// stage. The flag is then reset for the next stage.
+					// World 5 keeps its option only if Set_Opt_Nyaaa was set during the stage (its
+					// mission: the cat action in every area). The flag is then reset for the next
+					// stage.
 					if (!Check_Opt_Nyaaa())
 					{
 						Set_Opt1(false);
@@ -2210,8 +2211,8 @@ namespace RenreRa
 					{
 						//ねこあ
 						Meas_Move_Graund_Nyaa(index);
-						// Set_Opt_Nyaaa is set right after this action. In world 5 that makes
-						// Post_Option clear the option at the goal.
+						// Set_Opt_Nyaaa is set right after this action. In world 5 that lets
+						// Post_Option keep the option at the goal.
 						Set_Opt_Nyaaa(true);
 						if (Player[index].Check_CharaState(0))
 						{
