@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -86,57 +87,58 @@ namespace RenreRa.Tests
             }
         }
 
-        [Fact]
-        public void MissOnASpikeOpensTheMissMenu()
+        /// <summary>
+        /// Starts world 5 with a tile put in column 6, row <paramref name="row"/> of its first map
+        /// (the shipped maps have no hazard), then puts the map back.
+        /// </summary>
+        static void WithTile(int row, byte tile, Action<Play> run)
         {
-            // The shipped maps have no hazard: world 5's first map gets a spike (254) on the way to the goal.
             string map = "data/m500.dat";
             using (var play = new Play())
             {
                 byte[] plain = File.ReadAllBytes(map);
                 try
                 {
-                    byte[] spiked = (byte[])plain.Clone();
-                    spiked[2 + 6 * plain[1] + 8] = 254;
-                    File.WriteAllBytes(map, spiked);
+                    byte[] changed = (byte[])plain.Clone();
+                    changed[2 + 6 * plain[1] + row] = tile;
+                    File.WriteAllBytes(map, changed);
 
                     Start(play, 5, DEF.G_MODE_NORMAL);
-                    Assert.False(WalkToGoal(play));
-                    Assert.Equal(0, play.Const.Get_Stage());
-
-                    // The menu opens 70 frames after the miss. Items: retry this area, retry from the start,
-                    // stage select, title.
-                    play.Frames(70);
-                    for (int i = 0; i < 3; i++) { play.Press(DEF.KEY_DOWN); }
-                    play.Press(DEF.KEY_Z);
-                    Assert.True(play.At(DEF.GAME_TITLE, 1));
+                    run(play);
                 }
                 finally { File.WriteAllBytes(map, plain); }
             }
         }
 
         [Fact]
+        public void MissOnASpikeOpensTheMissMenu()
+        {
+            // A spike (254) on the way to the goal.
+            WithTile(8, 254, play =>
+            {
+                Assert.False(WalkToGoal(play));
+                Assert.Equal(0, play.Const.Get_Stage());
+
+                // The menu opens 70 frames after the miss. Items: retry this area, retry from the start,
+                // stage select, title.
+                play.Frames(70);
+                for (int i = 0; i < 3; i++) { play.Press(DEF.KEY_DOWN); }
+                play.Press(DEF.KEY_Z);
+                Assert.True(play.At(DEF.GAME_TITLE, 1));
+            });
+        }
+
+        [Fact]
         public void BeamOnTheOtherDiagonalSweepsAcrossItselfOntoAPlayerWhoWaits()
         {
-            // World 5's first map gets a beam (97, top left to bottom right) up and right of the
-            // start; it sweeps down and left, as beams 94 to 96 sweep across themselves.
-            string map = "data/m500.dat";
-            using (var play = new Play())
+            // A beam (97, top left to bottom right) up and right of the start; it sweeps down and
+            // left, as beams 94 to 96 sweep across themselves.
+            WithTile(5, 97, play =>
             {
-                byte[] plain = File.ReadAllBytes(map);
-                try
-                {
-                    byte[] beamed = (byte[])plain.Clone();
-                    beamed[2 + 6 * plain[1] + 5] = 97;
-                    File.WriteAllBytes(map, beamed);
-
-                    Start(play, 5, DEF.G_MODE_NORMAL);
-                    play.Frames(200);
-                    Assert.False(WalkToGoal(play));
-                    Assert.Equal(0, play.Const.Get_Stage());
-                }
-                finally { File.WriteAllBytes(map, plain); }
-            }
+                play.Frames(200);
+                Assert.False(WalkToGoal(play));
+                Assert.Equal(0, play.Const.Get_Stage());
+            });
         }
 
         [Fact]
