@@ -251,15 +251,16 @@ namespace RenreRa {
 		private void View_Msg(Graphics g) {
 			int wk_iX = Get_PX()+10 + 48;
 			int wk_iY = Get_PY()+15;
-			for(int i = Min_Pause(); i<= Max_Pause(); i++) {
-				int wk_iCol = (i == Get_Pause()) ? 255 : 128;
-				using(Font wk_fnt = new Font("Meiryo", 20, FontStyle.Bold))
-				using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
-						FromArgb(wk_iCol, System.Drawing.Color.Black)))
-					g.DrawString(Get_String(i), wk_fnt, wk_br, wk_iX, wk_iY);
-				// 27 px per row. View_Cur uses the same spacing to line the cursor up with the
-				// selected row.
-				wk_iY += 27;
+			using(Font wk_fnt = new Font("Meiryo", 20, FontStyle.Bold)) {
+				for(int i = Min_Pause(); i<= Max_Pause(); i++) {
+					int wk_iCol = (i == Get_Pause()) ? 255 : 128;
+					using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
+							FromArgb(wk_iCol, System.Drawing.Color.Black)))
+						g.DrawString(Get_String(i), wk_fnt, wk_br, wk_iX, wk_iY);
+					// 27 px per row. View_Cur uses the same spacing to line the cursor up with the
+					// selected row.
+					wk_iY += 27;
+				}
 			}
 		}
 		private void View_Cur(Graphics g) {

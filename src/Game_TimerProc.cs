@@ -131,41 +131,45 @@ namespace RenreRa
             int iSize = Get_FontSize();
             string str = Get_Timer_STR();
 
-            //制限表示
-            if (Check_Limit())
+            // One font for whichever label is drawn.
+            using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold))
             {
-                // The limit label wins over the best and plain labels and is always red, whatever
-                // Check_Black says.
-                str = "LIMIT: " + str;
-                using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.Red, iPosX, iPosY);
-                return;
-            }
+                //制限表示
+                if (Check_Limit())
+                {
+                    // The limit label wins over the best and plain labels and is always red,
+                    // whatever Check_Black says.
+                    str = "LIMIT: " + str;
+                    g.DrawString(str, fnt, Brushes.Red, iPosX, iPosY);
+                    return;
+                }
 
-            //ベスト表示
-            if (Check_Record())
-            {
-                // The best label is only shown when the limit flag is off.
-                str = "BEST : " + str;
+                //ベスト表示
+                if (Check_Record())
+                {
+                    // The best label is only shown when the limit flag is off.
+                    str = "BEST : " + str;
+                    if (Check_Black())
+                    {
+                        g.DrawString(str, fnt, Brushes.Black, iPosX, iPosY);
+                    }
+                    else
+                    {
+                        g.DrawString(str, fnt, Brushes.White, iPosX, iPosY);
+                    }
+                    return;
+                }
+
+                //通常
+                str = "TIME : " + str;
                 if (Check_Black())
                 {
-                    using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.Black, iPosX, iPosY);
+                    g.DrawString(str, fnt, Brushes.Black, iPosX, iPosY);
                 }
                 else
                 {
-                    using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.White, iPosX, iPosY);
+                    g.DrawString(str, fnt, Brushes.White, iPosX, iPosY);
                 }
-                return;
-            }
-
-            //通常
-            str = "TIME : " + str;
-            if (Check_Black())
-            {
-                using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.Black, iPosX, iPosY);
-            }
-            else
-            {
-                using (Font fnt = new Font("Meiryo", iSize, FontStyle.Bold)) g.DrawString(str, fnt, Brushes.White, iPosX, iPosY);
             }
         }
 

@@ -60,33 +60,36 @@ namespace RenreRa
         {
             //つくりてっく
             string[] s1 = { "つ", "く", "り", "て", "っ", "く" };
-            for (int i = 0; i < s1.Length; i++)
+            // One font for every glyph of the frame.
+            using (Font fnt = new Font("Meiryo", 32, FontStyle.Bold))
             {
-                // Each glyph is offset by 2 steps, so the letters fade one after another.
-                int xx = Get_Timer() + i * 2;
-                int yy = 0;
-                if (xx <= (30 + 7))
+                for (int i = 0; i < s1.Length; i++)
                 {
-                    // Rising ramp: xx = 29 gives (29 - 22) * 255 / 14 = 127, about half opacity.
-                    yy = (xx - 22) * 255 / 14;
-                }
-                else
-                {
-                    yy = ((30 + 80) - xx) * 255 / 18;
-                }
+                    // Each glyph is offset by 2 steps, so the letters fade one after another.
+                    int xx = Get_Timer() + i * 2;
+                    int yy = 0;
+                    if (xx <= (30 + 7))
+                    {
+                        // Rising ramp: xx = 29 gives (29 - 22) * 255 / 14 = 127, about half opacity.
+                        yy = (xx - 22) * 255 / 14;
+                    }
+                    else
+                    {
+                        yy = ((30 + 80) - xx) * 255 / 18;
+                    }
 
-                // Clamped to 0..255 because Color.FromArgb throws for an alpha outside that range.
-                if (yy < 0) { yy = 0; }
-                if (255 < yy) { yy = 255; }
+                    // Clamped to 0..255 because Color.FromArgb throws for an alpha outside that range.
+                    if (yy < 0) { yy = 0; }
+                    if (255 < yy) { yy = 255; }
 
-                // A gray copy 2 px down and right is drawn first, as a shadow under the white
-                // text.
-                using (Font fnt = new Font("Meiryo", 32, FontStyle.Bold))
-                using (SolidBrush brGray = new SolidBrush(Color.FromArgb(yy, Color.Gray)))
-                using (SolidBrush brWhite = new SolidBrush(Color.FromArgb(yy, Color.White)))
-                {
-                    g.DrawString(s1[i], fnt, brGray, 152 + i * 56,182);
-                    g.DrawString(s1[i], fnt, brWhite, 150 + i * 56,180);
+                    // A gray copy 2 px down and right is drawn first, as a shadow under the white
+                    // text.
+                    using (SolidBrush brGray = new SolidBrush(Color.FromArgb(yy, Color.Gray)))
+                    using (SolidBrush brWhite = new SolidBrush(Color.FromArgb(yy, Color.White)))
+                    {
+                        g.DrawString(s1[i], fnt, brGray, 152 + i * 56,182);
+                        g.DrawString(s1[i], fnt, brWhite, 150 + i * 56,180);
+                    }
                 }
             }
 
@@ -94,29 +97,31 @@ namespace RenreRa
                             "/", "/", "l", "e", "o", "n", ".", "e", "x", "a", "m", "p", "l", "e",
                             "/", "~", "g", "a", "m", "e", "m", "a", "k", "e", "r", "/" };
 
-            for (int i = 0; i < s2.Length; i++)
+            using (Font fnt = new Font("Meiryo", 12, FontStyle.Bold))
             {
-                // i / 2 staggers the characters in pairs with a step of 1, faster than the glyphs
-                // above.
-                int xx = Get_Timer() + i / 2;
-                int yy = 0;
-                if (xx <= (30 + 7))
+                for (int i = 0; i < s2.Length; i++)
                 {
-                    yy = (xx - 26) * 255 / 6;
-                }
-                else
-                {
-                    yy = ((30 + 62) - xx) * 255 / 6;
-                }
+                    // i / 2 staggers the characters in pairs with a step of 1, faster than the glyphs
+                    // above.
+                    int xx = Get_Timer() + i / 2;
+                    int yy = 0;
+                    if (xx <= (30 + 7))
+                    {
+                        yy = (xx - 26) * 255 / 6;
+                    }
+                    else
+                    {
+                        yy = ((30 + 62) - xx) * 255 / 6;
+                    }
 
-                if (yy < 0) { yy = 0; }
-                if (255 < yy) { yy = 255; }
+                    if (yy < 0) { yy = 0; }
+                    if (255 < yy) { yy = 255; }
 
 
-                using (Font fnt = new Font("Meiryo", 12, FontStyle.Bold))
-                using (SolidBrush brGray = new SolidBrush(Color.FromArgb(yy, Color.Gray)))
-                {
-                    g.DrawString(s2[i], fnt, brGray, 100 + i * 14, 250);
+                    using (SolidBrush brGray = new SolidBrush(Color.FromArgb(yy, Color.Gray)))
+                    {
+                        g.DrawString(s2[i], fnt, brGray, 100 + i * 14, 250);
+                    }
                 }
             }
         }
