@@ -367,19 +367,19 @@ namespace RenreRa
 			// Speed keys work only after every world has been cleared.
 			if (Const.Check_AllClearWorld())
 			{
-				if (Key.Check(5) == 1)
+				if (Key.Check(DEF.KEY_Z) == 1)
 				{
 					Set_ReplaySpeed(0);
 				}
-				else if (Key.Check(6) == 1)
+				else if (Key.Check(DEF.KEY_X) == 1)
 				{
 					Set_ReplaySpeed(1);
 				}
-				else if (Key.Check(7) == 1)
+				else if (Key.Check(DEF.KEY_C) == 1)
 				{
 					Set_ReplaySpeed(3);
 				}
-				else if (Key.Check(8) == 1)
+				else if (Key.Check(DEF.KEY_V) == 1)
 				{
 					// V toggles pause. Speed -1 makes the step loop run zero times, and pressing
 					// again sets 0.
@@ -1338,7 +1338,7 @@ namespace RenreRa
 				G_Key.Set_RepFlag(false);
 			}
 
-			for (int K_COUNT = 0; K_COUNT < 16; K_COUNT++)
+			for (int K_COUNT = 0; K_COUNT < DEF.KEY_MAX; K_COUNT++)
 			{
 				G_Key.Set(K_COUNT, Key.Check(K_COUNT));
 				if (G_Key.Check_Replay())
@@ -1360,7 +1360,7 @@ namespace RenreRa
 			// until the check above exits.
 			if (G_Key.Check_Replay())
 			{
-				for (int K_COUNT = 0; K_COUNT < 16; K_COUNT++)
+				for (int K_COUNT = 0; K_COUNT < DEF.KEY_MAX; K_COUNT++)
 				{
 					G_Key.Set(K_COUNT, G_Key.Get_Replay(now, K_COUNT));
 				}
@@ -1422,7 +1422,7 @@ namespace RenreRa
 			Stage.Meas();
 
 			//視点切り替え確定
-			if (Check_Camera() && (Player[Get_Camera()].Get_State() != 4) && (Player[Get_Camera()].Get_State() != 7) && (G_Key.Check(7) == 1))
+			if (Check_Camera() && (Player[Get_Camera()].Get_State() != 4) && (Player[Get_Camera()].Get_State() != 7) && (G_Key.Check(DEF.KEY_C) == 1))
 			{
 				// The switch sound is skipped in state 5, but the view still changes.
 				if (Player[Get_Camera()].Get_State() != 5)
@@ -1478,17 +1478,17 @@ namespace RenreRa
 					Load_Post();
 				}
 			}
-			else if (G_Key.Check(14) == 1)
+			else if (G_Key.Check(DEF.KEY_R) == 1)
 			{
-				// Check(14) is tested for 1 before 20, so the first press restarts the stage. The
+				// R is tested for 1 before 20, so the first press restarts the stage. The
 				// retry path is taken only when the value reaches 20.
 				Load_Pre();
 			}
-			else if (G_Key.Check(14) == 20)
+			else if (G_Key.Check(DEF.KEY_R) == 20)
 			{
 				Load_Retry();
 			}
-			else if (Key.Check(4) == 1)
+			else if (Key.Check(DEF.KEY_ESC) == 1)
 			{
 				Load_Pause();
 			}
@@ -1831,26 +1831,26 @@ namespace RenreRa
 		{
 			if (Check_Operate())
 			{
-				if (G_Key.Check(9) == 1)
+				if (G_Key.Check(DEF.KEY_A) == 1)
 				{
 					SE.Play("short_punch1.dat");
 					Set_Opt_ColorChange(true);
 					Player[index].Change_Red();
 				}
-				else if (G_Key.Check(10) == 1)
+				else if (G_Key.Check(DEF.KEY_S) == 1)
 				{
 					SE.Play("short_punch1.dat");
 					Set_Opt_ColorChange(true);
 					Player[index].Change_Green();
 				}
-				else if (G_Key.Check(11) == 1)
+				else if (G_Key.Check(DEF.KEY_D) == 1)
 				{
 					SE.Play("short_punch1.dat");
 					Set_Opt_ColorChange(true);
 					Player[index].Change_Blue();
 				}
 			}
-			else if (G_Key.Check(9) == 1)
+			else if (G_Key.Check(DEF.KEY_A) == 1)
 			{
 				int color = Player[index].Get_Color();
 				switch (color)
@@ -1874,7 +1874,7 @@ namespace RenreRa
 				SE.Play("short_punch1.dat");
 				Set_Opt_ColorChange(true);
 			}
-			else if (G_Key.Check(10) == 1)
+			else if (G_Key.Check(DEF.KEY_S) == 1)
 			{
 				int color = Player[index].Get_Color();
 				switch (color)
@@ -2117,9 +2117,9 @@ namespace RenreRa
 			if (htVal >= 0)
 			{
 				bHit = true;
-				// Entering a colour tile takes a fresh press of key 6, or holding key 6 without
-				// key 5. States 4, 6 and 7 can't enter.
-				if ((Player[index].Get_State() != 4) && (Player[index].Get_State() != 6) && (Player[index].Get_State() != 7) && (G_Key.Check(6) == 1 || ((G_Key.Check(6) > 0) && (G_Key.Check(5) <= 0))))
+				// Entering a colour tile takes a fresh press of X, or holding X without
+				// Z. States 4, 6 and 7 can't enter.
+				if ((Player[index].Get_State() != 4) && (Player[index].Get_State() != 6) && (Player[index].Get_State() != 7) && (G_Key.Check(DEF.KEY_X) == 1 || ((G_Key.Check(DEF.KEY_X) > 0) && (G_Key.Check(DEF.KEY_Z) <= 0))))
 				{
 					Player[index].Calib_Color();
 					Player[index].Set_Pos(Stage.Get_C_X(htVal), Stage.Get_C_Y(htVal));
@@ -2198,7 +2198,7 @@ namespace RenreRa
 				}
 			}
 
-			if (index == Get_Camera() && G_Key.Check(5) == 1)
+			if (index == Get_Camera() && G_Key.Check(DEF.KEY_Z) == 1)
 			{
 				//ジャンプ
 				Meas_Player_Jump(index);
@@ -2207,7 +2207,7 @@ namespace RenreRa
 			{
 				if (index == Get_Camera())
 				{
-					if ((Player[index].Check_CharaState(0)) && (G_Key.Check(6) == 1))
+					if ((Player[index].Check_CharaState(0)) && (G_Key.Check(DEF.KEY_X) == 1))
 					{
 						//ねこあ
 						Meas_Move_Graund_Nyaa(index);
@@ -2219,13 +2219,13 @@ namespace RenreRa
 							Set_Opt_Float(true);
 						}
 					}
-					else if (G_Key.Check(8) == 1)
+					else if (G_Key.Check(DEF.KEY_V) == 1)
 					{
 						//透明
 						Player[index].Set_State(7);
 						SE.Play("crrect_answer2.dat");
 					}
-					else if ((Get_CurrentState(Player[index], 0, 1) == 210) && (G_Key.Check(1) == 1) && (Player[index].Zero_DashTimer()))
+					else if ((Get_CurrentState(Player[index], 0, 1) == 210) && (G_Key.Check(DEF.KEY_DOWN) == 1) && (Player[index].Zero_DashTimer()))
 					{
 						//スライディング
 						Player[index].Move_MaxDown();
@@ -2253,12 +2253,12 @@ namespace RenreRa
 
 			if (index == Get_Camera())
 			{
-				if (G_Key.Check(2) > 0)
+				if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Meas_Move_Graund_Turn_Right(index);
 					Player[index].Set_State(1);
 				}
-				else if (G_Key.Check(3) > 0)
+				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Meas_Move_Graund_Turn_Left(index);
 					Player[index].Set_State(1);
@@ -2272,9 +2272,9 @@ namespace RenreRa
 
 			if (index == Get_Camera())
 			{
-				// A fresh press of key 1 always dashes. Holding key 1 keeps dashing only while the
+				// A fresh press of ↓ always dashes. Holding ↓ keeps dashing only while the
 				// dash timer is still running.
-				if ((G_Key.Check(1) > 0) && (!Player[index].Zero_DashTimer()) || (G_Key.Check(1) == 1))
+				if ((G_Key.Check(DEF.KEY_DOWN) > 0) && (!Player[index].Zero_DashTimer()) || (G_Key.Check(DEF.KEY_DOWN) == 1))
 				{
 					if (Player[index].Zero_DashTimer())
 					{
@@ -2284,12 +2284,12 @@ namespace RenreRa
 					Meas_Move_Up_FastDown(index);
 					Player[index].Set_State(1);
 				}
-				else if (G_Key.Check(2) > 0)
+				else if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Meas_Move_Up_Right(index);
 					Player[index].Set_State(1);
 				}
-				else if (G_Key.Check(3) > 0)
+				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Meas_Move_Up_Left(index);
 					Player[index].Set_State(1);
@@ -2303,7 +2303,7 @@ namespace RenreRa
 
 			if (index == Get_Camera())
 			{
-				if ((G_Key.Check(1) > 0) && (!Player[index].Zero_DashTimer()) || (G_Key.Check(1) == 1))
+				if ((G_Key.Check(DEF.KEY_DOWN) > 0) && (!Player[index].Zero_DashTimer()) || (G_Key.Check(DEF.KEY_DOWN) == 1))
 				{
 					if (Player[index].Zero_DashTimer())
 					{
@@ -2313,12 +2313,12 @@ namespace RenreRa
 					Meas_Move_Down_FastDown(index);
 					Player[index].Set_State(1);
 				}
-				else if (G_Key.Check(2) > 0)
+				else if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Meas_Move_Down_Right(index);
 					Player[index].Set_State(1);
 				}
-				else if (G_Key.Check(3) > 0)
+				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Meas_Move_Down_Left(index);
 					Player[index].Set_State(1);
@@ -2624,7 +2624,7 @@ namespace RenreRa
 			Meas_Move_Air_Turn(index);
 
 			// Releasing jump cuts the jump short, and so does not being the controlled player.
-			if (G_Key.Check(5) == 0 || (index != Get_Camera()))
+			if (G_Key.Check(DEF.KEY_Z) == 0 || (index != Get_Camera()))
 			{
 				Player[index].Stop_Jump();
 			}
@@ -2632,14 +2632,14 @@ namespace RenreRa
 			//2段ジャンプ
 			if ((Get_Camera() == index) && Player[index].Check_JumpCount())
 			{
-				if (G_Key.Check(5) == 1)
+				if (G_Key.Check(DEF.KEY_Z) == 1)
 				{
 					Player[index].Move_ShortJump();
 					SE.Play("jump12.dat");
 				}
 			}
 
-			if ((!Player[index].Check_Max_AG()) && (index == Get_Camera()) && (G_Key.Check(1) == 1))
+			if ((!Player[index].Check_Max_AG()) && (index == Get_Camera()) && (G_Key.Check(DEF.KEY_DOWN) == 1))
 			{
 				Player[index].Move_MaxDown();
 				SE.Play("swish1.dat");
@@ -2653,16 +2653,16 @@ namespace RenreRa
 			}
 			else
 			{
-				if ((G_Key.Check(0) > 0) || (G_Key.Check(5) > 0))
+				if ((G_Key.Check(DEF.KEY_UP) > 0) || (G_Key.Check(DEF.KEY_Z) > 0))
 				{
 					//エアキッカー
 					if ((Get_Camera() == index) && Player[index].Check_AirKicker())
 					{
 						Player[index].Set_Float(true);
 
-						if (!Player[index].Check_FloatTimer() && G_Key.Check(0) == 1)
+						if (!Player[index].Check_FloatTimer() && G_Key.Check(DEF.KEY_UP) == 1)
 						{
-							// A fresh press of key 0 starts a float of 4. The sound plays every 10
+							// A fresh press of ↑ starts a float of 4. The sound plays every 10
 							// ticks of the float timer, when its remainder is 4.
 							Player[index].Set_FloatTimer(4);
 						}
@@ -2688,11 +2688,11 @@ namespace RenreRa
 		{
 			if (index == Get_Camera())
 			{
-				if (G_Key.Check(2) > 0)
+				if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Meas_Move_Air_Turn_Right(index);
 				}
-				else if (G_Key.Check(3) > 0)
+				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Meas_Move_Air_Turn_Left(index);
 				}
@@ -2869,7 +2869,7 @@ namespace RenreRa
 
 		private void Meas_Move_Walk(int index)
 		{
-			if (G_Key.Check(2) > 0 || G_Key.Check(3) > 0)
+			if (G_Key.Check(DEF.KEY_RIGHT) > 0 || G_Key.Check(DEF.KEY_LEFT) > 0)
 			{
 				if (index == Get_Camera())
 				{
@@ -2883,12 +2883,12 @@ namespace RenreRa
 			Meas_Move_Color_Move(index);
 			Player[index].Update_ColorTimer();
 
-			if (G_Key.Check(5) == 1)
+			if (G_Key.Check(DEF.KEY_Z) == 1)
 			{
 				//効果音
 				Meas_Player_Jump(index);
 			}
-			else if (G_Key.Check(6) == 0)
+			else if (G_Key.Check(DEF.KEY_X) == 0)
 			{
 				Player[index].Set_Air();
 			}
@@ -2896,20 +2896,20 @@ namespace RenreRa
 
 		private void Meas_Move_Color_Move(int index)
 		{
-			if (G_Key.Check(2) > 0)
+			if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 			{
 				Meas_Move_Color_Move_Right(index);
 			}
-			else if (G_Key.Check(3) > 0)
+			else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 			{
 				Meas_Move_Color_Move_Left(index);
 			}
 
-			if (G_Key.Check(1) > 0)
+			if (G_Key.Check(DEF.KEY_DOWN) > 0)
 			{
 				Meas_Move_Color_Move_Down(index);
 			}
-			else if (G_Key.Check(0) > 0)
+			else if (G_Key.Check(DEF.KEY_UP) > 0)
 			{
 				Meas_Move_Color_Move_Up(index);
 			}
@@ -3018,13 +3018,13 @@ namespace RenreRa
 
 		private void Meas_Move_Camera(int index)
 		{
-			if (G_Key.Check(8) == 0)
+			if (G_Key.Check(DEF.KEY_V) == 0)
 			{
 				int cVal = 100;
 				int ofsX = Camera.Get_OX();
 				int ofsY = Camera.Get_OY();
 
-				// After key 8 is released, the offset returns in steps of 100 and the state resets
+				// After V is released, the offset returns in steps of 100 and the state resets
 				// once both axes are within 100.
 				if ((Math.Abs(ofsX) <= cVal) && (Math.Abs(ofsY) <= cVal))
 				{
@@ -3061,20 +3061,20 @@ namespace RenreRa
 					return;
 				}
 
-				if (G_Key.Check(2) > 0)
+				if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Camera.Add_OX(20);
 				}
-				else if (G_Key.Check(3) > 0)
+				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Camera.Add_OX(-20);
 				}
 
-				if (G_Key.Check(1) > 0)
+				if (G_Key.Check(DEF.KEY_DOWN) > 0)
 				{
 					Camera.Add_OY(20);
 				}
-				else if (G_Key.Check(0) > 0)
+				else if (G_Key.Check(DEF.KEY_UP) > 0)
 				{
 					Camera.Add_OY(-20);
 				}
@@ -3226,18 +3226,18 @@ namespace RenreRa
 
 				if (Menu.Get_State() == 1)
 				{
-					if (Key.Check(0) == 1)
+					if (Key.Check(DEF.KEY_UP) == 1)
 					{
 						Menu.Up_Pause();
 						SE.Play("button01a.dat");
 					}
-					else if (Key.Check(1) == 1)
+					else if (Key.Check(DEF.KEY_DOWN) == 1)
 					{
 						Menu.Down_Pause();
 						SE.Play("button01a.dat");
 					}
 
-					if (Key.Check(5) == 1)
+					if (Key.Check(DEF.KEY_Z) == 1)
 					{
 						// Clears the red tint added during the miss fade before leaving or
 						// restarting.
@@ -3477,25 +3477,25 @@ namespace RenreRa
 			// Menu input waits until its 10-tick opening timer has run out.
 			if (Menu.Zero_Timer())
 			{
-				if (Key.Check(0) == 1)
+				if (Key.Check(DEF.KEY_UP) == 1)
 				{
 					Menu.Up_Pause();
 					SE.Play("button01a.dat");
 				}
-				else if (Key.Check(1) == 1)
+				else if (Key.Check(DEF.KEY_DOWN) == 1)
 				{
 					Menu.Down_Pause();
 					SE.Play("button01a.dat");
 				}
 
-				// Keys 4 and 6 resume directly. Key 5 acts on the selected menu item.
-				if (Key.Check(4) == 1 || Key.Check(6) == 1)
+				// Esc and X resume directly. Z acts on the selected menu item.
+				if (Key.Check(DEF.KEY_ESC) == 1 || Key.Check(DEF.KEY_X) == 1)
 				{
 					Load_Main();
 					Menu.Set_State(-1);
 					Camera.Reset();
 				}
-				else if (Key.Check(5) == 1)
+				else if (Key.Check(DEF.KEY_Z) == 1)
 				{
 					Camera.Reset();
 					switch (Menu.Get_Pause())

@@ -54,9 +54,9 @@ namespace RenreRa
 		public void Meas()
 		{
 			ECalc.Meas();
-			// Counts consecutive frames where key 4 reports exactly 1, and any other value
+			// Counts consecutive frames where Esc reports exactly 1, and any other value
 			// restarts the count.
-			if(Key.Check(4)==1)	{Add_Count();}
+			if(Key.Check(DEF.KEY_ESC)==1)	{Add_Count();}
 			else					{Init_Count();}
 			// The event is reset when it has ended or as soon as that count reaches 1.
 			if(!ECalc.Check_State() || Get_Count()>=1)

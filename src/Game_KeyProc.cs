@@ -56,12 +56,12 @@ namespace RenreRa
 			if(File.Exists(path)){	return;	}//同名のリプレイが存在していたら場合はスルー
 			// Layout: a 3-byte header (stage, version, operate flag), then one 9001-byte block per
 			// key, 144019 bytes in all. Key k at frame t is at k*9001+t+3.
-			byte[] line = new byte[Len_Replay()*16+3];
+			byte[] line = new byte[Len_Replay()*DEF.KEY_MAX+3];
 			//	ファイルに対応LevelのID配置
 			line[0] = (byte)stage;
 			line[1] = (byte)version;
 			line[2] = (Check_Operate())?(byte)1:(byte)0;
-			for(int key=0;key<16;key++)
+			for(int key=0;key<DEF.KEY_MAX;key++)
 			{
 				for(int time=0;time<Len_Replay();time++)
 				{
@@ -84,7 +84,7 @@ namespace RenreRa
 			// than 144019 bytes throws an index exception.
 			Set_Operate((file[2]==1)?true:false);
 			bool OPmode = Check_Operate();
-			for(int key=0;key<16;key++)
+			for(int key=0;key<DEF.KEY_MAX;key++)
 			{
 				for(int time=0;time<Len_Replay();time++)
 				{
@@ -109,10 +109,10 @@ namespace RenreRa
 			Set_Operate(operate);
 			//	リピートフラグ
 			Set_RepFlag(true);
-			bKey = new bool[16];
-			iKey = new int[16];
-			iReplay = new int[Len_Replay(),16];
-			for(int key = 0;key<16;key++)
+			bKey = new bool[DEF.KEY_MAX];
+			iKey = new int[DEF.KEY_MAX];
+			iReplay = new int[Len_Replay(),DEF.KEY_MAX];
+			for(int key = 0;key<DEF.KEY_MAX;key++)
 			{
 				Set_EveKey(key,false);
 				Set(key,0);
@@ -125,7 +125,7 @@ namespace RenreRa
 		public bool Check_EveKey(int In_iKey)				{return bKey[In_iKey];}
 		public void Reset_EveKey()
 		{
-			for(int key = 0;key<16;key++)
+			for(int key = 0;key<DEF.KEY_MAX;key++)
 			{
 				Set_EveKey(key,false);
 			}
@@ -147,7 +147,7 @@ namespace RenreRa
 		public void Update()
 		{
 			// Held keys count up by one per call, and released keys drop back to 0.
-			for(int key = 0;key<16;key++)
+			for(int key = 0;key<DEF.KEY_MAX;key++)
 			{
 				if(Check_EveKey(key))	{Add(key);}
 				else					{Zero(key);}

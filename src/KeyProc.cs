@@ -92,11 +92,11 @@ namespace RenreRa
         {
             //配列の要素数を指定
             //上、下、右、左、Esc、Z、X、C、V、A、S、D、Ctrl、F11、R、T
-            bKey = new bool[16];
-            iKey = new int[16];
+            bKey = new bool[DEF.KEY_MAX];
+            iKey = new int[DEF.KEY_MAX];
 
             //繰り返し
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < DEF.KEY_MAX; i++)
             {
                 Set_EveKey(i, false);
                 Set(i, 0);
@@ -120,7 +120,7 @@ namespace RenreRa
         //キー設定値のリセット
         public void Reset_EveKey()
         {
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < DEF.KEY_MAX; i++)
             { 
                 Set_EveKey(i, false); 
             }
@@ -163,7 +163,7 @@ namespace RenreRa
         ///キー押下値を更新
         public void Update()
         {
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < DEF.KEY_MAX; i++)
             {
                 // After Update, a count of 1 means the key went down this frame. Callers test == 1
                 // to act once per press, not once per frame.

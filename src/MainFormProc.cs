@@ -238,7 +238,7 @@ namespace RenreRa
             CCalc.Meas();
 
             //画面モード切替チェック
-            if(Key.Check(13) == 1){ Update_Screen(); }
+            if(Key.Check(DEF.KEY_F11) == 1){ Update_Screen(); }
 
             //BGMループ
             BGM.Loop();
@@ -464,42 +464,42 @@ namespace RenreRa
         private void Update_EveKey(KeyEventArgs e, bool Bop)
         {
             //上
-            if (e.KeyCode == Keys.Up) { Key.Set_EveKey(0, Bop); }
+            if (e.KeyCode == Keys.Up) { Key.Set_EveKey(DEF.KEY_UP, Bop); }
             //下
-            if (e.KeyCode == Keys.Down) { Key.Set_EveKey(1, Bop); }
+            if (e.KeyCode == Keys.Down) { Key.Set_EveKey(DEF.KEY_DOWN, Bop); }
             //右
-            if (e.KeyCode == Keys.Right) { Key.Set_EveKey(2, Bop); }
+            if (e.KeyCode == Keys.Right) { Key.Set_EveKey(DEF.KEY_RIGHT, Bop); }
             //左
-            if (e.KeyCode == Keys.Left) { Key.Set_EveKey(3, Bop); }
+            if (e.KeyCode == Keys.Left) { Key.Set_EveKey(DEF.KEY_LEFT, Bop); }
             //Esc
-            if (e.KeyCode == Keys.Escape) { Key.Set_EveKey(4, Bop); }
+            if (e.KeyCode == Keys.Escape) { Key.Set_EveKey(DEF.KEY_ESC, Bop); }
 
             //Z
-            if (e.KeyCode == Keys.Z) { Key.Set_EveKey(5, Bop); }
+            if (e.KeyCode == Keys.Z) { Key.Set_EveKey(DEF.KEY_Z, Bop); }
             //X
-            if (e.KeyCode == Keys.X) { Key.Set_EveKey(6, Bop); }
+            if (e.KeyCode == Keys.X) { Key.Set_EveKey(DEF.KEY_X, Bop); }
             //C
-            if (e.KeyCode == Keys.C) { Key.Set_EveKey(7, Bop); }
+            if (e.KeyCode == Keys.C) { Key.Set_EveKey(DEF.KEY_C, Bop); }
             //V
-            if (e.KeyCode == Keys.V) { Key.Set_EveKey(8, Bop); }
+            if (e.KeyCode == Keys.V) { Key.Set_EveKey(DEF.KEY_V, Bop); }
 
             //A
-            if (e.KeyCode == Keys.A) { Key.Set_EveKey(9, Bop); }
+            if (e.KeyCode == Keys.A) { Key.Set_EveKey(DEF.KEY_A, Bop); }
             //S
-            if (e.KeyCode == Keys.S) { Key.Set_EveKey(10, Bop); }
+            if (e.KeyCode == Keys.S) { Key.Set_EveKey(DEF.KEY_S, Bop); }
             //D
-            if (e.KeyCode == Keys.D) { Key.Set_EveKey(11, Bop); }
+            if (e.KeyCode == Keys.D) { Key.Set_EveKey(DEF.KEY_D, Bop); }
 
             //LC
-            if (e.KeyCode == Keys.ControlKey) { Key.Set_EveKey(12, Bop); }
+            if (e.KeyCode == Keys.ControlKey) { Key.Set_EveKey(DEF.KEY_CTRL, Bop); }
 
             //F11        
-            if (e.KeyCode == Keys.F11) { Key.Set_EveKey(13, Bop); }
+            if (e.KeyCode == Keys.F11) { Key.Set_EveKey(DEF.KEY_F11, Bop); }
 
             //RT
-            if (e.KeyCode == Keys.R) { Key.Set_EveKey(14, Bop); }
+            if (e.KeyCode == Keys.R) { Key.Set_EveKey(DEF.KEY_R, Bop); }
             // One key can map to one slot only; keys not listed here are ignored.
-            if (e.KeyCode == Keys.T) { Key.Set_EveKey(15, Bop); }
+            if (e.KeyCode == Keys.T) { Key.Set_EveKey(DEF.KEY_T, Bop); }
         }
 
         //フォームを閉じるときのイベント

@@ -30,7 +30,7 @@ namespace RenreRa
 
             // Holding Z for more than 5 frames calls Update_Timer three times per frame, so the
             // credits play at triple speed.
-            if (5 < Key.Check(5))
+            if (5 < Key.Check(DEF.KEY_Z))
             {
                 Update_Timer();
                 Update_Timer();
@@ -39,7 +39,7 @@ namespace RenreRa
             if (50 < Get_Timer())
             {
                 // A fresh Z press while above 50 jumps to 50, which skips to the end of the fade.
-                if (Key.Check(5) == 1)
+                if (Key.Check(DEF.KEY_Z) == 1)
                 {
                     Set_Timer(50);
                     return;

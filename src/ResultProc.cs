@@ -357,9 +357,9 @@ namespace RenreRa
 			// replaces it when the intro ends.
 			Timer_Now.Set_Timer(new Random().Next(0, 180000));
 
-			// Key 5 skips the intro by zeroing the timer, so the block below runs on this same
+			// Z skips the intro by zeroing the timer, so the block below runs on this same
 			// frame.
-			if (Key.Check(5) == 1)
+			if (Key.Check(DEF.KEY_Z) == 1)
 			{
 				Init_Timer();
 			}
@@ -468,7 +468,7 @@ namespace RenreRa
 			{
 				// Confirming returns to the wait with a zeroed timer, so the next report or step
 				// follows on the next frame.
-				if (Key.Check(5) == 1)
+				if (Key.Check(DEF.KEY_Z) == 1)
 				{
 					Load_Wait();
 					Init_Timer();
@@ -584,7 +584,7 @@ namespace RenreRa
 
 		private void Meas_Replay()
 		{
-			if (Key.Check(3) == 1)
+			if (Key.Check(DEF.KEY_LEFT) == 1)
 			{
 				if (Check_Select() == false)
 				{
@@ -592,7 +592,7 @@ namespace RenreRa
 					SE.Play("button01a.dat");
 				}
 			}
-			else if (Key.Check(2) == 1)
+			else if (Key.Check(DEF.KEY_RIGHT) == 1)
 			{
 				if (Check_Select() == true)
 				{
@@ -603,7 +603,7 @@ namespace RenreRa
 
 			// Confirm saves only when yes is selected; either way the replay flag is cleared, so
 			// the prompt is not offered again.
-			if (Key.Check(5) == 1)
+			if (Key.Check(DEF.KEY_Z) == 1)
 			{
 				if (Check_Select() == true)
 				{
@@ -692,20 +692,20 @@ namespace RenreRa
 			{
 				//キーダウン処理
 				//、上
-				if (Key.Check(0) == 1)
+				if (Key.Check(DEF.KEY_UP) == 1)
 				{
 					Menu.Up_Pause();
 					SE.Play("button01a.dat");
 				}
 				//、下
-				else if (Key.Check(1) == 1)
+				else if (Key.Check(DEF.KEY_DOWN) == 1)
 				{
 					Menu.Down_Pause();
 					SE.Play("button01a.dat");
 				}
 				
 				//決定ボタン
-				if (Key.Check(5) == 1)
+				if (Key.Check(DEF.KEY_Z) == 1)
 				{
 					// Pause index meanings depend on the GameSub chosen in Load_Idle, so these
 					// branches must agree with the states set there.
