@@ -184,7 +184,7 @@ namespace RenreRa
             String sLog;
 
             // BGMをリストに加えるためだけのコマンド
-            sLog = ("open \"data\\" + In_sFile + "\" type mpegvideo alias " + In_sFile);
+            sLog = ("open \"" + DEF.DIR_BGM + In_sFile + "\" type mpegvideo alias " + In_sFile);
             // The file name doubles as the alias, so it must contain no spaces or MCI keywords. It
             // is also the key that Play(String) looks up.
             mciSendString(sLog, null, 0, IntPtr.Zero);

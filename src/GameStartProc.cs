@@ -389,7 +389,7 @@ namespace RenreRa
 					}
 					else
 					{
-						SE.Play("Crrect_answer3.dat");
+						SE.Play(DEF.SE_ANS3);
 						Set_ReplaySpeed(-1);
 					}
 				}
@@ -608,42 +608,42 @@ namespace RenreRa
 			{
 				case 0:
 				{
-					BGM.Play("rinsen.dat");
+					BGM.Play(DEF.BGM_STG6);
 					break;
 				}
 				case 1:
 				{
-					BGM.Play("irassyaimase.dat");
+					BGM.Play(DEF.BGM_STG1);
 					break;
 				}
 				case 2:
 				{
-					BGM.Play("tumugi.dat");
+					BGM.Play(DEF.BGM_STG2);
 					break;
 				}
 				case 3:
 				{
-					BGM.Play("maitati.dat");
+					BGM.Play(DEF.BGM_STG3);
 					break;
 				}
 				case 4:
 				{
-					BGM.Play("yodomi.dat");
+					BGM.Play(DEF.BGM_STG4);
 					break;
 				}
 				case 5:
 				{
-					BGM.Play("yamidoukutu.dat");
+					BGM.Play(DEF.BGM_STG5);
 					break;
 				}
 				case 6:
 				{
-					BGM.Play("cross.dat");
+					BGM.Play(DEF.BGM_TIME);
 					break;
 				}
 				case 7:
 				{
-					BGM.Play("21_dousureba.dat");
+					BGM.Play(DEF.BGM_STG7);
 					break;
 				}
 			}
@@ -734,7 +734,7 @@ namespace RenreRa
 					// less.
 					if ((Const.Get_Stage() == 4) && (Timer_Now.Get_Timer() <= 600))
 					{
-						SE.Play("Crrect_answer3.dat");
+						SE.Play(DEF.SE_ANS3);
 						Set_Opt1(true);
 					}
 					break;
@@ -1400,14 +1400,14 @@ namespace RenreRa
 					// 1530, and so on down to 330.
 					if (Timer_Sub.Get_Timer() % 30 == 0)
 					{
-						SE.Play("button01a.dat");
+						SE.Play(DEF.SE_BTN1);
 					}
 				}
 				else if (Timer_Sub.Get_Timer() <= 1830)
 				{
 					if (Timer_Sub.Get_Timer() % 300 == 30)
 					{
-						SE.Play("button01a.dat");
+						SE.Play(DEF.SE_BTN1);
 					}
 				}
 			}
@@ -1427,7 +1427,7 @@ namespace RenreRa
 				// The switch sound is skipped in state 5, but the view still changes.
 				if (Player[Get_Camera()].Get_State() != 5)
 				{
-					SE.Play("button01a.dat");
+					SE.Play(DEF.SE_BTN1);
 				}
 				Change_Camera();
 			}
@@ -1530,7 +1530,7 @@ namespace RenreRa
 			bool bVal = false;
 			if (Check_LimitTime() && (Timer_Sub.Get_Timer() <= 0))
 			{
-				SE.Play("short_punch1.dat");
+				SE.Play(DEF.SE_DOWN);
 				bVal = true;
 			}
 			else
@@ -1541,7 +1541,7 @@ namespace RenreRa
 				{
 					if (Check_HitSwitch(i))
 					{
-						SE.Play("siren1.dat");
+						SE.Play(DEF.SE_SLEN);
 
 						Set_Camera(i);
 
@@ -1551,7 +1551,7 @@ namespace RenreRa
 
 					if (Get_CurrentState(Player[i], 0, 0) == 254)
 					{
-						SE.Play("damage7.dat");
+						SE.Play(DEF.SE_DMG7);
 
 						Set_Camera(i);
 
@@ -1561,7 +1561,7 @@ namespace RenreRa
 
 					if (Check_HitRed(Player[i]))
 					{
-						SE.Play("siren1.dat");
+						SE.Play(DEF.SE_SLEN);
 
 						Set_Camera(i);
 
@@ -1575,7 +1575,7 @@ namespace RenreRa
 					{
 						if (Check_HitEnemy(Player[i]))
 						{
-							SE.Play("siren1.dat");
+							SE.Play(DEF.SE_SLEN);
 
 							Set_Camera(i);
 
@@ -1585,7 +1585,7 @@ namespace RenreRa
 
 						if (Check_HitLight(Player[i]))
 						{
-							SE.Play("siren1.dat");
+							SE.Play(DEF.SE_SLEN);
 
 							Set_Camera(i);
 
@@ -1634,7 +1634,7 @@ namespace RenreRa
 						// The sound plays only once, because the flag is set immediately after.
 						if (!Check_Opt_Enemy())
 						{
-							SE.Play("Crrect_answer3.dat");
+							SE.Play(DEF.SE_ANS3);
 							Set_Opt_Enemy(true);
 						}
 					}
@@ -1833,19 +1833,19 @@ namespace RenreRa
 			{
 				if (G_Key.Check(DEF.KEY_A) == 1)
 				{
-					SE.Play("short_punch1.dat");
+					SE.Play(DEF.SE_DOWN);
 					Set_Opt_ColorChange(true);
 					Player[index].Change_Red();
 				}
 				else if (G_Key.Check(DEF.KEY_S) == 1)
 				{
-					SE.Play("short_punch1.dat");
+					SE.Play(DEF.SE_DOWN);
 					Set_Opt_ColorChange(true);
 					Player[index].Change_Green();
 				}
 				else if (G_Key.Check(DEF.KEY_D) == 1)
 				{
-					SE.Play("short_punch1.dat");
+					SE.Play(DEF.SE_DOWN);
 					Set_Opt_ColorChange(true);
 					Player[index].Change_Blue();
 				}
@@ -1871,7 +1871,7 @@ namespace RenreRa
 						break;
 					}
 				}
-				SE.Play("short_punch1.dat");
+				SE.Play(DEF.SE_DOWN);
 				Set_Opt_ColorChange(true);
 			}
 			else if (G_Key.Check(DEF.KEY_S) == 1)
@@ -1895,7 +1895,7 @@ namespace RenreRa
 						break;
 					}
 				}
-				SE.Play("short_punch1.dat");
+				SE.Play(DEF.SE_DOWN);
 				Set_Opt_ColorChange(true);
 			}
 
@@ -1947,11 +1947,11 @@ namespace RenreRa
 						if (Stage.Check_Zero_NowSwitch())
 						{
 							Stage.Update_Goal();
-							SE.Play("crrect_answer2.dat");
+							SE.Play(DEF.SE_ANS2);
 						}
 						else
 						{
-							SE.Play("short_punch1.dat");
+							SE.Play(DEF.SE_DOWN);
 						}
 
 						// Players standing inside a solid tile (110) after the map change are
@@ -1997,7 +1997,7 @@ namespace RenreRa
 								// (34), not while it is held.
 								if (Stage.Get_Switch(j) == 33)
 								{
-									SE.Play("short_punch1.dat");
+									SE.Play(DEF.SE_DOWN);
 								}
 								// Any player standing on any 33/34 pad holds every such pad down
 								// and opens shutters (141). The method returns here, so the
@@ -2050,7 +2050,7 @@ namespace RenreRa
 			{
 				Stage.Update_Medal();
 				Set_Medal(1);
-				SE.Play("surprise.dat");
+				SE.Play(DEF.SE_DENN);
 			}
 		}
 
@@ -2077,7 +2077,7 @@ namespace RenreRa
 					{
 						Player[index].Calib_Rope(i);
 						Stage.Set_Rope_State(i, 1);
-						SE.Play("encounting.dat");
+						SE.Play(DEF.SE_BASH);
 						break;
 					}
 				}
@@ -2123,7 +2123,7 @@ namespace RenreRa
 				{
 					Player[index].Calib_Color();
 					Player[index].Set_Pos(Stage.Get_C_X(htVal), Stage.Get_C_Y(htVal));
-					SE.Play("swish2.dat");
+					SE.Play(DEF.SE_PITA);
 				}
 
 				if (Player[index].Get_State() == 4)
@@ -2137,7 +2137,7 @@ namespace RenreRa
 						Player[index].Update_C_Bit(Stage.Get_Color(htVal));
 						Player[index].Update_Color();
 						Set_Opt_ColorChange(true);
-						SE.Play("powerup04.dat");
+						SE.Play(DEF.SE_CHNC);
 						bVal = true;
 					}
 				}
@@ -2162,7 +2162,7 @@ namespace RenreRa
 		{
 			//効果音
 			Player[index].Move_Jump();
-			SE.Play("powerup05.dat");
+			SE.Play(DEF.SE_JMP1);
 		}
 
 		private void Meas_Move_Graund(int index)
@@ -2223,14 +2223,14 @@ namespace RenreRa
 					{
 						//透明
 						Player[index].Set_State(7);
-						SE.Play("crrect_answer2.dat");
+						SE.Play(DEF.SE_ANS2);
 					}
 					else if ((Get_CurrentState(Player[index], 0, 1) == 210) && (G_Key.Check(DEF.KEY_DOWN) == 1) && (Player[index].Zero_DashTimer()))
 					{
 						//スライディング
 						Player[index].Move_MaxDown();
 						Player[index].Move_Down();
-						SE.Play("swish1.dat");
+						SE.Play(DEF.SE_KAZE);
 					}
 				}
 			}
@@ -2243,7 +2243,7 @@ namespace RenreRa
 		private void Meas_Move_Graund_Nyaa(int index)
 		{
 			Player[index].Set_Nyaa();
-			SE.Play("cat1a.dat");
+			SE.Play(DEF.SE_NYAA);
 			Stage.Calib_Alg(Player[index].Get_PX());
 		}
 
@@ -2279,7 +2279,7 @@ namespace RenreRa
 					if (Player[index].Zero_DashTimer())
 					{
 						//ダッシュ効果音
-						SE.Play("encounting.dat");
+						SE.Play(DEF.SE_BASH);
 					}
 					Meas_Move_Up_FastDown(index);
 					Player[index].Set_State(1);
@@ -2308,7 +2308,7 @@ namespace RenreRa
 					if (Player[index].Zero_DashTimer())
 					{
 						//ダッシュ効果音
-						SE.Play("encounting.dat");
+						SE.Play(DEF.SE_BASH);
 					}
 					Meas_Move_Down_FastDown(index);
 					Player[index].Set_State(1);
@@ -2635,14 +2635,14 @@ namespace RenreRa
 				if (G_Key.Check(DEF.KEY_Z) == 1)
 				{
 					Player[index].Move_ShortJump();
-					SE.Play("jump12.dat");
+					SE.Play(DEF.SE_JMP2);
 				}
 			}
 
 			if ((!Player[index].Check_Max_AG()) && (index == Get_Camera()) && (G_Key.Check(DEF.KEY_DOWN) == 1))
 			{
 				Player[index].Move_MaxDown();
-				SE.Play("swish1.dat");
+				SE.Play(DEF.SE_KAZE);
 			}
 
 			if (Player[index].Check_Upper())
@@ -2673,7 +2673,7 @@ namespace RenreRa
 							Set_Opt_Float(true);
 							if (Player[index].Get_FloatTimer() % 10 == 4)
 							{
-								SE.Play("jump08.dat");
+								SE.Play(DEF.SE_JMP3);
 							}
 						}
 					}
@@ -3191,7 +3191,7 @@ namespace RenreRa
 
 			if (Get_Timer() == 115)
 			{
-				SE.Play("blackout6.dat");
+				SE.Play(DEF.SE_FIND);
 			}
 
 			Bg.Add_Alpha(25);
@@ -3229,12 +3229,12 @@ namespace RenreRa
 					if (Key.Check(DEF.KEY_UP) == 1)
 					{
 						Menu.Up_Pause();
-						SE.Play("button01a.dat");
+						SE.Play(DEF.SE_BTN1);
 					}
 					else if (Key.Check(DEF.KEY_DOWN) == 1)
 					{
 						Menu.Down_Pause();
-						SE.Play("button01a.dat");
+						SE.Play(DEF.SE_BTN1);
 					}
 
 					if (Key.Check(DEF.KEY_Z) == 1)
@@ -3281,7 +3281,7 @@ namespace RenreRa
 			//ready処理をgoalへ
 			Set_Timer(150);
 			Ready.Load(2);
-			SE.Play("shrill_whistle02.dat");
+			SE.Play(DEF.SE_PIII);
 			Camera.Reset();
 
 			Ready.Set_Scale(0);
@@ -3460,7 +3460,7 @@ namespace RenreRa
 					Set_State(5);
 					Menu.Set_State(0);
 					Menu.Set_Timer(10);
-					SE.Play("crrect_answer2.dat");
+					SE.Play(DEF.SE_ANS2);
 
 					// Pausing stops replay recording for this run.
 					G_Key.Set_RepFlag(false);
@@ -3480,12 +3480,12 @@ namespace RenreRa
 				if (Key.Check(DEF.KEY_UP) == 1)
 				{
 					Menu.Up_Pause();
-					SE.Play("button01a.dat");
+					SE.Play(DEF.SE_BTN1);
 				}
 				else if (Key.Check(DEF.KEY_DOWN) == 1)
 				{
 					Menu.Down_Pause();
-					SE.Play("button01a.dat");
+					SE.Play(DEF.SE_BTN1);
 				}
 
 				// Esc and X resume directly. Z acts on the selected menu item.

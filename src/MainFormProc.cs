@@ -352,27 +352,27 @@ namespace RenreRa
             // Update_Loading is called between pairs of tracks; its 5 calls here count toward
             // dLoadMax.
             BGM.Init();
-            BGM.Add("okasy.dat");
-            BGM.Add("irassyaimase.dat");
+            BGM.Add(DEF.BGM_GAME);
+            BGM.Add(DEF.BGM_STG1);
             Update_Loading();
 
-            BGM.Add("tumugi.dat");
-            BGM.Add("maitati.dat");
+            BGM.Add(DEF.BGM_STG2);
+            BGM.Add(DEF.BGM_STG3);
             Update_Loading();
 
-            BGM.Add("yodomi.dat");
-            BGM.Add("yamidoukutu.dat");
+            BGM.Add(DEF.BGM_STG4);
+            BGM.Add(DEF.BGM_STG5);
             Update_Loading();
 
-            BGM.Add("rinsen.dat");
-            BGM.Add("21_dousureba.dat");
+            BGM.Add(DEF.BGM_STG6);
+            BGM.Add(DEF.BGM_STG7);
             Update_Loading();
 
-            BGM.Add("kudake.dat");
-            BGM.Add("fortune.dat");
+            BGM.Add(DEF.BGM_NAKI);
+            BGM.Add(DEF.BGM_LAST);
             Update_Loading();
 
-            BGM.Add("cross.dat");
+            BGM.Add(DEF.BGM_TIME);
         }
 
         //効果音の初期化
@@ -382,38 +382,38 @@ namespace RenreRa
 
             // Sound effects are numbered in the order added, as the index comments show; inserting
             // one shifts every later index.
-            SE.Add("crrect_answer2.dat");   //0
-            SE.Add("Crrect_answer3.dat");   //1
-            SE.Add("button01a.dat");        //2
-            SE.Add("powerup05.dat");        //3
-            SE.Add("jump12.dat");           //4
-            SE.Add("short_punch1.dat");     //5
-            SE.Add("shrill_whistle02.dat"); //6
-            SE.Add("blackout6.dat");        //7
-            SE.Add("destruction01.dat");    //8
-            SE.Add("surprise.dat");         //9
+            SE.Add(DEF.SE_ANS2);   //0
+            SE.Add(DEF.SE_ANS3);   //1
+            SE.Add(DEF.SE_BTN1);   //2
+            SE.Add(DEF.SE_JMP1);   //3
+            SE.Add(DEF.SE_JMP2);   //4
+            SE.Add(DEF.SE_DOWN);   //5
+            SE.Add(DEF.SE_PIII);   //6
+            SE.Add(DEF.SE_FIND);   //7
+            SE.Add(DEF.SE_BOMB);   //8
+            SE.Add(DEF.SE_DENN);   //9
             //--
-            SE.Add("Angel_chorus2.dat");    //10
-            SE.Add("cat1a.dat");            //11
-            SE.Add("powerup04.dat");        //12
-            SE.Add("full_laser.dat");       //13
-            SE.Add("giant_robot_attacking1.dat");   //14
-            SE.Add("damage7.dat");                  //15
-            SE.Add("Budda_small_bell.dat");         //16
-            SE.Add("running1_cut.dat");             //17
-            SE.Add("tableware_crash1.dat");         //18
-            SE.Add("siren1.dat");                   //19
+            SE.Add(DEF.SE_ANGL);   //10
+            SE.Add(DEF.SE_NYAA);   //11
+            SE.Add(DEF.SE_CHNC);   //12
+            SE.Add(DEF.SE_GAGA);   //13
+            SE.Add(DEF.SE_ZGAN);   //14
+            SE.Add(DEF.SE_DMG7);   //15
+            SE.Add(DEF.SE_TIIN);   //16
+            SE.Add(DEF.SE_ASHI);   //17
+            SE.Add(DEF.SE_PALI);   //18
+            SE.Add(DEF.SE_SLEN);   //19
             //--
-            SE.Add("button06.dat");                 //20
-            SE.Add("phone_vibration1.dat");                 //21
-            SE.Add("encounting.dat");                 //22
+            SE.Add(DEF.SE_BTN6);   //20
+            SE.Add(DEF.SE_VIB1);   //21
+            SE.Add(DEF.SE_BASH);   //22
 
-            SE.Add("select01.dat");             //23
-            SE.Add("jump08.dat");               //24
-            SE.Add("coin04.dat");               //25
-            SE.Add("swish1.dat");               //26
-            SE.Add("swish2.dat");               //27
-            SE.Add("cheers2.dat");               //28
+            SE.Add(DEF.SE_SEL1);   //23
+            SE.Add(DEF.SE_JMP3);   //24
+            SE.Add(DEF.SE_CON4);   //25
+            SE.Add(DEF.SE_KAZE);   //26
+            SE.Add(DEF.SE_PITA);   //27
+            SE.Add(DEF.SE_WAAA);   //28
         }
 
         //ゲーム進行状態の初期化

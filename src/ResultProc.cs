@@ -142,7 +142,7 @@ namespace RenreRa
 			imgBG = Image.FromFile("data/result/bg[" + iTemp.ToString("0") + "].dat");
 
 			//BGM再生
-			BGM.Play("okasy.dat");
+			BGM.Play(DEF.BGM_GAME);
 			
 			//モード
 			Init_Mode();
@@ -373,7 +373,7 @@ namespace RenreRa
 				// instead of white.
 				Const.Set_ResultOption(0);
 				Timer_Now.Set_Timer(Const.Get_ResultScore());
-				SE.Play("surprise.dat");
+				SE.Play(DEF.SE_DENN);
 			}
 		}
 		private void View_Pre(Graphics g)
@@ -411,16 +411,16 @@ namespace RenreRa
 				if (Get_Timer() == 30 * 2)
 				{
 					Set_Record(true);
-					SE.Play("Crrect_answer3.dat");
+					SE.Play(DEF.SE_ANS3);
 				}
 				else if (Get_Timer() == 37)
 				{
-					SE.Play("cheers2.dat");
+					SE.Play(DEF.SE_WAAA);
 				}
 			}
 			else if (Get_Timer() == 35 * 2)
 			{
-				SE.Play("cheers2.dat");
+				SE.Play(DEF.SE_WAAA);
 			}
 
 			if (Get_Timer() <= 0)
@@ -451,7 +451,7 @@ namespace RenreRa
 
 			Init_Select();
 
-			SE.Play("Crrect_answer3.dat");
+			SE.Play(DEF.SE_ANS3);
 			
 			Set_Timer(20);
 		}
@@ -461,7 +461,7 @@ namespace RenreRa
 
 			if (Get_Timer() == 1)
 			{
-				SE.Play("cheers2.dat");
+				SE.Play(DEF.SE_WAAA);
 			}
 
 			if (Get_Timer() <= 0)
@@ -579,7 +579,7 @@ namespace RenreRa
 		{
 			Set_Mode(3);
 			Init_Select();
-			SE.Play("coin04.dat");
+			SE.Play(DEF.SE_CON4);
 		}
 
 		private void Meas_Replay()
@@ -589,7 +589,7 @@ namespace RenreRa
 				if (Check_Select() == false)
 				{
 					Set_Select(true);
-					SE.Play("button01a.dat");
+					SE.Play(DEF.SE_BTN1);
 				}
 			}
 			else if (Key.Check(DEF.KEY_RIGHT) == 1)
@@ -597,7 +597,7 @@ namespace RenreRa
 				if (Check_Select() == true)
 				{
 					Set_Select(false);
-					SE.Play("button01a.dat");
+					SE.Play(DEF.SE_BTN1);
 				}
 			}
 
@@ -608,7 +608,7 @@ namespace RenreRa
 				if (Check_Select() == true)
 				{
 					Const.G_Key.Save_Replay();
-					SE.Play("Crrect_answer3.dat");
+					SE.Play(DEF.SE_ANS3);
 				}
 
 				Const.G_Key.Set_RepFlag(false);
@@ -695,13 +695,13 @@ namespace RenreRa
 				if (Key.Check(DEF.KEY_UP) == 1)
 				{
 					Menu.Up_Pause();
-					SE.Play("button01a.dat");
+					SE.Play(DEF.SE_BTN1);
 				}
 				//、下
 				else if (Key.Check(DEF.KEY_DOWN) == 1)
 				{
 					Menu.Down_Pause();
-					SE.Play("button01a.dat");
+					SE.Play(DEF.SE_BTN1);
 				}
 				
 				//決定ボタン
