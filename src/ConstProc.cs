@@ -79,7 +79,7 @@ namespace RenreRa
         {
             // Setting the state also raises bChangeFlag, so the first state is reported as a
             // change.
-            this.Set_GameState(200);
+            this.Set_GameState(DEF.GAME_OP);
         }
 
         #endregion

@@ -72,33 +72,33 @@ namespace RenreRa
                 if (Const.Get_GameSub() < 0)
                 {
                     Const.Set_GameState(DEF.GAME_TITLE);
-                    Const.Set_GameSub(3);
+                    Const.Set_GameSub(DEF.T_DEBUG);
                 }
-                else if (Const.Get_GameSub() == 1)
+                else if (Const.Get_GameSub() == DEF.GAME_DEMO_AFTER_1)
                 {
                     Const.Set_GameState(DEF.GAME_TITLE);
-                    Const.Set_GameSub(7);
+                    Const.Set_GameSub(DEF.T_OMAKE);
                 }
-                else if (Const.Get_GameSub() == 2)
+                else if (Const.Get_GameSub() == DEF.GAME_DEMO_AFTER_2)
                 {
                     Const.Set_GameState(DEF.GAME_TITLE);
-                    Const.Set_GameSub(11);
+                    Const.Set_GameSub(DEF.T_OMAKE_2);
                 }
                 else if (Const.Get_GameSub() % 10 == 0)
                 {
                     Const.Set_GameState(DEF.GAME_GAMESTART);
-                    Const.Set_GameSub(0);
+                    Const.Set_GameSub(DEF.G_MODE_NORMAL);
                 }
                 else
                 {
                     Const.Set_GameState(DEF.GAME_RSLT);
                     if (Const.Check_Max_World() == true)
                     {
-                        Const.Set_GameSub(11);
+                        Const.Set_GameSub(DEF.R_E);
                     }
                     else
                     {
-                        Const.Set_GameSub(10);
+                        Const.Set_GameSub(DEF.R_S);
                     }
                 }
             }

@@ -575,22 +575,22 @@ namespace RenreRa
 
 		private void Load_Retry()
 		{
-			Const.Set_GameState(50);
+			Const.Set_GameState(DEF.GAME_GAMESTART);
 		}
 
 		private void Load_StageSelect()
 		{
-			Const.Set_GameState(0);
+			Const.Set_GameState(DEF.GAME_TITLE);
 			switch (Get_Mode())
 			{
 				case 1:
 				{
-					Const.Set_GameSub(13);
+					Const.Set_GameSub(DEF.T_STG_T);
 					break;
 				}
 				default:
 				{
-					Const.Set_GameSub(0);
+					Const.Set_GameSub(DEF.T_STAGE);
 					break;
 				}
 			}
@@ -598,8 +598,8 @@ namespace RenreRa
 
 		private void Load_Title()
 		{
-			Const.Set_GameState(0);
-			Const.Set_GameSub(1);
+			Const.Set_GameState(DEF.GAME_TITLE);
+			Const.Set_GameSub(DEF.T_TITLE);
 		}
 
 		private void Play_BGM()
@@ -1376,8 +1376,8 @@ namespace RenreRa
 			//リプレイ
 			if ((Get_Mode() == 2) && (!G_Key.Check_Replay()))
 			{
-				Const.Set_GameState(0);
-				Const.Set_GameSub(6);
+				Const.Set_GameState(DEF.GAME_TITLE);
+				Const.Set_GameSub(DEF.T_REPLAY);
 				Set_State(2);
 				return;
 			}
@@ -3158,8 +3158,8 @@ namespace RenreRa
 			{
 				case 2:
 				{
-					Const.Set_GameState(0);
-					Const.Set_GameSub(6);
+					Const.Set_GameState(DEF.GAME_TITLE);
+					Const.Set_GameSub(DEF.T_REPLAY);
 					break;
 				}
 				default:
@@ -3324,21 +3324,21 @@ namespace RenreRa
 				{
 					case 0:
 					{
-						Const.Set_GameState(10);
+						Const.Set_GameState(DEF.GAME_DEMO);
 						// Story mode goes on to a per-world scene, with number world*10+5.
 						Const.Set_GameSub(Const.Get_World() * 10 + 5);
 						break;
 					}
 					case 2:
 					{
-						Const.Set_GameState(0);
-						Const.Set_GameSub(6);
+						Const.Set_GameState(DEF.GAME_TITLE);
+						Const.Set_GameSub(DEF.T_REPLAY);
 						break;
 					}
 					default:
 					{
-						Const.Set_GameState(100);
-						Const.Set_GameSub(12);
+						Const.Set_GameState(DEF.GAME_RSLT);
+						Const.Set_GameSub(DEF.R_T);
 						break;
 					}
 				}
@@ -3451,8 +3451,8 @@ namespace RenreRa
 			{
 				case 2:
 				{
-					Const.Set_GameState(0);
-					Const.Set_GameSub(6);
+					Const.Set_GameState(DEF.GAME_TITLE);
+					Const.Set_GameSub(DEF.T_REPLAY);
 					break;
 				}
 				default:

@@ -422,19 +422,19 @@ namespace RenreRa
             switch (Const.Get_GameState())
             {
                 //オープニング
-                case 200:  CCalc = new OpProc(); break;
+                case DEF.GAME_OP: CCalc = new OpProc(); break;
 
                 //タイトル
-                case 0:     CCalc = new TitleProc(); break;
+                case DEF.GAME_TITLE: CCalc = new TitleProc(); break;
 
                 //デモプレイ
-                case 10:    CCalc = new DemoProc(); break;
+                case DEF.GAME_DEMO: CCalc = new DemoProc(); break;
 
                 //ゲーム
-                case 50:    CCalc = new GameStartProc(); break;
+                case DEF.GAME_GAMESTART: CCalc = new GameStartProc(); break;
 
                 //スコア
-                case 100:    CCalc = new ResultProc(); break;
+                case DEF.GAME_RSLT: CCalc = new ResultProc(); break;
             }
 
             // CCalc.Init runs before OK_GameState marks the switch as done.

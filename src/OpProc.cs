@@ -48,8 +48,8 @@ namespace RenreRa
             else if(Get_Timer() <= 0)
             {
                 // Hands over to the title scene (state 0) with sub state 1.
-                Const.Set_GameState(0);
-                Const.Set_GameSub(1);
+                Const.Set_GameState(DEF.GAME_TITLE);
+                Const.Set_GameSub(DEF.T_TITLE);
 
                 return;
             }            

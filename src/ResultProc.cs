@@ -667,11 +667,11 @@ namespace RenreRa
 
 			// GameSub 12 and 11 get their own menu states (4 and 3); every other value uses state
 			// 2. Meas_Idle switches on the same GameSub values.
-			if (Const.Get_GameSub() == 12)
+			if (Const.Get_GameSub() == DEF.R_T)
 			{
 				Menu.Set_State(4);
 			}
-			else if (Const.Get_GameSub() == 11)
+			else if (Const.Get_GameSub() == DEF.R_E)
 			{
 				Menu.Set_State(3);
 			}
@@ -712,30 +712,30 @@ namespace RenreRa
 					switch (Menu.Get_Pause())
 					{
 						case 0:
-							if (Const.Get_GameSub() == 12)
+							if (Const.Get_GameSub() == DEF.R_T)
 							{
 								//OMAKEを終了
-								Const.Set_GameState(50);
-								Const.Set_GameSub(1);
+								Const.Set_GameState(DEF.GAME_GAMESTART);
+								Const.Set_GameSub(DEF.G_MODE_TIMEAT);
 							}
-							else if (Const.Get_GameSub() == 11)
+							else if (Const.Get_GameSub() == DEF.R_E)
 							{
 								//TITLEに復帰
-								Const.Set_GameState(0);
-								Const.Set_GameSub(1);
+								Const.Set_GameState(DEF.GAME_TITLE);
+								Const.Set_GameSub(DEF.T_TITLE);
 							}
 							else
 							{
 								//次の巻
 								Const.Next_World();
-								Const.Set_GameState(10);
+								Const.Set_GameState(DEF.GAME_DEMO);
 								// Set after Next_World, so the stage index follows the world that
 								// was just advanced to, e.g. world 3 gives 30.
 								Const.Set_GameSub(Const.Get_World() * 10);
 							}
 							break;
 						case 1:
-							if (Const.Get_GameSub() == 11)
+							if (Const.Get_GameSub() == DEF.R_E)
 							{
 								// Posting leaves the menu and returns to wait with a zeroed timer;
 								// with no reports or replay left, it goes straight back to the
@@ -747,15 +747,15 @@ namespace RenreRa
 							else
 							{
 								//TITLEに復帰
-								Const.Set_GameState(0);
+								Const.Set_GameState(DEF.GAME_TITLE);
 
-								Const.Set_GameSub(Const.Get_GameSub() == 12 ? 13 : 0);
+								Const.Set_GameSub(Const.Get_GameSub() == DEF.R_T ? DEF.T_STG_T : DEF.T_STAGE);
 							}
 							break;
 						case 2:
 							//TITLEに復帰
-							Const.Set_GameState(0);
-							Const.Set_GameSub(1);
+							Const.Set_GameState(DEF.GAME_TITLE);
+							Const.Set_GameSub(DEF.T_TITLE);
 							break;
 						case 3:
 							Load_Wait();
