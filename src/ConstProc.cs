@@ -145,7 +145,7 @@ namespace RenreRa
             // ファイルが無い場合
             if (!File.Exists(sReplayFile))
             {
-                MessageBox.Show("ファイルが存在しません。", "エラー");
+                MessageBox.Show("ファイルが存在しません。", DEF.ERR_H_ERR);
                 return bOK;
             }
 
@@ -155,13 +155,13 @@ namespace RenreRa
             // version times 100.
             if (reader.Length != 144019 || reader[0] > this.Max_World())
             {
-                MessageBox.Show("選択されたファイルが不正です。", "エラー");
+                MessageBox.Show("選択されたファイルが不正です。", DEF.ERR_H_ERR);
                 return bOK;
             }
 
             // リプレイの有効確認
-            int To = 102;
-            int Ro = 100;
+            int To = DEF.VER_REP_MAX;
+            int Ro = DEF.VER_REP_MIN;
             int Rv = reader[1];
 
             // Versions from 100 to 102 are accepted, shown to the player as 1.00 to 2 decimals
@@ -175,7 +175,7 @@ namespace RenreRa
                 sLog += "\n再生可能：ver.";
                 sLog += this.Get_Version(Ro) + " ≦ [version] ≦ ver." + this.Get_Version(To);
 
-                MessageBox.Show(sLog, "エラー");
+                MessageBox.Show(sLog, DEF.ERR_H_ERR);
                 return bOK;
             }
 
@@ -185,7 +185,7 @@ namespace RenreRa
                 String sLog;
                 sLog = this.Get_SubNumber(world) + "は未クリアです。";
 
-                MessageBox.Show(sLog, "エラー");
+                MessageBox.Show(sLog, DEF.ERR_H_ERR);
                 return bOK;
             }
 
@@ -455,7 +455,7 @@ namespace RenreRa
         /* バージョン */
         public String Get_Title()
         {
-            return ("怪盗レオン ver." + this.Get_Version(102));
+            return ("怪盗レオン ver." + this.Get_Version(DEF.VERSION));
         }
         public String Get_Version(int ver)
         {
@@ -508,7 +508,7 @@ namespace RenreRa
         }
         public String Now_SubComment()
         {
-            if (!this.Check_NowOption(1))
+            if (!this.Check_NowOption(DEF.SAVE_MEDAL_GET))
             {
                 return this.Now_SubComment_A();
             }
@@ -758,27 +758,27 @@ namespace RenreRa
         /* オプションからコンプリートを見る */
         public Boolean Check_CompleteWorld(int index)
         {
-            // Complete means cleared and holding all four medal bits: 0x40000000, 0x20000000,
-            // 0x10000000 and 0x01.
+            // Complete means cleared and holding all four medal bits: SAVE_NOMIS, SAVE_SPEED,
+            // SAVE_MEDAL and SAVE_MEDAL_GET.
             Boolean bTrue = true;
 
             if (!this.Check_ClearWorld(index))
             {
                 bTrue = false;
             }
-            if (this.Check_OptionList(index, 0x40000000) == false)
+            if (this.Check_OptionList(index, DEF.SAVE_NOMIS) == false)
             {
                 bTrue = false;
             }
-            if (this.Check_OptionList(index, 0x20000000) == false)
+            if (this.Check_OptionList(index, DEF.SAVE_SPEED) == false)
             {
                 bTrue = false;
             }
-            if (this.Check_OptionList(index, 0x10000000) == false)
+            if (this.Check_OptionList(index, DEF.SAVE_MEDAL) == false)
             {
                 bTrue = false;
             }
-            if (this.Check_OptionList(index, 0x01) == false)
+            if (this.Check_OptionList(index, DEF.SAVE_MEDAL_GET) == false)
             {
                 bTrue = false;
             }
@@ -825,7 +825,7 @@ namespace RenreRa
         {
             // Times are counted in frames at 30 fps. For example, chapter 4 is 150 seconds, or
             // 4500 frames.
-            int fps = 30;
+            int fps = DEF.FPS;
             int sec = 60;
             int[] np = new int[] { 
 				sec,	//00
@@ -873,10 +873,10 @@ namespace RenreRa
             int iMedalCount = 0;
 
             int[] ist = new int[] {
-				(int)0x40000000,
-				(int)0x20000000,
-				(int)0x10000000,
-				(int)0x01,
+				DEF.SAVE_NOMIS,
+				DEF.SAVE_SPEED,
+				DEF.SAVE_MEDAL,
+				DEF.SAVE_MEDAL_GET,
 			};
 
             for (int n = 0; n < (this.Max_World() + 1); n++)
@@ -931,14 +931,14 @@ namespace RenreRa
                 // Set_IntData is its exact inverse.
                 plusNum += data[(num * 4) + (i)] << (8 * (i));
             }
-            plusNum ^= 0x7F804639;
+            plusNum ^= DEF.SAVE_SECRET;
 
             return plusNum;
         }
 
         private void Set_IntData(int num, ref byte[] data, int val)
         {
-            int tempNum = (val ^ 0x7F804639);
+            int tempNum = (val ^ DEF.SAVE_SECRET);
             for (int i = 0; i < 4; i++)
             {
                 byte byteVal = (byte)(tempNum >> (8 * (i)) & 0xFF);
@@ -952,7 +952,7 @@ namespace RenreRa
             Boolean bLoad = false;
 
             // セーブデータ チェック
-            String sFilename = ("save.dat");
+            String sFilename = DEF.SAVE_FILE;
             if (!File.Exists(sFilename))
             {
                 return bLoad;
@@ -1008,7 +1008,7 @@ namespace RenreRa
         public Boolean Save_Data()
         {
             Boolean bLoad = false;
-            String sFilename = ("save.dat");
+            String sFilename = DEF.SAVE_FILE;
 
             // ワールドの数
             int iWorld = (this.Max_World() + 1);

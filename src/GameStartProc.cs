@@ -3359,35 +3359,35 @@ namespace RenreRa
 
 			if (Const.Check_NowSpeedStar(tVal))
 			{
-				if (!Const.Check_NowOption(536870912))
+				if (!Const.Check_NowOption(DEF.SAVE_SPEED))
 				{
-					opVal |= 536870912;
+					opVal |= DEF.SAVE_SPEED;
 				}
-				Const.Add_NowOption(536870912);
+				Const.Add_NowOption(DEF.SAVE_SPEED);
 			}
 			if (Check_NoMiss())
 			{
-				if (!Const.Check_NowOption(1073741824))
+				if (!Const.Check_NowOption(DEF.SAVE_NOMIS))
 				{
-					opVal |= 1073741824;
+					opVal |= DEF.SAVE_NOMIS;
 				}
-				Const.Add_NowOption(1073741824);
+				Const.Add_NowOption(DEF.SAVE_NOMIS);
 			}
 			if (Get_Medal() == 2)
 			{
-				if (!Const.Check_NowOption(268435456))
+				if (!Const.Check_NowOption(DEF.SAVE_MEDAL))
 				{
-					opVal |= 268435456;
+					opVal |= DEF.SAVE_MEDAL;
 				}
-				Const.Add_NowOption(268435456);
+				Const.Add_NowOption(DEF.SAVE_MEDAL);
 			}
 			if (Check_Opt1())
 			{
-				if (!Const.Check_NowOption(1))
+				if (!Const.Check_NowOption(DEF.SAVE_MEDAL_GET))
 				{
-					opVal |= 1;
+					opVal |= DEF.SAVE_MEDAL_GET;
 				}
-				Const.Add_NowOption(1);
+				Const.Add_NowOption(DEF.SAVE_MEDAL_GET);
 			}
 			Const.Set_ResultOption(opVal);
 
@@ -3397,12 +3397,12 @@ namespace RenreRa
 			bool bNew2 = (Const.Get_World() == 7) && !Const.Check_NowClearWorld();
 			if (bNew1)
 			{
-				reVal = reVal | 64 | 128;
+				reVal = reVal | DEF.REPORT_TIMEATTACK | DEF.REPORT_MEDAL;
 			}
 			if (bNew2)
 			{
 				//ed
-				reVal = reVal | 1 | 2 | 4;
+				reVal = reVal | DEF.REPORT_STORYEND | DEF.REPORT_OMAKE | DEF.REPORT_SUPERREPLAY;
 			}
 
 			bool aGall = Const.Check_Gallery();
@@ -3411,7 +3411,7 @@ namespace RenreRa
 				if ((!bGall && Const.Check_AllClearWorld()) || bNew2)
 				{
 					//フラワーギャラリー
-					reVal |= 8;
+					reVal |= DEF.REPORT_GALLERY;
 				}
 			}
 			bool bAllComp2 = Const.Check_AllCompleteWorld();
@@ -3420,7 +3420,7 @@ namespace RenreRa
 				if (bAllComp2)
 				{
 					//ゴールデンフラワー
-					reVal = reVal | 16 | 32;
+					reVal = reVal | DEF.REPORT_SOUNDTEST | DEF.REPORT_COMPLETE;
 				}
 			}
 

@@ -31,7 +31,7 @@ namespace RenreRa
 		/// <summary>
 		/// Each key records 9001 frames.
 		/// </summary>
-		public int Len_Replay(){return 9001;}
+		public int Len_Replay(){return DEF.SIZE_REP;}
 		public void Set_RepFlag(bool In_bVal){bRepFlag = In_bVal;}
 		public bool Check_Replay(){return bRepFlag;}
 		/// <summary>
@@ -40,7 +40,7 @@ namespace RenreRa
 		public void Save_Replay()
 		{
 			int stage = Const.Get_World();
-			int version = 102;
+			int version = DEF.VERSION;
 			if(!Check_Replay()){	return;	}//リプレイ記録に回していなければスルー
 			// Cleared before writing, so at most one save happens per Init.
 			Set_RepFlag(false);//リプレイ応回すスイッチをOFFに
@@ -50,7 +50,7 @@ namespace RenreRa
 			// skipped below.
 			for(int i=0;i<1000;i++)
 			{
-				path = "replay/rep_ver"+version.ToString("000")+"_stage"+(stage+1).ToString("00")+"_"+DateTime.Now.ToString("yyMMdd_HHmmss")+"_"+i.ToString("000")+".replay";
+				path = "replay/rep_ver"+version.ToString("000")+"_stage"+(stage+1).ToString("00")+"_"+DateTime.Now.ToString("yyMMdd_HHmmss")+"_"+i.ToString("000")+DEF.FILE_REP;
 				if(!File.Exists(path)){	break;	}//同名のリプレイが存在しなければ保存
 			}
 			if(File.Exists(path)){	return;	}//同名のリプレイが存在していたら場合はスルー

@@ -539,7 +539,7 @@ namespace RenreRa
                 if (fileName.Length != 1) return; //(1)
                 if (!File.Exists(fileName[0])) return; //(2)
                 // The extension is compared as an exact string, so ".REPLAY" is refused.
-                if (Path.GetExtension(fileName[0]) != ".replay") return; //(3)
+                if (Path.GetExtension(fileName[0]) != DEF.FILE_REP) return; //(3)
 
                 e.Effect = DragDropEffects.Copy;
             }

@@ -22,7 +22,7 @@ namespace RenreRa
             // while the first still holds it.
             if (mu.WaitOne(0, false) == false)
             {
-                MessageBox.Show("【怪盗レオン】は既に起動しています。", "エラー");
+                MessageBox.Show(DEF.ERR_M_MULTIOPEN, DEF.ERR_H_ERR);
                 return;
             }
 
@@ -65,11 +65,11 @@ namespace RenreRa
                 Time2 = (int)sp.ElapsedMilliseconds - Time;
                 
                 //フレームレートの調整
-                if (Time2 < 33)
+                if (Time2 < DEF.WAIT)
                 {
                     // Only the time left in the 33 ms is slept, so the game speed stays the same
                     // on faster machines.
-                    Thread.Sleep(33 - Time2);
+                    Thread.Sleep(DEF.WAIT - Time2);
                 }
 
                 //次の読み込みのために準備
@@ -78,7 +78,7 @@ namespace RenreRa
                 if (mp.Created)
                 {
                     // A frame that took 33 ms or more skips drawing, so the updates can catch up.
-                    if (Time2 < 33)
+                    if (Time2 < DEF.WAIT)
                     {
                         mp.View();      //表示
                     }

@@ -91,14 +91,14 @@ namespace RenreRa
 			// so 128 is announced before 64, then 1, 2, 4, 8, 32, 16.
 			int[] iRep = new int[]
 			{
-				128,
-				64,
-				1,
-				2,
-				4,
-				8,
-				32,
-				16
+				DEF.REPORT_MEDAL,
+				DEF.REPORT_TIMEATTACK,
+				DEF.REPORT_STORYEND,
+				DEF.REPORT_OMAKE,
+				DEF.REPORT_SUPERREPLAY,
+				DEF.REPORT_GALLERY,
+				DEF.REPORT_COMPLETE,
+				DEF.REPORT_SOUNDTEST
 			};
 
 			for (int i = 0; i < iRep.Length; i++)
@@ -277,11 +277,11 @@ namespace RenreRa
 			int iR = 25;
 			int iG = 32;
 
-			if (Check_View_Stage_Medal_White(0x20000000))
+			if (Check_View_Stage_Medal_White(DEF.SAVE_SPEED))
 			{
 				g.FillEllipse(Brushes.White, iX, iY, iR, iR);
 			}
-			else if (Check_View_Stage_Medal_Color(0x20000000))
+			else if (Check_View_Stage_Medal_Color(DEF.SAVE_SPEED))
 			{
 				g.FillEllipse(Brushes.Aqua, iX, iY, iR, iR);
 			}
@@ -292,11 +292,11 @@ namespace RenreRa
 			g.DrawEllipse(Pens.Orange, iX, iY, iR, iR);
 			iX += iG;
 
-			if (Check_View_Stage_Medal_White(0x40000000))
+			if (Check_View_Stage_Medal_White(DEF.SAVE_NOMIS))
 			{
 				g.FillEllipse(Brushes.White, iX, iY, iR, iR);
 			}
-			else if (Check_View_Stage_Medal_Color(0x40000000))
+			else if (Check_View_Stage_Medal_Color(DEF.SAVE_NOMIS))
 			{
 				g.FillEllipse(Brushes.Green, iX, iY, iR, iR);
 			}
@@ -307,11 +307,11 @@ namespace RenreRa
 			g.DrawEllipse(Pens.Orange, iX, iY, iR, iR);
 			iX += iG;
 
-			if (Check_View_Stage_Medal_White(0x10000000))
+			if (Check_View_Stage_Medal_White(DEF.SAVE_MEDAL))
 			{
 				g.FillEllipse(Brushes.White, iX, iY, iR, iR);
 			}
-			else if (Check_View_Stage_Medal_Color(0x10000000))
+			else if (Check_View_Stage_Medal_Color(DEF.SAVE_MEDAL))
 			{
 				g.FillEllipse(Brushes.Yellow, iX, iY, iR, iR);
 			}
@@ -322,11 +322,11 @@ namespace RenreRa
 			g.DrawEllipse(Pens.Orange, iX, iY, iR, iR);
 			iX += iG;
 
-			if (Check_View_Stage_Medal_White(1))
+			if (Check_View_Stage_Medal_White(DEF.SAVE_MEDAL_GET))
 			{
 				g.FillEllipse(Brushes.White, iX, iY, iR, iR);
 			}
-			else if (Check_View_Stage_Medal_Color(1))
+			else if (Check_View_Stage_Medal_Color(DEF.SAVE_MEDAL_GET))
 			{
 				g.FillEllipse(Brushes.Red, iX, iY, iR, iR);
 			}
@@ -492,14 +492,14 @@ namespace RenreRa
 
 			switch (Get_Report())
 			{
-				case 1:
+				case DEF.REPORT_STORYEND:
 					sList = new string[]
 					{
 						"ストーリーモードをクリアしました！",
 						"おめでとうございます！"
 					};
 					break;
-				case 2:
+				case DEF.REPORT_OMAKE:
 					sList = new string[]
 					{
 						"【OMAKE】が解放されました！",
@@ -507,7 +507,7 @@ namespace RenreRa
 						"コレクションを手に入れよう！"
 					};
 					break;
-				case 4:
+				case DEF.REPORT_SUPERREPLAY:
 					sList = new string[]
 					{
 						"【倍速】でリプレイを",
@@ -515,7 +515,7 @@ namespace RenreRa
 						"目にも留まらぬ速さで駆け抜けるぞ！"
 					};
 					break;
-				case 8:
+				case DEF.REPORT_GALLERY:
 					sList = new string[]
 					{
 						"【ギャラリー】が解放されました！",
@@ -523,7 +523,7 @@ namespace RenreRa
 						"（【OMAKE】から確認できます）"
 					};
 					break;
-				case 16:
+				case DEF.REPORT_SOUNDTEST:
 					sList = new string[]
 					{
 						"【サウンドテスト】が解放されました！",
@@ -531,7 +531,7 @@ namespace RenreRa
 						"（【OMAKE】から確認できます）"
 					};
 					break;
-				case 32:
+				case DEF.REPORT_COMPLETE:
 					sList = new string[]
 					{
 						"すべての【怪盗メダル】を集めました！",
@@ -539,7 +539,7 @@ namespace RenreRa
 						"これで貴方も、立派な怪盗です！"
 					};
 					break;
-				case 64:
+				case DEF.REPORT_TIMEATTACK:
 					sList = new string[]
 					{
 						"【タイムアタック】が解放されました！",
@@ -547,7 +547,7 @@ namespace RenreRa
 						"（怪盗メダルの条件も確認できます）"
 					};
 					break;
-				case 128:
+				case DEF.REPORT_MEDAL:
 					sList = new string[]
 					{
 						"【怪盗メダル】を集めよう！",
