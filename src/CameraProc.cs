@@ -154,7 +154,7 @@ namespace RenreRa
         /* 初期化 */
         public void Init_Mode()
         {
-            this.Set_Mode(0x00);
+            this.Set_Mode(DEF.CAM_MODE1);
         }
 
         /* カメラモード変更 */
@@ -163,11 +163,11 @@ namespace RenreRa
             // Only modes 0 and 1 toggle. Any other value stays unchanged.
             switch (this.Get_Mode())
             {
-                case 0x00:
-                    this.Set_Mode(0x01);
+                case DEF.CAM_MODE1:
+                    this.Set_Mode(DEF.CAM_MODE2);
                     break;
-                case 0x01:
-                    this.Set_Mode(0x00);
+                case DEF.CAM_MODE2:
+                    this.Set_Mode(DEF.CAM_MODE1);
                     break;
             }
         }

@@ -508,7 +508,7 @@ namespace RenreRa
         }
         public String Now_SubComment()
         {
-            if (!this.Check_NowOption(DEF.SAVE_MEDAL_GET))
+            if (!this.Check_NowOption(DEF.SAVE_OTHE1))
             {
                 return this.Now_SubComment_A();
             }
@@ -759,7 +759,7 @@ namespace RenreRa
         public Boolean Check_CompleteWorld(int index)
         {
             // Complete means cleared and holding all four medal bits: SAVE_NOMIS, SAVE_SPEED,
-            // SAVE_MEDAL and SAVE_MEDAL_GET.
+            // SAVE_MEDAL and SAVE_OTHE1.
             Boolean bTrue = true;
 
             if (!this.Check_ClearWorld(index))
@@ -778,7 +778,7 @@ namespace RenreRa
             {
                 bTrue = false;
             }
-            if (this.Check_OptionList(index, DEF.SAVE_MEDAL_GET) == false)
+            if (this.Check_OptionList(index, DEF.SAVE_OTHE1) == false)
             {
                 bTrue = false;
             }
@@ -876,7 +876,7 @@ namespace RenreRa
 				DEF.SAVE_NOMIS,
 				DEF.SAVE_SPEED,
 				DEF.SAVE_MEDAL,
-				DEF.SAVE_MEDAL_GET,
+				DEF.SAVE_OTHE1,
 			};
 
             for (int n = 0; n < (this.Max_World() + 1); n++)

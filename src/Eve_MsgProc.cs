@@ -35,7 +35,7 @@ namespace RenreRa
 
         private void Init_Pos()
         {
-            Update_Pos(2);
+            Update_Pos(DEF.E_MSG_POS_D);
         }
         /// <summary>
         /// Only states 0, 1 and 2 set Y (0, 150, 300). Any other value keeps the old Y but still
@@ -47,15 +47,15 @@ namespace RenreRa
 
             switch (state)
             {
-                case 0:
+                case DEF.E_MSG_POS_U:
                     Set_PY(0);
                     break;
 
-                case 1:
+                case DEF.E_MSG_POS_M:
                     Set_PY(150);
                     break;
 
-                case 2:
+                case DEF.E_MSG_POS_D:
                     Set_PY(300);
                     break;
             }

@@ -188,7 +188,7 @@ namespace RenreRa
 
 		public void Init_Medal()
 		{
-			Set_Medal(0);
+			Set_Medal(DEF.SAVE_MEDAL_NONE);
 		}
 
 		public void Set_Opt1(bool In_bVal)
@@ -421,27 +421,27 @@ namespace RenreRa
 				case 0:
 				{
 					Player = new Game_PlayerProc[1];
-					Player[0] = new Game_PlayerProc(1);
+					Player[0] = new Game_PlayerProc(DEF.P_LEON);
 					break;
 				}
 				case 5:
 				{
 					Player = new Game_PlayerProc[1];
-					Player[0] = new Game_PlayerProc(0);
+					Player[0] = new Game_PlayerProc(DEF.P_TGMI);
 					break;
 				}
 				case 6:
 				{
 					Player = new Game_PlayerProc[1];
-					Player[0] = new Game_PlayerProc(1);
+					Player[0] = new Game_PlayerProc(DEF.P_LEON);
 					Player[0].Set_JumpMaxCount(2);
 					break;
 				}
 				default:
 				{
 					Player = new Game_PlayerProc[2];
-					Player[0] = new Game_PlayerProc(0);
-					Player[1] = new Game_PlayerProc(1);
+					Player[0] = new Game_PlayerProc(DEF.P_TGMI);
+					Player[1] = new Game_PlayerProc(DEF.P_LEON);
 					break;
 				}
 			}
@@ -470,7 +470,7 @@ namespace RenreRa
 			G_Key = new Game_KeyProc(Check_Operate());
 			// In replay mode the operate style comes from the loaded replay, overriding
 			// Init_Operate, so playback uses the same control scheme it was recorded with.
-			if (Get_Mode() == 2)
+			if (Get_Mode() == DEF.G_MODE_REPLAY)
 			{
 				Set_Operate(G_Key.Load_Replay());
 			}
@@ -538,7 +538,7 @@ namespace RenreRa
 			int iHaving = -1;
 			for (int i = 0; i < Player.Length; i++)
 			{
-				if (Player[i].Check_CharaState(1))
+				if (Player[i].Check_CharaState(DEF.P_LEON))
 				{
 					iHaving = i;
 					Old_Color = Player[iHaving].Get_Color();
@@ -565,7 +565,7 @@ namespace RenreRa
 		{
 			switch (Get_Mode())
 			{
-				case 0:
+				case DEF.G_MODE_NORMAL:
 				{
 					Event.Load(100 + Const.Now_Stage());
 					break;
@@ -583,7 +583,7 @@ namespace RenreRa
 			Const.Set_GameState(DEF.GAME_TITLE);
 			switch (Get_Mode())
 			{
-				case 1:
+				case DEF.G_MODE_TIMEAT:
 				{
 					Const.Set_GameSub(DEF.T_STG_T);
 					break;
@@ -761,7 +761,7 @@ namespace RenreRa
 				Player[i].Reset();
 				Player[i].Set_Map(Stage.Get_Player_X(), Stage.Get_Player_Y());
 				Player[i].Add_PX(i * 20);
-				if (Player[i].Check_CharaState(1))
+				if (Player[i].Check_CharaState(DEF.P_LEON))
 				{
 					Player[i].Update_Color();
 				}
@@ -794,32 +794,32 @@ namespace RenreRa
 
 			switch (Get_State())
 			{
-				case 0:
+				case DEF.STG_PRE:
 				{
 					Meas_Pre();
 					break;
 				}
-				case 1:
+				case DEF.STG_MAIN:
 				{
 					Meas_Main();
 					break;
 				}
-				case 2:
+				case DEF.STG_POST:
 				{
 					Meas_Post();
 					break;
 				}
-				case 3:
+				case DEF.STG_MISS:
 				{
 					Meas_Miss();
 					break;
 				}
-				case 4:
+				case DEF.STG_GOAL:
 				{
 					Meas_Goal();
 					break;
 				}
-				case 5:
+				case DEF.STG_PAUSE:
 				{
 					Meas_Pause();
 					break;
@@ -869,7 +869,7 @@ namespace RenreRa
 				Bg.View_Siren(g);
 			}
 
-			if ((Get_State() == 1) && (!Event.Check_Event()))
+			if ((Get_State() == DEF.STG_MAIN) && (!Event.Check_Event()))
 			{
 				Player[Get_Camera()].View_Cur(g);
 				View_Map(g);
@@ -877,7 +877,7 @@ namespace RenreRa
 				string sVal = "";
 				switch (Get_Mode())
 				{
-					case 2:
+					case DEF.G_MODE_REPLAY:
 					{
 						sVal = "　ESC:リプレイを終了";
 						if (Const.Check_AllClearWorld())
@@ -909,11 +909,11 @@ namespace RenreRa
 				}
 				using (Font fnt8 = new Font("Meiryo", 8)) g.DrawString(sVal, fnt8, Brushes.White, 0, 0);
 
-				if (Player[Get_Camera()].Get_State() != 7)
+				if (Player[Get_Camera()].Get_State() != DEF.OBJ_EYE)
 				{
 					for (int i = 0; i < Player.Length; i++)
 					{
-						if (Player[i].Check_CharaState(1) && (i == Get_Camera()))
+						if (Player[i].Check_CharaState(DEF.P_LEON) && (i == Get_Camera()))
 						{
 							Player[i].View_Color(g);
 						}
@@ -942,7 +942,7 @@ namespace RenreRa
 				}
 
 				View_Timer_Option(g);
-				if (Get_Mode() == 2 && (Timer_Now.Get_Timer() % 30 < 15))
+				if (Get_Mode() == DEF.G_MODE_REPLAY && (Timer_Now.Get_Timer() % 30 < 15))
 				{
 					g.DrawString("リプレイ再生中", fnt20B, Brushes.Red, 320, 30, Const.Get_Center());
 
@@ -956,7 +956,7 @@ namespace RenreRa
 
 			Bg.View_Fade(g);
 
-			if ((Get_State() != 0) && (Get_State() != 2) && (!Event.Check_Event()))
+			if ((Get_State() != DEF.STG_PRE) && (Get_State() != DEF.STG_POST) && (!Event.Check_Event()))
 			{
 				View_Timer_Option(g);
 			}
@@ -965,7 +965,7 @@ namespace RenreRa
 			Menu.View(g);
 			Ready.View(g);
 
-			if ((Get_Timer() > 0) && (Get_State() == 0))
+			if ((Get_Timer() > 0) && (Get_State() == DEF.STG_PRE))
 			{
 				View_SubTitle(g);
 			}
@@ -1046,7 +1046,7 @@ namespace RenreRa
 			Brush shBrush = new SolidBrush(Color.FromArgb(alp, Color.Aqua));
 			for (int i = 0; i < Stage.Len_Switch(); i++)
 			{
-				if (Stage.Get_Switch(i) == 30)
+				if (Stage.Get_Switch(i) == DEF.MAP_SWITCH_A)
 				{
 					int tX = cX + (Stage.Get_S_X(i) - kX) / pn;
 					int tY = cY + (Stage.Get_S_Y(i) - kY) / pn;
@@ -1083,7 +1083,7 @@ namespace RenreRa
 				int tY = cY + (Player[i].Get_PY() - kY) / pn;
 				if ((sX < tX) && (tX < eX) && (sY < tY) && (tY < eY))
 				{
-					if (Player[i].Check_CharaState(1))
+					if (Player[i].Check_CharaState(DEF.P_LEON))
 					{
 						g.FillEllipse(Brushes.Blue, tX, tY, gw, gw);
 					}
@@ -1151,7 +1151,7 @@ namespace RenreRa
 
 			// The record time is shown in every mode except 0, and the option icons move down to
 			// make room.
-			if (Get_Mode() != 0)
+			if (Get_Mode() != DEF.G_MODE_NORMAL)
 			{
 				Timer_Rec.View_Timer(g);
 				sY += 30;
@@ -1180,7 +1180,7 @@ namespace RenreRa
 			g.DrawEllipse(Pens.Orange, sX, sY, wth, wth);
 			sX += dW;
 
-			if (Get_Medal() != 0)
+			if (Get_Medal() != DEF.SAVE_MEDAL_NONE)
 			{
 				g.FillEllipse(Brushes.Yellow, sX, sY, wth, wth);
 			}
@@ -1220,15 +1220,15 @@ namespace RenreRa
 		{
 			// A medal taken (1) but not carried through a goal is lost on restart. At a goal it
 			// becomes 2 and survives stage changes.
-			if (Get_Medal() == 1)
+			if (Get_Medal() == DEF.SAVE_MEDAL_GET)
 			{
-				Set_Medal(0);
+				Set_Medal(DEF.SAVE_MEDAL_NONE);
 			}
 
 			// Timer 0 and alpha 255 make Meas_Pre fade in from full cover before play starts.
 			Set_Timer(0);
 			Bg.Set_Alpha(255);
-			Set_State(0);
+			Set_State(DEF.STG_PRE);
 			Reset_Game();
 
 			if (Const.Check_Max_Stage())
@@ -1243,7 +1243,7 @@ namespace RenreRa
 
 			switch (Get_Mode())
 			{
-				case 0:
+				case DEF.G_MODE_NORMAL:
 				{
 					// Story mode holds the subtitle for 100 ticks. Meas_Pre starts fading only at
 					// 10 or below.
@@ -1269,7 +1269,7 @@ namespace RenreRa
 
 		private void Load_Main()
 		{
-			Set_State(1);
+			Set_State(DEF.STG_MAIN);
 			Set_Timer(0);
 		}
 
@@ -1291,7 +1291,7 @@ namespace RenreRa
 				// Normal play always runs exactly one step. Only replay mode (2) reads the speed
 				// keys.
 				int l = 1;
-				if (Get_Mode() == 2)
+				if (Get_Mode() == DEF.G_MODE_REPLAY)
 				{
 					Update_ReplaySpeed();
 					l += Get_ReplaySpeed();
@@ -1302,7 +1302,7 @@ namespace RenreRa
 				// miss, goal or replay end stops the remaining steps.
 				for (int i = 0; i < l; i++)
 				{
-					if (Get_State() == 1)
+					if (Get_State() == DEF.STG_MAIN)
 					{
 						Meas_Game();
 					}
@@ -1314,13 +1314,13 @@ namespace RenreRa
 		{
 			switch (Get_Mode())
 			{
-				case 0:
-				case 1:
+				case DEF.G_MODE_NORMAL:
+				case DEF.G_MODE_TIMEAT:
 				{
 					Update_Key_Normal();
 					break;
 				}
-				case 2:
+				case DEF.G_MODE_REPLAY:
 				{
 					Update_Key_Replay();
 					break;
@@ -1374,11 +1374,11 @@ namespace RenreRa
 			Update_SubTimer();
 
 			//リプレイ
-			if ((Get_Mode() == 2) && (!G_Key.Check_Replay()))
+			if ((Get_Mode() == DEF.G_MODE_REPLAY) && (!G_Key.Check_Replay()))
 			{
 				Const.Set_GameState(DEF.GAME_TITLE);
 				Const.Set_GameSub(DEF.T_REPLAY);
-				Set_State(2);
+				Set_State(DEF.STG_POST);
 				return;
 			}
 
@@ -1422,10 +1422,10 @@ namespace RenreRa
 			Stage.Meas();
 
 			//視点切り替え確定
-			if (Check_Camera() && (Player[Get_Camera()].Get_State() != 4) && (Player[Get_Camera()].Get_State() != 7) && (G_Key.Check(DEF.KEY_C) == 1))
+			if (Check_Camera() && (Player[Get_Camera()].Get_State() != DEF.OBJ_C_IDLE) && (Player[Get_Camera()].Get_State() != DEF.OBJ_EYE) && (G_Key.Check(DEF.KEY_C) == 1))
 			{
 				// The switch sound is skipped in state 5, but the view still changes.
-				if (Player[Get_Camera()].Get_State() != 5)
+				if (Player[Get_Camera()].Get_State() != DEF.OBJ_NYAA)
 				{
 					SE.Play(DEF.SE_BTN1);
 				}
@@ -1435,7 +1435,7 @@ namespace RenreRa
 			//色
 			for (int i = 0; i < Player.Length; i++)
 			{
-				if ((Get_Camera() == i) && Player[i].Check_CharaState(1))
+				if ((Get_Camera() == i) && Player[i].Check_CharaState(DEF.P_LEON))
 				{
 					//色の切り替え
 					Meas_Change_Color(i);
@@ -1463,9 +1463,9 @@ namespace RenreRa
 			{
 				// Medal 1 is upgraded to 2 only on a goal, which is what Meas_Goal_UpdateData
 				// scores.
-				if (Get_Medal() == 1)
+				if (Get_Medal() == DEF.SAVE_MEDAL_GET)
 				{
-					Set_Medal(2);
+					Set_Medal(DEF.SAVE_MEDAL_OK);
 				}
 				Post_Option();
 
@@ -1509,7 +1509,7 @@ namespace RenreRa
 			for (int i = 0; i < Player.Length; i++)
 			{
 				int iState = Get_CurrentState(Player[i], 0, 0);
-				if (iState != 10)
+				if (iState != DEF.MAP_GOAL)
 				{
 					bVal = false;
 					break;
@@ -1549,7 +1549,7 @@ namespace RenreRa
 						break;
 					}
 
-					if (Get_CurrentState(Player[i], 0, 0) == 254)
+					if (Get_CurrentState(Player[i], 0, 0) == DEF.MAP_LIMIT)
 					{
 						SE.Play(DEF.SE_DMG7);
 
@@ -1607,7 +1607,7 @@ namespace RenreRa
 				return bVal;
 			}
 
-			if (Get_CurrentState(Player[index], 0, 0) != 32)
+			if (Get_CurrentState(Player[index], 0, 0) != DEF.MAP_SWITCH_C)
 			{
 				return bVal;
 			}
@@ -1625,7 +1625,7 @@ namespace RenreRa
 			for (int i = 0; i < Stage.Len_Enemy(); i++)
 			{
 				//空き地ルール
-				if (Stage.Get_Enemy(i) == 53)
+				if (Stage.Get_Enemy(i) == DEF.MAP_ENEMY_3)
 				{
 					int sWX = Stage.Grid_E_X(i);
 					int sWY = Stage.Grid_E_Y(i) + 1;
@@ -1797,29 +1797,29 @@ namespace RenreRa
 		{
 			switch (Player[index].Get_State())
 			{
-				case 0:
-				case 1:
+				case DEF.OBJ_IDLE:
+				case DEF.OBJ_WALK:
 				{
 					Meas_Move_Graund(index);
 					break;
 				}
-				case 2:
-				case 3:
+				case DEF.OBJ_JUMP:
+				case DEF.OBJ_DOWN:
 				{
 					Meas_Move_Air(index);
 					break;
 				}
-				case 4:
+				case DEF.OBJ_C_IDLE:
 				{
 					Meas_Move_Color(index);
 					break;
 				}
-				case 7:
+				case DEF.OBJ_EYE:
 				{
 					Meas_Move_Camera(index);
 					break;
 				}
-				case 6:
+				case DEF.OBJ_ROPE:
 				{
 					Meas_Move_Rope(index);
 					break;
@@ -1855,17 +1855,17 @@ namespace RenreRa
 				int color = Player[index].Get_Color();
 				switch (color)
 				{
-					case 5:
+					case DEF.COL_F00:
 					{
 						Player[index].Change_Blue();
 						break;
 					}
-					case 3:
+					case DEF.COL_0F0:
 					{
 						Player[index].Change_Red();
 						break;
 					}
-					case 2:
+					case DEF.COL_00F:
 					{
 						Player[index].Change_Green();
 						break;
@@ -1879,17 +1879,17 @@ namespace RenreRa
 				int color = Player[index].Get_Color();
 				switch (color)
 				{
-					case 5:
+					case DEF.COL_F00:
 					{
 						Player[index].Change_Green();
 						break;
 					}
-					case 3:
+					case DEF.COL_0F0:
 					{
 						Player[index].Change_Blue();
 						break;
 					}
-					case 2:
+					case DEF.COL_00F:
 					{
 						Player[index].Change_Red();
 						break;
@@ -1909,7 +1909,7 @@ namespace RenreRa
 			Meas_Judge_Rope(index);
 
 			bool bSecret = false;
-			if (Get_Camera() == index && Player[index].Check_CharaState(1))
+			if (Get_Camera() == index && Player[index].Check_CharaState(DEF.P_LEON))
 			{
 				bSecret = Meas_Judge_Color(index);
 			}
@@ -1929,7 +1929,7 @@ namespace RenreRa
 			int pY = Player[index].Grid_Y();
 			for (int i = 0; i < Stage.Len_Switch(); i++)
 			{
-				if (Stage.Get_Switch(i) == 30)
+				if (Stage.Get_Switch(i) == DEF.MAP_SWITCH_A)
 				{
 					int sX = Stage.Grid_S_X(i);
 					int sY = Stage.Grid_S_Y(i);
@@ -1938,7 +1938,7 @@ namespace RenreRa
 					{
 						// One switch per step: the break stops a player from pressing two at once.
 						// The last switch opens the goal.
-						Stage.Change_Switch(31, i);
+						Stage.Change_Switch(DEF.MAP_SWITCH_B, i);
 
 						Stage.Update_Number();
 						Stage.Update_ChangeMap();
@@ -1958,13 +1958,13 @@ namespace RenreRa
 						// pushed out.
 						for (int j = 0; j < Player.Length; j++)
 						{
-							if (Get_CurrentState(Player[j], 0, 0) == 110)
+							if (Get_CurrentState(Player[j], 0, 0) == DEF.MAP_NORMAL_A)
 							{
 								Player[j].Back_Shutter();
 							}
 						}
 
-						if (Player[index].Check_CharaState(0))
+						if (Player[index].Check_CharaState(DEF.P_TGMI))
 						{
 							Set_Opt_SwitchF(false);
 						}
@@ -1986,7 +1986,7 @@ namespace RenreRa
 
 					for (int j = 0; j < Stage.Len_Switch(); j++)
 					{
-						if ((Stage.Get_Switch(j) == 33) || (Stage.Get_Switch(j) == 34))
+						if ((Stage.Get_Switch(j) == DEF.MAP_SWITCH_D) || (Stage.Get_Switch(j) == DEF.MAP_SWITCH_E))
 						{
 							int sX = Stage.Grid_S_X(j);
 							int sY = Stage.Grid_S_Y(j);
@@ -1995,16 +1995,16 @@ namespace RenreRa
 							{
 								// The sound plays only when the pad goes from up (33) to down
 								// (34), not while it is held.
-								if (Stage.Get_Switch(j) == 33)
+								if (Stage.Get_Switch(j) == DEF.MAP_SWITCH_D)
 								{
 									SE.Play(DEF.SE_DOWN);
 								}
 								// Any player standing on any 33/34 pad holds every such pad down
 								// and opens shutters (141). The method returns here, so the
 								// release branch below is skipped.
-								Meas_Judge_Switch_D_Change(34);
+								Meas_Judge_Switch_D_Change(DEF.MAP_SWITCH_E);
 								
-								Stage.Update_Shutter(141);
+								Stage.Update_Shutter(DEF.MAP_SHUTTER_O);
 
 								return;
 							}
@@ -2013,9 +2013,9 @@ namespace RenreRa
 				}
 			}
 
-			Meas_Judge_Switch_D_Change(33);
+			Meas_Judge_Switch_D_Change(DEF.MAP_SWITCH_D);
 
-			Stage.Update_Shutter(140);
+			Stage.Update_Shutter(DEF.MAP_SHUTTER_C);
 
 			// Shutters close again when no one is on a pad. Players now inside a shutter tile are
 			// pushed back out.
@@ -2032,7 +2032,7 @@ namespace RenreRa
 		{
 			for (int i = 0; i < Stage.Len_Switch(); i++)
 			{
-				if ((Stage.Get_Switch(i) == 33) || (Stage.Get_Switch(i) == 34))
+				if ((Stage.Get_Switch(i) == DEF.MAP_SWITCH_D) || (Stage.Get_Switch(i) == DEF.MAP_SWITCH_E))
 				{
 					Stage.Change_Switch(state, i);
 				}
@@ -2049,7 +2049,7 @@ namespace RenreRa
 			if ((pX == mX) && (pY == mY))
 			{
 				Stage.Update_Medal();
-				Set_Medal(1);
+				Set_Medal(DEF.SAVE_MEDAL_GET);
 				SE.Play(DEF.SE_DENN);
 			}
 		}
@@ -2119,14 +2119,14 @@ namespace RenreRa
 				bHit = true;
 				// Entering a colour tile takes a fresh press of X, or holding X without
 				// Z. States 4, 6 and 7 can't enter.
-				if ((Player[index].Get_State() != 4) && (Player[index].Get_State() != 6) && (Player[index].Get_State() != 7) && (G_Key.Check(DEF.KEY_X) == 1 || ((G_Key.Check(DEF.KEY_X) > 0) && (G_Key.Check(DEF.KEY_Z) <= 0))))
+				if ((Player[index].Get_State() != DEF.OBJ_C_IDLE) && (Player[index].Get_State() != DEF.OBJ_ROPE) && (Player[index].Get_State() != DEF.OBJ_EYE) && (G_Key.Check(DEF.KEY_X) == 1 || ((G_Key.Check(DEF.KEY_X) > 0) && (G_Key.Check(DEF.KEY_Z) <= 0))))
 				{
 					Player[index].Calib_Color();
 					Player[index].Set_Pos(Stage.Get_C_X(htVal), Stage.Get_C_Y(htVal));
 					SE.Play(DEF.SE_PITA);
 				}
 
-				if (Player[index].Get_State() == 4)
+				if (Player[index].Get_State() == DEF.OBJ_C_IDLE)
 				{
 					if (Player[index].Check_Color(Stage.Get_Color(htVal)))
 					{
@@ -2148,7 +2148,7 @@ namespace RenreRa
 				int eVal = Player[index].Get_State();
 				switch (eVal)
 				{
-					case 4:
+					case DEF.OBJ_C_IDLE:
 					{
 						Meas_Player_Jump(index);
 						break;
@@ -2170,28 +2170,28 @@ namespace RenreRa
 			int nowState = Get_CurrentState(Player[index], 0, 0);
 			switch (nowState)
 			{
-				case 0:
-				case 10:
-				case 30:
-				case 31:
-				case 32:
-				case 33:
-				case 34:
-				case 210:
+				case DEF.MAP_NONE:
+				case DEF.MAP_GOAL:
+				case DEF.MAP_SWITCH_A:
+				case DEF.MAP_SWITCH_B:
+				case DEF.MAP_SWITCH_C:
+				case DEF.MAP_SWITCH_D:
+				case DEF.MAP_SWITCH_E:
+				case DEF.MAP_NORMAL_B:
 				{
 					Meas_Move_Graund_Turn(index);
 					break;
 				}
-				case 110:
+				case DEF.MAP_NORMAL_A:
 				{
 					break;
 				}
-				case 120:
+				case DEF.MAP_UP_A:
 				{
 					Meas_Move_Graund_Up(index);
 					break;
 				}
-				case 130:
+				case DEF.MAP_DOWN_A:
 				{
 					Meas_Move_Graund_Down(index);
 					break;
@@ -2207,14 +2207,14 @@ namespace RenreRa
 			{
 				if (index == Get_Camera())
 				{
-					if ((Player[index].Check_CharaState(0)) && (G_Key.Check(DEF.KEY_X) == 1))
+					if ((Player[index].Check_CharaState(DEF.P_TGMI)) && (G_Key.Check(DEF.KEY_X) == 1))
 					{
 						//ねこあ
 						Meas_Move_Graund_Nyaa(index);
 						// Set_Opt_Nyaaa is set right after this action. In world 5 that lets
 						// Post_Option keep the option at the goal.
 						Set_Opt_Nyaaa(true);
-						if (Player[index].Check_CharaState(0))
+						if (Player[index].Check_CharaState(DEF.P_TGMI))
 						{
 							Set_Opt_Float(true);
 						}
@@ -2222,10 +2222,10 @@ namespace RenreRa
 					else if (G_Key.Check(DEF.KEY_V) == 1)
 					{
 						//透明
-						Player[index].Set_State(7);
+						Player[index].Set_State(DEF.OBJ_EYE);
 						SE.Play(DEF.SE_ANS2);
 					}
-					else if ((Get_CurrentState(Player[index], 0, 1) == 210) && (G_Key.Check(DEF.KEY_DOWN) == 1) && (Player[index].Zero_DashTimer()))
+					else if ((Get_CurrentState(Player[index], 0, 1) == DEF.MAP_NORMAL_B) && (G_Key.Check(DEF.KEY_DOWN) == 1) && (Player[index].Zero_DashTimer()))
 					{
 						//スライディング
 						Player[index].Move_MaxDown();
@@ -2249,26 +2249,26 @@ namespace RenreRa
 
 		private void Meas_Move_Graund_Turn(int index)
 		{
-			Player[index].Set_State(0);
+			Player[index].Set_State(DEF.OBJ_IDLE);
 
 			if (index == Get_Camera())
 			{
 				if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Meas_Move_Graund_Turn_Right(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Meas_Move_Graund_Turn_Left(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 			}
 		}
 
 		private void Meas_Move_Graund_Up(int index)
 		{
-			Player[index].Set_State(0);
+			Player[index].Set_State(DEF.OBJ_IDLE);
 
 			if (index == Get_Camera())
 			{
@@ -2282,24 +2282,24 @@ namespace RenreRa
 						SE.Play(DEF.SE_BASH);
 					}
 					Meas_Move_Up_FastDown(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 				else if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Meas_Move_Up_Right(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Meas_Move_Up_Left(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 			}
 		}
 
 		private void Meas_Move_Graund_Down(int index)
 		{
-			Player[index].Set_State(0);
+			Player[index].Set_State(DEF.OBJ_IDLE);
 
 			if (index == Get_Camera())
 			{
@@ -2311,17 +2311,17 @@ namespace RenreRa
 						SE.Play(DEF.SE_BASH);
 					}
 					Meas_Move_Down_FastDown(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 				else if (G_Key.Check(DEF.KEY_RIGHT) > 0)
 				{
 					Meas_Move_Down_Right(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 				else if (G_Key.Check(DEF.KEY_LEFT) > 0)
 				{
 					Meas_Move_Down_Left(index);
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 			}
 		}
@@ -2333,24 +2333,24 @@ namespace RenreRa
 			int nowState = Get_CurrentState(Player[index], 0, 0);
 			switch (nowState)
 			{
-				case 0:
-				case 10:
-				case 30:
-				case 31:
-				case 32:
-				case 33:
-				case 34:
-				case 210:
+				case DEF.MAP_NONE:
+				case DEF.MAP_GOAL:
+				case DEF.MAP_SWITCH_A:
+				case DEF.MAP_SWITCH_B:
+				case DEF.MAP_SWITCH_C:
+				case DEF.MAP_SWITCH_D:
+				case DEF.MAP_SWITCH_E:
+				case DEF.MAP_NORMAL_B:
 				{
 					int code = Get_CurrentState(Player[index], 0, 1);
 					switch (code)
 					{
-						case 110:
+						case DEF.MAP_NORMAL_A:
 						{
 							bMove = Player[index].Check_Graund_Normal_A();
 							break;
 						}
-						case 210:
+						case DEF.MAP_NORMAL_B:
 						{
 							bMove = Player[index].Check_Graund_Normal_B();
 							break;
@@ -2358,17 +2358,17 @@ namespace RenreRa
 					}
 					break;
 				}
-				case 110:
+				case DEF.MAP_NORMAL_A:
 				{
 					bMove = true;
 					break;
 				}
-				case 120:
+				case DEF.MAP_UP_A:
 				{
 					bMove = Player[index].Check_Graund_Up_A();
 					break;
 				}
-				case 130:
+				case DEF.MAP_DOWN_A:
 				{
 					bMove = Player[index].Check_Graund_Down_A();
 					break;
@@ -2396,18 +2396,18 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 0:
-				case 10:
-				case 30:
-				case 31:
-				case 32:
-				case 33:
-				case 34:
+				case DEF.MAP_NONE:
+				case DEF.MAP_GOAL:
+				case DEF.MAP_SWITCH_A:
+				case DEF.MAP_SWITCH_B:
+				case DEF.MAP_SWITCH_C:
+				case DEF.MAP_SWITCH_D:
+				case DEF.MAP_SWITCH_E:
 				{
 					int cVal = Get_CurrentState(Player[index], 0, 1);
 					switch (cVal)
 					{
-						case 130:
+						case DEF.MAP_DOWN_A:
 						{
 							Player[index].Down_Map_Y();
 							Player[index].Calib_Graund_Down();
@@ -2416,12 +2416,12 @@ namespace RenreRa
 					}
 					break;
 				}
-				case 210:
+				case DEF.MAP_NORMAL_B:
 				{
 					int cVal = Get_CurrentState(Player[index], 0, 1);
 					switch (cVal)
 					{
-						case 130:
+						case DEF.MAP_DOWN_A:
 						{
 							Player[index].Down_Map_Y();
 							Player[index].Calib_Graund_Down();
@@ -2430,13 +2430,13 @@ namespace RenreRa
 					}
 					break;
 				}
-				case 110:
-				case 130:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_DOWN_A:
 				{
 					Player[index].Back_RightEdge();
 					break;
 				}
-				case 120:
+				case DEF.MAP_UP_A:
 				{
 					Player[index].Calib_Graund_Up();
 					break;
@@ -2463,18 +2463,18 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 0:
-				case 10:
-				case 30:
-				case 31:
-				case 32:
-				case 33:
-				case 34:
+				case DEF.MAP_NONE:
+				case DEF.MAP_GOAL:
+				case DEF.MAP_SWITCH_A:
+				case DEF.MAP_SWITCH_B:
+				case DEF.MAP_SWITCH_C:
+				case DEF.MAP_SWITCH_D:
+				case DEF.MAP_SWITCH_E:
 				{
 					int cVal = Get_CurrentState(Player[index], 0, 1);
 					switch (cVal)
 					{
-						case 120:
+						case DEF.MAP_UP_A:
 						{
 							Player[index].Down_Map_Y();
 							Player[index].Calib_Graund_Up();
@@ -2483,12 +2483,12 @@ namespace RenreRa
 					}
 					break;
 				}
-				case 210:
+				case DEF.MAP_NORMAL_B:
 				{
 					int cVal = Get_CurrentState(Player[index], 0, 1);
 					switch (cVal)
 					{
-						case 120:
+						case DEF.MAP_UP_A:
 						{
 							Player[index].Down_Map_Y();
 							Player[index].Calib_Graund_Up();
@@ -2497,13 +2497,13 @@ namespace RenreRa
 					}
 					break;
 				}
-				case 110:
-				case 120:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_UP_A:
 				{
 					Player[index].Back_LeftEdge();
 					break;
 				}
-				case 130:
+				case DEF.MAP_DOWN_A:
 				{
 					Player[index].Calib_Graund_Down();
 					break;
@@ -2518,14 +2518,14 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 0:
-				case 10:
-				case 30:
-				case 31:
-				case 32:
-				case 33:
-				case 34:
-				case 210:
+				case DEF.MAP_NONE:
+				case DEF.MAP_GOAL:
+				case DEF.MAP_SWITCH_A:
+				case DEF.MAP_SWITCH_B:
+				case DEF.MAP_SWITCH_C:
+				case DEF.MAP_SWITCH_D:
+				case DEF.MAP_SWITCH_E:
+				case DEF.MAP_NORMAL_B:
 				{
 					Player[index].Calib_Graund_Normal();
 					break;
@@ -2540,8 +2540,8 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 210:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_NORMAL_B:
 				{
 					Player[index].Back_Graund();
 					break;
@@ -2556,8 +2556,8 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 210:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_NORMAL_B:
 				{
 					Player[index].Back_Graund();
 					break;
@@ -2572,8 +2572,8 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 210:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_NORMAL_B:
 				{
 					Player[index].Back_Graund();
 					break;
@@ -2588,8 +2588,8 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 210:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_NORMAL_B:
 				{
 					Player[index].Back_Graund();
 					break;
@@ -2604,14 +2604,14 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 0:
-				case 10:
-				case 30:
-				case 31:
-				case 32:
-				case 33:
-				case 34:
-				case 210:
+				case DEF.MAP_NONE:
+				case DEF.MAP_GOAL:
+				case DEF.MAP_SWITCH_A:
+				case DEF.MAP_SWITCH_B:
+				case DEF.MAP_SWITCH_C:
+				case DEF.MAP_SWITCH_D:
+				case DEF.MAP_SWITCH_E:
+				case DEF.MAP_NORMAL_B:
 				{
 					Player[index].Calib_Graund_Normal();
 					break;
@@ -2717,7 +2717,7 @@ namespace RenreRa
 
 			//上や下にあるブロック
 			int code = Get_CurrentState(Player[index], 0, 0);
-			if (code == 110)
+			if (code == DEF.MAP_NORMAL_A)
 			{
 				Player[index].Back_RightEdge();
 			}
@@ -2726,7 +2726,7 @@ namespace RenreRa
 				// When not half-way down a tile, the tile above is also checked so the player
 				// can't slip sideways into it.
 				int cVal = Get_CurrentState(Player[index], 0, -1);
-				if (cVal == 110)
+				if (cVal == DEF.MAP_NORMAL_A)
 				{
 					Player[index].Back_RightEdge();
 				}
@@ -2751,14 +2751,14 @@ namespace RenreRa
 
 			//上や下にあるブロック
 			int code = Get_CurrentState(Player[index], 0, 0);
-			if (code == 110)
+			if (code == DEF.MAP_NORMAL_A)
 			{
 				Player[index].Back_LeftEdge();
 			}
 			else if (!Player[index].Check_Half_Y())
 			{
 				int cVal = Get_CurrentState(Player[index], 0, -1);
-				if (cVal == 110)
+				if (cVal == DEF.MAP_NORMAL_A)
 				{
 					Player[index].Back_LeftEdge();
 				}
@@ -2774,26 +2774,26 @@ namespace RenreRa
 
 				switch (code)
 				{
-					case 0:
-					case 10:
-					case 30:
-					case 31:
-					case 32:
-					case 33:
-					case 34:
+					case DEF.MAP_NONE:
+					case DEF.MAP_GOAL:
+					case DEF.MAP_SWITCH_A:
+					case DEF.MAP_SWITCH_B:
+					case DEF.MAP_SWITCH_C:
+					case DEF.MAP_SWITCH_D:
+					case DEF.MAP_SWITCH_E:
 					{
 						break;
 					}
-					case 210:
+					case DEF.MAP_NORMAL_B:
 					{
 						break;
 					}
-					case 110:
+					case DEF.MAP_NORMAL_A:
 					{
 						Player[index].Back_Jump();
 						break;
 					}
-					case 120:
+					case DEF.MAP_UP_A:
 					{
 						if (Player[index].Check_Graund_Up_A())
 						{
@@ -2801,7 +2801,7 @@ namespace RenreRa
 						}
 						break;
 					}
-					case 130:
+					case DEF.MAP_DOWN_A:
 					{
 						if (Player[index].Check_Graund_Down_A())
 						{
@@ -2818,17 +2818,17 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 0:
-				case 10:
-				case 30:
-				case 31:
-				case 32:
-				case 33:
-				case 34:
+				case DEF.MAP_NONE:
+				case DEF.MAP_GOAL:
+				case DEF.MAP_SWITCH_A:
+				case DEF.MAP_SWITCH_B:
+				case DEF.MAP_SWITCH_C:
+				case DEF.MAP_SWITCH_D:
+				case DEF.MAP_SWITCH_E:
 				{
 					break;
 				}
-				case 110:
+				case DEF.MAP_NORMAL_A:
 				{
 					Player[index].Back_Graund();
 					Meas_Move_Walk(index);
@@ -2837,7 +2837,7 @@ namespace RenreRa
 					Meas_Move_Air_Calib_Down(index);
 					break;
 				}
-				case 210:
+				case DEF.MAP_NORMAL_B:
 				{
 					if (Player[index].Check_Air_Normal_B())
 					{
@@ -2846,7 +2846,7 @@ namespace RenreRa
 					}
 					break;
 				}
-				case 120:
+				case DEF.MAP_UP_A:
 				{
 					if (Player[index].Check_Graund_Up_A())
 					{
@@ -2855,7 +2855,7 @@ namespace RenreRa
 					}
 					break;
 				}
-				case 130:
+				case DEF.MAP_DOWN_A:
 				{
 					if (Player[index].Check_Graund_Down_A())
 					{
@@ -2873,7 +2873,7 @@ namespace RenreRa
 			{
 				if (index == Get_Camera())
 				{
-					Player[index].Set_State(1);
+					Player[index].Set_State(DEF.OBJ_WALK);
 				}
 			}
 		}
@@ -2930,9 +2930,9 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 120:
-				case 130:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_UP_A:
+				case DEF.MAP_DOWN_A:
 				{
 					Player[index].Move_Color_Left();
 					Player[index].Set_RightAlg();
@@ -2956,9 +2956,9 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 120:
-				case 130:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_UP_A:
+				case DEF.MAP_DOWN_A:
 				{
 					Player[index].Move_Color_Right();
 					Player[index].Set_LeftAlg();
@@ -2981,9 +2981,9 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 120:
-				case 130:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_UP_A:
+				case DEF.MAP_DOWN_A:
 				{
 					Player[index].Move_Color_Down();
 					break;
@@ -3005,10 +3005,10 @@ namespace RenreRa
 			int code = Get_CurrentState(Player[index], 0, 0);
 			switch (code)
 			{
-				case 110:
-				case 120:
-				case 130:
-				case 210:
+				case DEF.MAP_NORMAL_A:
+				case DEF.MAP_UP_A:
+				case DEF.MAP_DOWN_A:
+				case DEF.MAP_NORMAL_B:
 				{
 					Player[index].Move_Color_Up();
 					break;
@@ -3028,7 +3028,7 @@ namespace RenreRa
 				// once both axes are within 100.
 				if ((Math.Abs(ofsX) <= cVal) && (Math.Abs(ofsY) <= cVal))
 				{
-					Player[index].Set_State(0);
+					Player[index].Set_State(DEF.OBJ_IDLE);
 					Camera.Reset();
 					return;
 				}
@@ -3054,7 +3054,7 @@ namespace RenreRa
 			else
 			{
 				// Look mode ends if the tile below becomes 0, dropping the player into the air.
-				if (Get_CurrentState(Player[index], 0, 1) == 0)
+				if (Get_CurrentState(Player[index], 0, 1) == DEF.MAP_NONE)
 				{
 					Player[index].Set_Air();
 					Camera.Reset();
@@ -3139,7 +3139,7 @@ namespace RenreRa
 
 		private void Load_Post()
 		{
-			Set_State(2);
+			Set_State(DEF.STG_POST);
 			Camera.Reset();
 		}
 
@@ -3156,7 +3156,7 @@ namespace RenreRa
 		{
 			switch (Get_Mode())
 			{
-				case 2:
+				case DEF.G_MODE_REPLAY:
 				{
 					Const.Set_GameState(DEF.GAME_TITLE);
 					Const.Set_GameSub(DEF.T_REPLAY);
@@ -3164,13 +3164,13 @@ namespace RenreRa
 				}
 				default:
 				{
-					Set_State(3);
+					Set_State(DEF.STG_MISS);
 					//メニューへ
 					Set_Timer(130);
 					//bgmとめる
 					BGM.Stop_Zero();
 					//missを表示する
-					Ready.Load(-2);
+					Ready.Load(DEF.RDY_NONE);
 					
 					Stage.Miss();
 					Camera.Reset();
@@ -3221,10 +3221,10 @@ namespace RenreRa
 				// then on.
 				if (Get_Timer() == 60)
 				{
-					Menu.Set_State(1);
+					Menu.Set_State(DEF.MEN_MISS);
 				}
 
-				if (Menu.Get_State() == 1)
+				if (Menu.Get_State() == DEF.MEN_MISS)
 				{
 					if (Key.Check(DEF.KEY_UP) == 1)
 					{
@@ -3268,7 +3268,7 @@ namespace RenreRa
 								break;
 							}
 						}
-						Menu.Set_State(-1);
+						Menu.Set_State(DEF.MEN_NONE);
 					}
 				}
 			}
@@ -3276,11 +3276,11 @@ namespace RenreRa
 
 		private void Load_Goal()
 		{
-			Set_State(4);
+			Set_State(DEF.STG_GOAL);
 			Bg.Set_Color(255, 255, 255);
 			//ready処理をgoalへ
 			Set_Timer(150);
-			Ready.Load(2);
+			Ready.Load(DEF.RDY_GOAL);
 			SE.Play(DEF.SE_PIII);
 			Camera.Reset();
 
@@ -3295,8 +3295,8 @@ namespace RenreRa
 			Const.Set_ResultScore(Timer_Now.Get_Timer());
 			switch (Get_Mode())
 			{
-				case 0:
-				case 1:
+				case DEF.G_MODE_NORMAL:
+				case DEF.G_MODE_TIMEAT:
 				{
 					Meas_Goal_UpdateData();
 					break;
@@ -3322,14 +3322,14 @@ namespace RenreRa
 			{
 				switch (Get_Mode())
 				{
-					case 0:
+					case DEF.G_MODE_NORMAL:
 					{
 						Const.Set_GameState(DEF.GAME_DEMO);
 						// Story mode goes on to a per-world scene, with number world*10+5.
 						Const.Set_GameSub(Const.Get_World() * 10 + 5);
 						break;
 					}
-					case 2:
+					case DEF.G_MODE_REPLAY:
 					{
 						Const.Set_GameState(DEF.GAME_TITLE);
 						Const.Set_GameSub(DEF.T_REPLAY);
@@ -3373,7 +3373,7 @@ namespace RenreRa
 				}
 				Const.Add_NowOption(DEF.SAVE_NOMIS);
 			}
-			if (Get_Medal() == 2)
+			if (Get_Medal() == DEF.SAVE_MEDAL_OK)
 			{
 				if (!Const.Check_NowOption(DEF.SAVE_MEDAL))
 				{
@@ -3383,11 +3383,11 @@ namespace RenreRa
 			}
 			if (Check_Opt1())
 			{
-				if (!Const.Check_NowOption(DEF.SAVE_MEDAL_GET))
+				if (!Const.Check_NowOption(DEF.SAVE_OTHE1))
 				{
-					opVal |= DEF.SAVE_MEDAL_GET;
+					opVal |= DEF.SAVE_OTHE1;
 				}
-				Const.Add_NowOption(DEF.SAVE_MEDAL_GET);
+				Const.Add_NowOption(DEF.SAVE_OTHE1);
 			}
 			Const.Set_ResultOption(opVal);
 
@@ -3449,7 +3449,7 @@ namespace RenreRa
 		{
 			switch (Get_Mode())
 			{
-				case 2:
+				case DEF.G_MODE_REPLAY:
 				{
 					Const.Set_GameState(DEF.GAME_TITLE);
 					Const.Set_GameSub(DEF.T_REPLAY);
@@ -3457,8 +3457,8 @@ namespace RenreRa
 				}
 				default:
 				{
-					Set_State(5);
-					Menu.Set_State(0);
+					Set_State(DEF.STG_PAUSE);
+					Menu.Set_State(DEF.MEN_PAUSE);
 					Menu.Set_Timer(10);
 					SE.Play(DEF.SE_ANS2);
 
@@ -3492,7 +3492,7 @@ namespace RenreRa
 				if (Key.Check(DEF.KEY_ESC) == 1 || Key.Check(DEF.KEY_X) == 1)
 				{
 					Load_Main();
-					Menu.Set_State(-1);
+					Menu.Set_State(DEF.MEN_NONE);
 					Camera.Reset();
 				}
 				else if (Key.Check(DEF.KEY_Z) == 1)
@@ -3521,7 +3521,7 @@ namespace RenreRa
 							break;
 						}
 					}
-					Menu.Set_State(-1);
+					Menu.Set_State(DEF.MEN_NONE);
 				}
 			}
 		}

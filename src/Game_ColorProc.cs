@@ -11,7 +11,7 @@ namespace RenreRa
 		#region override
 		public override void Init_State()
 		{
-			Set_State(1);
+			Set_State(DEF.COL_000);
 		}
 		#endregion
 
@@ -70,9 +70,9 @@ namespace RenreRa
 		{
 			// States other than 5, 3 and 2 stay as they are.
 			switch(Get_State()){
-			case 5:	Set_State(3);	break;
-			case 3:	Set_State(2);	break;
-			case 2:	Set_State(5);	break;
+			case DEF.COL_F00:	Set_State(DEF.COL_0F0);	break;
+			case DEF.COL_0F0:	Set_State(DEF.COL_00F);	break;
+			case DEF.COL_00F:	Set_State(DEF.COL_F00);	break;
 			}
 		}
 	}

@@ -46,12 +46,12 @@ namespace RenreRa
 			// States outside 50..55 fall back to cell (0,0).
 			switch(Get_State())
 			{
-			case 50:	x=0;	y=0;	break;
-			case 51:	x=0;	y=1;	break;
-			case 52:	x=0;	y=2;	break;
-			case 53:	x=0;	y=3;	break;
-			case 54:	x=0;	y=5;	break;
-			case 55:	x=0;	y=4;	break;
+			case DEF.MAP_ENEMY_0:	x=0;	y=0;	break;
+			case DEF.MAP_ENEMY_1:	x=0;	y=1;	break;
+			case DEF.MAP_ENEMY_2:	x=0;	y=2;	break;
+			case DEF.MAP_ENEMY_3:	x=0;	y=3;	break;
+			case DEF.MAP_ENEMY_4:	x=0;	y=5;	break;
+			case DEF.MAP_ENEMY_5:	x=0;	y=4;	break;
 			}
 			// Cuts 64x128 cells from chip[10].
 			Load(10,x,y,64,128);
@@ -61,12 +61,12 @@ namespace RenreRa
 			// For other states the timer stays at 0, so Meas turns the enemy every frame.
 			switch(Get_State())
 			{
-			case 50:
-			case 52:	Set_Timer(60);	break;
-			case 51:
-			case 53:
-			case 54:	Set_Timer(20);	break;
-			case 55:	Set_Timer(10);	break;
+			case DEF.MAP_ENEMY_0:
+			case DEF.MAP_ENEMY_2:	Set_Timer(60);	break;
+			case DEF.MAP_ENEMY_1:
+			case DEF.MAP_ENEMY_3:
+			case DEF.MAP_ENEMY_4:	Set_Timer(20);	break;
+			case DEF.MAP_ENEMY_5:	Set_Timer(10);	break;
 			}
 		}
 		public void Meas()
@@ -106,8 +106,8 @@ namespace RenreRa
 			le_p[1] = new Point(le_PX+le_L,le_PY+le_H);
 			le_p[2] = new Point(le_PX+le_L,le_PY-le_H);
 			//	ひとまず色の差だけで
-			if(Get_State()==54
-			|| Get_State()==55)
+			if(Get_State()==DEF.MAP_ENEMY_4
+			|| Get_State()==DEF.MAP_ENEMY_5)
 			{
 				using(SolidBrush brush = new SolidBrush(Color.FromArgb(Alpha,Color.Red)))	{g.FillPolygon(brush,le_p);}
 			}

@@ -71,23 +71,23 @@ namespace RenreRa {
 			// 71/74 sweep vertically and 72/75 horizontally, with opposite phase. 73 and 76 circle
 			// in opposite directions. Any other state leaves the beam on the pivot.
 			switch(Get_State()) {
-			case 71	:
+			case DEF.MAP_LIGHT_1:
 				wk_iY += (int)(wk_dRange*Math.Sin( wk_dRad));
 				break;
-			case 72	:
+			case DEF.MAP_LIGHT_2:
 				wk_iX += (int)(wk_dRange*Math.Sin(-wk_dRad));
 				break;
-			case 73	:
+			case DEF.MAP_LIGHT_3:
 				wk_iX += (int)(wk_dRange*Math.Cos(-wk_dRad));
 				wk_iY += (int)(wk_dRange*Math.Sin(-wk_dRad));
 				break;
-			case 74	:
+			case DEF.MAP_LIGHT_4:
 				wk_iY += (int)(wk_dRange*Math.Sin(-wk_dRad));
 				break;
-			case 75	:
+			case DEF.MAP_LIGHT_5:
 				wk_iX += (int)(wk_dRange*Math.Sin( wk_dRad));
 				break;
-			case 76	:
+			case DEF.MAP_LIGHT_6:
 				wk_iX += (int)(wk_dRange*Math.Cos( wk_dRad));
 				wk_iY += (int)(wk_dRange*Math.Sin( wk_dRad));
 				break;

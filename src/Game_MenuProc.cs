@@ -57,7 +57,7 @@ namespace RenreRa {
 		/// <summary>
 		/// State -1 hides the menu.
 		/// </summary>
-		public void Init_State() { Set_State(-1); }
+		public void Init_State() { Set_State(DEF.MEN_NONE); }
 		
 	//----- リアル管理 : タイマー -----
 		public void Set_Timer(int In_iVal) {
@@ -145,11 +145,11 @@ namespace RenreRa {
 		private int Max_Pause() {
 			int wk_iMax = 0;
 			switch(Get_State()) {
-				case 0	: wk_iMax = s_Pause.Length-1;	break;
-				case 1	: wk_iMax = s_Miss.Length-1;	break;
-				case 2	: wk_iMax = s_Result_S.Length-1;break;
-				case 3	: wk_iMax = s_Result_E.Length-1;break;
-				case 4	: wk_iMax = s_Result_T.Length-1;break;
+				case DEF.MEN_PAUSE:     wk_iMax = s_Pause.Length-1;	break;
+				case DEF.MEN_MISS:      wk_iMax = s_Miss.Length-1;	break;
+				case DEF.MEN_RESULT_S:  wk_iMax = s_Result_S.Length-1;break;
+				case DEF.MEN_RESULT_E:  wk_iMax = s_Result_E.Length-1;break;
+				case DEF.MEN_RESULT_T:  wk_iMax = s_Result_T.Length-1;break;
 			}
 			return wk_iMax;
 		}
@@ -161,11 +161,11 @@ namespace RenreRa {
 			// then.
 			string[] wk_sString = new string[0];
 			switch(Get_State()) {
-				case 0	: wk_sString = s_Pause;		break;
-				case 1	: wk_sString = s_Miss;		break;
-				case 2	: wk_sString = s_Result_S;	break;
-				case 3	: wk_sString = s_Result_E;	break;
-				case 4	: wk_sString = s_Result_T;	break;
+				case DEF.MEN_PAUSE:     wk_sString = s_Pause;		break;
+				case DEF.MEN_MISS:      wk_sString = s_Miss;		break;
+				case DEF.MEN_RESULT_S:  wk_sString = s_Result_S;	break;
+				case DEF.MEN_RESULT_E:  wk_sString = s_Result_E;	break;
+				case DEF.MEN_RESULT_T:  wk_sString = s_Result_T;	break;
 			}
 			sString = wk_sString;
 		}
@@ -193,11 +193,11 @@ namespace RenreRa {
 		
 		public void Update() {
 			switch(Get_State()) {
-				case 0	:
-				case 1	:
-				case 2	:
-				case 3	:
-				case 4	: {
+				case DEF.MEN_PAUSE:
+				case DEF.MEN_MISS:
+				case DEF.MEN_RESULT_S:
+				case DEF.MEN_RESULT_E:
+				case DEF.MEN_RESULT_T: {
 					Set_View(true);
 					// Restarts the cursor bob phase for each newly shown menu.
 					Init_SubTimer();
@@ -224,7 +224,7 @@ namespace RenreRa {
 		public void View(Graphics g) {
 			if(Check_View()) {
 				// The miss menu is drawn without the dark overlay.
-				if(Get_State() != 1) {
+				if(Get_State() != DEF.MEN_MISS) {
 					using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
 							FromArgb(64, System.Drawing.Color.Black)))
 						g.FillRectangle(wk_br, 0, 0, 640, 480);

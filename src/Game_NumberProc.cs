@@ -9,7 +9,7 @@ namespace RenreRa {
 	public class Game_NumberProc : Game_ObjProc {
 	//----- リアル管理領域 ------------------------------
 		
-		public override void Init_State() { Set_State(40); }
+		public override void Init_State() { Set_State(DEF.MAP_NUMBER_0); }
 		
 		public Boolean Check_ZeroNumber() {
 			return Get_SX() <= 0;

@@ -32,7 +32,7 @@ namespace RenreRa
         #region メソッド
         public override void Init_State()
         {
-            this.Set_State(0);
+            this.Set_State(DEF.OBJ_IDLE);
         }
         #region AG
         /// <summary>
@@ -219,42 +219,42 @@ namespace RenreRa
             {
                 default:
                     break;
-                case 1:
+                case DEF.COL_000:
                     this.Set_C_Bit(0, false);
                     this.Set_C_Bit(1, false);
                     this.Set_C_Bit(2, false);
                     break;
-                case 2:
+                case DEF.COL_00F:
                     this.Set_C_Bit(0, false);
                     this.Set_C_Bit(1, false);
                     this.Set_C_Bit(2, true);
                     break;
-                case 3:
+                case DEF.COL_0F0:
                     this.Set_C_Bit(0, false);
                     this.Set_C_Bit(1, true);
                     this.Set_C_Bit(2, false);
                     break;
-                case 4:
+                case DEF.COL_0FF:
                     this.Set_C_Bit(0, false);
                     this.Set_C_Bit(1, true);
                     this.Set_C_Bit(2, true);
                     break;
-                case 5:
+                case DEF.COL_F00:
                     this.Set_C_Bit(0, true);
                     this.Set_C_Bit(1, false);
                     this.Set_C_Bit(2, false);
                     break;
-                case 6:
+                case DEF.COL_F0F:
                     this.Set_C_Bit(0, true);
                     this.Set_C_Bit(1, false);
                     this.Set_C_Bit(2, true);
                     break;
-                case 7:
+                case DEF.COL_FF0:
                     this.Set_C_Bit(0, true);
                     this.Set_C_Bit(1, true);
                     this.Set_C_Bit(2, false);
                     break;
-                case 8:
+                case DEF.COL_FFF:
                     this.Set_C_Bit(0, true);
                     this.Set_C_Bit(1, true);
                     this.Set_C_Bit(2, true);
@@ -273,40 +273,40 @@ namespace RenreRa
                 {
                     if (this.Check_Blue())
                     {
-                        this.Set_Color(8);
+                        this.Set_Color(DEF.COL_FFF);
                     }
                     else
                     {
-                        this.Set_Color(7);
+                        this.Set_Color(DEF.COL_FF0);
                     }
                 }
                 else if (this.Check_Blue())
                 {
-                    this.Set_Color(6);
+                    this.Set_Color(DEF.COL_F0F);
                 }
                 else
                 {
-                    this.Set_Color(5);
+                    this.Set_Color(DEF.COL_F00);
                 }
             }
             else if (this.Check_Green())
             {
                 if (this.Check_Blue())
                 {
-                    this.Set_Color(4);
+                    this.Set_Color(DEF.COL_0FF);
                 }
                 else
                 {
-                    this.Set_Color(3);
+                    this.Set_Color(DEF.COL_0F0);
                 }
             }
             else if (this.Check_Blue())
             {
-                this.Set_Color(2);
+                this.Set_Color(DEF.COL_00F);
             }
             else
             {
-                this.Set_Color(1);
+                this.Set_Color(DEF.COL_000);
             }
             // Each channel is scaled to 0.75 when its bit is on and 0.25 when it is off, so the
             // sprite tint always follows the three bits even when all of them are off.
@@ -495,7 +495,7 @@ namespace RenreRa
         /// </summary>
         private bool Check_ShadowPos()
         {
-            return this.Get_DashTimer() > 0 || this.Get_State() == 6;
+            return this.Get_DashTimer() > 0 || this.Get_State() == DEF.OBJ_ROPE;
         }
         public void Reset_ShadowPos()
         {
@@ -547,13 +547,13 @@ namespace RenreRa
             this.Reset();
             switch (index)
             {
-                case 1:
+                case DEF.P_LEON:
                     this.Load(0, 0, 0, 64, 64);
                     this.Set_Acc(22, 16);
                     this.Set_JumpMaxCount(0);
                     this.Update_Color();
                     break;
-                case 0:
+                case DEF.P_TGMI:
                     this.Load(1, 0, 0, 64, 64);
                     this.Set_Acc(20, 16);
                     this.Set_JumpMaxCount(2);
@@ -604,12 +604,12 @@ namespace RenreRa
             this.Update_CursorTimer();
             // The state 5 pose set by Set_Nyaa ends when its 30-tick timer runs out, which puts
             // the player back in state 0.
-            if (this.Get_State() == 5 && this.Get_Timer() <= 0)
+            if (this.Get_State() == DEF.OBJ_NYAA && this.Get_Timer() <= 0)
             {
-                this.Set_State(0);
+                this.Set_State(DEF.OBJ_IDLE);
             }
             this.Update_JumpTimer();
-            if (this.Get_State() != 4)
+            if (this.Get_State() != DEF.OBJ_C_IDLE)
             {
                 this.Update_AnimeTimer();
             }
@@ -731,18 +731,18 @@ namespace RenreRa
             this.Update_AG();
             if (this.Check_Upper())
             {
-                this.Set_State(2);
+                this.Set_State(DEF.OBJ_JUMP);
             }
             else
             {
-                this.Set_State(3);
+                this.Set_State(DEF.OBJ_DOWN);
             }
         }
         public void Calib_Color()
         {
             this.Init_AG();
             this.Init_JumpTimer();
-            this.Set_State(4);
+            this.Set_State(DEF.OBJ_C_IDLE);
             this.Init_JumpCount();
             this.Init_ColorTimer();
         }
@@ -806,7 +806,7 @@ namespace RenreRa
         {
             this.Init_AG();
             this.Init_JumpTimer();
-            this.Set_State(6);
+            this.Set_State(DEF.OBJ_ROPE);
             this.Init_ColorTimer();
             this.Set_Rope(index);
             this.Zero_Map_X();
@@ -817,7 +817,7 @@ namespace RenreRa
         public void Set_Nyaa()
         {
             this.Set_AnimeTimer(0);
-            this.Set_State(5);
+            this.Set_State(DEF.OBJ_NYAA);
             this.Set_Timer(30);
         }
         /// <summary>
@@ -828,10 +828,10 @@ namespace RenreRa
             bool vBit = false;
             switch (this.Get_State())
             {
-                case 0:
-                case 1:
-                case 5:
-                case 7:
+                case DEF.OBJ_IDLE:
+                case DEF.OBJ_WALK:
+                case DEF.OBJ_NYAA:
+                case DEF.OBJ_EYE:
                     vBit = true;
                     break;
             }
@@ -842,16 +842,16 @@ namespace RenreRa
             bool vBit = false;
             switch (this.Get_State())
             {
-                case 0:
-                case 1:
-                case 2:
-                case 3:
+                case DEF.OBJ_IDLE:
+                case DEF.OBJ_WALK:
+                case DEF.OBJ_JUMP:
+                case DEF.OBJ_DOWN:
                     vBit = true;
                     break;
-                case 4:
-                case 5:
-                case 6:
-                case 7:
+                case DEF.OBJ_C_IDLE:
+                case DEF.OBJ_NYAA:
+                case DEF.OBJ_ROPE:
+                case DEF.OBJ_EYE:
                 default:
                     break;
             }
@@ -942,7 +942,7 @@ namespace RenreRa
         public void Calib_Graund_Normal()
         {
             this.Init_AG();
-            this.Set_State(0);
+            this.Set_State(DEF.OBJ_IDLE);
             this.Init_JumpCount();
             this.Init_JumpTimer();
             this.Zero_Map_Y();
@@ -951,7 +951,7 @@ namespace RenreRa
         public void Calib_Graund_Up()
         {
             this.Init_AG();
-            this.Set_State(0);
+            this.Set_State(DEF.OBJ_IDLE);
             this.Init_JumpCount();
             this.Init_JumpTimer();
             this.Zero_Map_Y();
@@ -962,7 +962,7 @@ namespace RenreRa
         public void Calib_Graund_Down()
         {
             this.Init_AG();
-            this.Set_State(0);
+            this.Set_State(DEF.OBJ_IDLE);
             this.Init_JumpCount();
             this.Init_JumpTimer();
             this.Zero_Map_Y();
@@ -993,35 +993,35 @@ namespace RenreRa
 
             switch (this.Get_State())
             {
-                case 0:
+                case DEF.OBJ_IDLE:
                     cut_Y = 0;
                     In_iAnimeMax = 5;
                     break;
-                case 1:
+                case DEF.OBJ_WALK:
                     cut_Y = 1;
                     In_iAnimeMax = 2;
                     break;
-                case 2:
+                case DEF.OBJ_JUMP:
                     cut_Y = 3;
                     In_iAnimeMax = 1;
                     break;
-                case 3:
+                case DEF.OBJ_DOWN:
                     cut_Y = 4;
                     In_iAnimeMax = 1;
                     break;
-                case 4:
+                case DEF.OBJ_C_IDLE:
                     cut_Y = 2;
                     In_iAnimeMax = 3;
                     break;
-                case 6:
+                case DEF.OBJ_ROPE:
                     cut_Y = 5;
                     In_iAnimeMax = 1;
                     break;
-                case 5:
+                case DEF.OBJ_NYAA:
                     cut_Y = 2;
                     In_iAnimeMax = 2;
                     break;
-                case 7:
+                case DEF.OBJ_EYE:
                     cut_Y = 0;
                     In_iAnimeMax = 4;
                     break;

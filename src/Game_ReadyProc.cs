@@ -208,8 +208,8 @@ namespace RenreRa
             // Loading image 0 first leaves imgBG non-null, so View and Dist have an image to use.
             // Load(-1) then hides it with the timer at 0, so the first Meas call starts the
             // sequence.
-            Load(0);
-            Load(-1);
+            Load(DEF.RDY_READY);
+            Load(DEF.RDY_INIT);
 
             // Scale starts at 1, which draws the image at its own size.
             Init_Scale();
@@ -256,16 +256,16 @@ namespace RenreRa
             {
                 switch (Get_State())
                 {
-                    case -1:
-                        Load(0);
+                    case DEF.RDY_INIT:
+                        Load(DEF.RDY_READY);
                         break;
-                    case 0:
-                        Load(1);
+                    case DEF.RDY_READY:
+                        Load(DEF.RDY_GO);
                         break;
-                    case 1:
+                    case DEF.RDY_GO:
                         // -2 hides the image and falls to the default case, so the sequence stays
                         // ended until Init or Load is called again.
-                        Load(-2);
+                        Load(DEF.RDY_NONE);
                         break;
                     default:
                         break;

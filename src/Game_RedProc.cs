@@ -94,23 +94,23 @@ namespace RenreRa
             int vY = 0;
             switch (this.Get_State())
             {
-                case 90:
-                case 94:
+                case DEF.MAP_RED_P0_M0:
+                case DEF.MAP_RED_P0_M1:
                     vX = 0; 
                     vY = +1;
                     break;
-                case 91:
-                case 95:
+                case DEF.MAP_RED_P1_M0:
+                case DEF.MAP_RED_P1_M1:
                     vX = +1; 
                     vY = -1;
                     break;
-                case 92:
-                case 96:
+                case DEF.MAP_RED_P2_M0:
+                case DEF.MAP_RED_P2_M1:
                     vX = +1; 
                     vY = 0;
                     break;
-                case 93:
-                case 97:
+                case DEF.MAP_RED_P3_M0:
+                case DEF.MAP_RED_P3_M1:
                     vX = +1;
                     vY = +1;
                     break;
@@ -141,17 +141,17 @@ namespace RenreRa
             int iY = this.Get_H_Y();
             switch (this.Get_State())
             {
-                case 94:
+                case DEF.MAP_RED_P0_M1:
                     iX += iVal;
                     break;
-                case 95:
+                case DEF.MAP_RED_P1_M1:
                     iX += iVal;
                     iY += iVal;
                     break;
-                case 96:
+                case DEF.MAP_RED_P2_M1:
                     iY += iVal;
                     break;
-                case 97:
+                case DEF.MAP_RED_P3_M1:
                     iX -= iVal;
                     iY += iVal;
                     break;

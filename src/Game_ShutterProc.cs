@@ -6,14 +6,14 @@ namespace RenreRa
         //初期化
         public override void Init_State()
         {
-            Set_State(140);
+            Set_State(DEF.MAP_SHUTTER_C);
         }
 
         //開いているかどうか
         public bool Check_Open()
         {
             // Only state 141 counts as open, so the initial state 140 leaves the shutter closed.
-            return Get_State() == 141;
+            return Get_State() == DEF.MAP_SHUTTER_O;
         }
 
         //コンストラクタ

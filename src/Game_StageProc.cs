@@ -200,7 +200,7 @@ namespace RenreRa
 			int y = Get_Medal_Y();
 
 			// State 0 is the plain ground tile for this cell.
-			Update_State(x, y, 0);	// 該当する座標を草原に変更
+			Update_State(x, y, DEF.MAP_NONE);	// 該当する座標を草原に変更
 
 			// Moves the medal off the map so a second call only touches out-of-range cells, which
 			// Update_State ignores.
@@ -280,7 +280,7 @@ namespace RenreRa
 
 				// Swaps 35 and 36 only when the stored cell is 0; any non-zero state, both 35 and
 				// 36 included, becomes 35. Out-of-range coordinates read as 0 but are not written.
-				int next_state = Get_State(x, y) == 0 ? 36 : 35;
+				int next_state = Get_State(x, y) == DEF.MAP_NONE ? DEF.MAP_CHANGE_B : DEF.MAP_CHANGE_A;
 				Update_State(x, y, next_state);	// 該当する座標を変更
 			}
 		}
@@ -589,61 +589,64 @@ namespace RenreRa
 
 					switch (state)
 					{
-						case 1: case 3: case 7: // 黒
-							Add_Color(3, i, j);
-							state = 0;
+						case DEF.COL_000: case DEF.COL_0F0: case DEF.COL_FF0: // 黒
+							Add_Color(DEF.COL_0F0, i, j);
+							state = DEF.MAP_NONE;
 							break;
-						case 2: case 4: case 8: // 青
-							Add_Color(2, i, j);
-							state = 0;
+						case DEF.COL_00F: case DEF.COL_0FF: case DEF.COL_FFF: // 青
+							Add_Color(DEF.COL_00F, i, j);
+							state = DEF.MAP_NONE;
 							break;
-						case 5: case 6: // 赤
-							Add_Color(5, i, j);
-							state = 0;
+						case DEF.COL_F00: case DEF.COL_F0F: // 赤
+							Add_Color(DEF.COL_F00, i, j);
+							state = DEF.MAP_NONE;
 							break;
-						case 20: // いろいろ出現ブロック
-							Add_Color(5, i, j);
+						case DEF.COL_CHG_0: // いろいろ出現ブロック
+							Add_Color(DEF.COL_F00, i, j);
 							// Index Len_Color() - 1 is the block just added; both its change time
 							// and timer start at 60.
 							Set_C_ChangeTime(Len_Color() - 1, 60);
 							Set_C_Timer(Len_Color() - 1, 60);
-							state = 0;
+							state = DEF.MAP_NONE;
 							break;
-						case 41: case 42: case 43: case 44: case 45: case 46: case 47: case 48: case 49: // ナンバー
+						case DEF.MAP_NUMBER_1: case DEF.MAP_NUMBER_2: case DEF.MAP_NUMBER_3: case DEF.MAP_NUMBER_4: // ナンバー
+						case DEF.MAP_NUMBER_5: case DEF.MAP_NUMBER_6: case DEF.MAP_NUMBER_7: case DEF.MAP_NUMBER_8:
+						case DEF.MAP_NUMBER_9:
 							// Values 41 to 49 give number blocks 1 to 9.
-							Add_Number(state - 40, i, j);
-							state = 0;
+							Add_Number(state - DEF.MAP_NUMBER_0, i, j);
+							state = DEF.MAP_NONE;
 							break;
-						case 50: case 51: case 52: case 53: case 54: case 55: // 敵
+						case DEF.MAP_ENEMY_0: case DEF.MAP_ENEMY_1: case DEF.MAP_ENEMY_2: case DEF.MAP_ENEMY_3: // 敵
+						case DEF.MAP_ENEMY_4: case DEF.MAP_ENEMY_5:
 							Add_Enemy(state, i, j);
-							state = 0;
+							state = DEF.MAP_NONE;
 							break;
-						case 10: // ゴール
+						case DEF.MAP_GOAL: // ゴール
 							Set_Goal(i, j);
 							break;
-						case 240:
+						case DEF.MAP_MEDAL:
 							Set_Medal(i, j);
 							break;
-						case 255: // プレイヤー
+						case DEF.MAP_PLAYER: // プレイヤー
 							Set_Player(i, j);
-							state = 0;
+							state = DEF.MAP_NONE;
 							break;
-						case 30: // 起動用スイッチ
-							Add_Switch(30, i, j);
+						case DEF.MAP_SWITCH_A: // 起動用スイッチ
+							Add_Switch(DEF.MAP_SWITCH_A, i, j);
 							// Each start switch adds one to both counters; with no start switch
 							// the count stays 0 and the goal opens right after loading.
 							Add_NowSwitch(1);
 							Add_MaxSwitch(1);
-							state = 0;
+							state = DEF.MAP_NONE;
 							break;
-						case 33: // 色が変わるスイッチ
-							Add_Switch(33, i, j);
-							state = 0;
+						case DEF.MAP_SWITCH_D: // 色が変わるスイッチ
+							Add_Switch(DEF.MAP_SWITCH_D, i, j);
+							state = DEF.MAP_NONE;
 							break;
-						case 35: case 36:
+						case DEF.MAP_CHANGE_A: case DEF.MAP_CHANGE_B:
 							Add_ChangeMap(i, j);
 							break;
-						case 110: // ロケット
+						case DEF.MAP_NORMAL_A: // ロケット
 							if (j > 0)
 							{
 								bool flag = true;
@@ -652,25 +655,25 @@ namespace RenreRa
 								// here.
 								switch (Get_State(i, j - 1))
 								{
-									case 110:
-									case 120:
-									case 130:
+									case DEF.MAP_NORMAL_A:
+									case DEF.MAP_UP_A:
+									case DEF.MAP_DOWN_A:
 										flag = false;
 										break;
 								}
 								// Only the lowest 110 cell of a vertical stack becomes 111: a cell
 								// stays 110 when the cell above already holds 110, 120 or 130.
 								// Cells in row 0 are never changed.
-								state = flag ? 111 : state;
+								state = flag ? DEF.MAP_NORMAL_A2 : state;
 							}
 							break;
-						case 140: // シャッター
+						case DEF.MAP_SHUTTER_C: // シャッター
 							Add_Shutter(i, j);
-							state = 0;
+							state = DEF.MAP_NONE;
 							break;
-						case 170: // ロープ
+						case DEF.ROPE_0: // ロープ
 							{
-								state = 0;
+								state = DEF.MAP_NONE;
 								Add_Rope(i, j);
 								int index = Len_Rope() - 1;
 								Add_Rope_Hit_X(index, 2);
@@ -681,10 +684,10 @@ namespace RenreRa
 									// outer loop builds no second rope from it. The scan stops at
 									// the first other value or at the map edge.
 									int Tmp = k * iMax_Y + j + 2;
-									if (baData[Tmp] == 170)
+									if (baData[Tmp] == DEF.ROPE_0)
 									{
 										Add_Rope_Hit_X(index, 2);
-										baData[Tmp] = 0;
+										baData[Tmp] = DEF.MAP_NONE;
 									}
 									else
 									{
@@ -693,9 +696,9 @@ namespace RenreRa
 								}
 							}
 							break;
-						case 171: // ロープ反対向き
+						case DEF.ROPE_1: // ロープ反対向き
 							{
-								state = 0;
+								state = DEF.MAP_NONE;
 								Add_Rope(i, j);
 								int index = Len_Rope() - 1;
 								Change_Rope_Alg(index);
@@ -703,14 +706,14 @@ namespace RenreRa
 								for (int k = i + 1; k < iMax_X; k++)
 								{
 									int Tmp = k * iMax_Y + j + 2;
-									if (baData[Tmp] == 171)
+									if (baData[Tmp] == DEF.ROPE_1)
 									{
 										Add_Rope_Hit_X(index, 2);
 										// For a reversed rope the start also moves 64 pixels right
 										// per merged cell, so a run of three cells ends with its
 										// start shifted 128 pixels from the first cell.
 										Add_Rope_X(index, 64);
-										baData[Tmp] = 0;
+										baData[Tmp] = DEF.MAP_NONE;
 									}
 									else
 									{
@@ -719,17 +722,19 @@ namespace RenreRa
 								}
 							}
 							break;
-						case 90: case 91: case 92: case 93: case 94: case 95: case 96: case 97: // レッド
+						case DEF.MAP_RED_P0_M0: case DEF.MAP_RED_P1_M0: case DEF.MAP_RED_P2_M0: case DEF.MAP_RED_P3_M0: // レッド
+						case DEF.MAP_RED_P0_M1: case DEF.MAP_RED_P1_M1: case DEF.MAP_RED_P2_M1: case DEF.MAP_RED_P3_M1:
 							Add_Red(state, i, j);
-							state = 0;
+							state = DEF.MAP_NONE;
 							break;
-						case 70: case 71: case 72: case 73: case 74: case 75: case 76: // サーチライト
+						case DEF.MAP_LIGHT_0: case DEF.MAP_LIGHT_1: case DEF.MAP_LIGHT_2: case DEF.MAP_LIGHT_3: // サーチライト
+						case DEF.MAP_LIGHT_4: case DEF.MAP_LIGHT_5: case DEF.MAP_LIGHT_6:
 							Add_Light(state, i, j);
-							state = 0;
+							state = DEF.MAP_NONE;
 							break;
-						case 152: // 起動用グレーテープ
+						case DEF.MAP_HINT_2: // 起動用グレーテープ
 							if (!Check_Operate())
-								state = 161;
+								state = DEF.MAP_HINT_B;
 							break;
 						default:
 							break;
@@ -827,25 +832,25 @@ namespace RenreRa
 					Brush brush;
 					switch (ColorMap[i].Get_State())
 					{
-						case 1:
+						case DEF.COL_000:
 							brush = new SolidBrush(Color.FromArgb(alpha, Color.Black));
 							break;
-						case 2:
+						case DEF.COL_00F:
 							brush = new SolidBrush(Color.FromArgb(alpha, Color.Blue));
 							break;
-						case 3:
+						case DEF.COL_0F0:
 							brush = new SolidBrush(Color.FromArgb(alpha, Color.Green));
 							break;
-						case 4:
+						case DEF.COL_0FF:
 							brush = new SolidBrush(Color.FromArgb(alpha, Color.Aqua));
 							break;
-						case 5:
+						case DEF.COL_F00:
 							brush = new SolidBrush(Color.FromArgb(alpha, Color.Red));
 							break;
-						case 6:
+						case DEF.COL_F0F:
 							brush = new SolidBrush(Color.FromArgb(alpha, Color.Purple));
 							break;
-						case 7:
+						case DEF.COL_FF0:
 							brush = new SolidBrush(Color.FromArgb(alpha, Color.Yellow));
 							break;
 						default:
@@ -1153,9 +1158,9 @@ namespace RenreRa
 					// switches, colour blocks and enemy sight ranges.
 					switch (Get_State(i, j))
 					{
-						case 110:
-						case 120:
-						case 130:
+						case DEF.MAP_NORMAL_A:
+						case DEF.MAP_UP_A:
+						case DEF.MAP_DOWN_A:
 							continue;
 						default:
 							View_Map_B(g, i, j);
@@ -1186,9 +1191,9 @@ namespace RenreRa
 				{
 					switch (Get_State(i, j))
 					{
-						case 110:
-						case 120:
-						case 130:
+						case DEF.MAP_NORMAL_A:
+						case DEF.MAP_UP_A:
+						case DEF.MAP_DOWN_A:
 							View_Map_B(g, i, j);
 							break;
 						default:

@@ -11,7 +11,7 @@ namespace RenreRa
         {
             // Every switch starts in state 30, the plain switch; Load_Switch picks its sprite cell
             // from this state.
-            Set_State(30);
+            Set_State(DEF.MAP_SWITCH_A);
         }
 
         ///コンストラクタ
@@ -43,11 +43,11 @@ namespace RenreRa
             switch (Get_State())
             {
                 //通常
-                case 30: Set_Cut_XY(2, 2); break;
-                case 31: Set_Cut_XY(2, 3); break;
-                case 32: Set_Cut_XY(3, 2); break;
-                case 33: Set_Cut_XY(1, 7); break;
-                case 34: Set_Cut_XY(2, 7); break;
+                case DEF.MAP_SWITCH_A: Set_Cut_XY(2, 2); break;
+                case DEF.MAP_SWITCH_B: Set_Cut_XY(2, 3); break;
+                case DEF.MAP_SWITCH_C: Set_Cut_XY(3, 2); break;
+                case DEF.MAP_SWITCH_D: Set_Cut_XY(1, 7); break;
+                case DEF.MAP_SWITCH_E: Set_Cut_XY(2, 7); break;
             }
         }
     }

@@ -33,7 +33,7 @@ namespace RenreRa
 		}
 		private void Init_Mode()
 		{
-			Set_Mode(0);
+			Set_Mode(DEF.R_PRE);
 		}
 
 		//、プレイ記録、取得
@@ -182,19 +182,19 @@ namespace RenreRa
 			// menu. Other values do nothing.
 			switch (Get_Mode())
 			{
-				case 0:
+				case DEF.R_PRE:
 					Meas_Pre();
 					break;
-				case 1:
+				case DEF.R_WAIT:
 					Meas_Wait();
 					break;
-				case 2:
+				case DEF.R_REPORT:
 					Meas_Report();
 					break;
-				case 3:
+				case DEF.R_REPLAY:
 					Meas_Replay();
 					break;
-				case 4:
+				case DEF.R_IDLE:
 					Meas_Idle();
 					break;
 			}
@@ -211,13 +211,13 @@ namespace RenreRa
 
 			switch (Get_Mode())
 			{
-				case 0:
+				case DEF.R_PRE:
 					View_Pre(g);
 					break;
-				case 2:
+				case DEF.R_REPORT:
 					View_Report(g);
 					break;
-				case 3:
+				case DEF.R_REPLAY:
 					View_Replay(g);
 					break;
 			}
@@ -232,7 +232,7 @@ namespace RenreRa
 		{
 			// While mode 0 runs, a medal earned this result blinks white on even timer ticks;
 			// afterwards it stays white.
-			return Const.Check_NowOption(option) && ((Get_Timer() % 2 == 0 || Get_Mode() != 0) && (Const.Get_ResultOption() & option) != 0);
+			return Const.Check_NowOption(option) && ((Get_Timer() % 2 == 0 || Get_Mode() != DEF.R_PRE) && (Const.Get_ResultOption() & option) != 0);
 		}
 
 		private void View_Stage_Timer(Graphics g)
@@ -322,11 +322,11 @@ namespace RenreRa
 			g.DrawEllipse(Pens.Orange, iX, iY, iR, iR);
 			iX += iG;
 
-			if (Check_View_Stage_Medal_White(DEF.SAVE_MEDAL_GET))
+			if (Check_View_Stage_Medal_White(DEF.SAVE_OTHE1))
 			{
 				g.FillEllipse(Brushes.White, iX, iY, iR, iR);
 			}
-			else if (Check_View_Stage_Medal_Color(DEF.SAVE_MEDAL_GET))
+			else if (Check_View_Stage_Medal_Color(DEF.SAVE_OTHE1))
 			{
 				g.FillEllipse(Brushes.Red, iX, iY, iR, iR);
 			}
@@ -346,7 +346,7 @@ namespace RenreRa
 		//、アニメーション
 		private void Load_Pre()
 		{
-			Set_Mode(0);
+			Set_Mode(DEF.R_PRE);
 			Set_Timer(60);
 		}
 		private void Meas_Pre()
@@ -395,7 +395,7 @@ namespace RenreRa
 		//、アニメーション
 		private void Load_Wait()
 		{
-			Set_Mode(1);
+			Set_Mode(DEF.R_WAIT);
 			Set_Timer(25);
 		}
 		private void Meas_Wait()
@@ -447,7 +447,7 @@ namespace RenreRa
 		//、アニメーション
 		private void Load_Report()
 		{
-			Set_Mode(2);
+			Set_Mode(DEF.R_REPORT);
 
 			Init_Select();
 
@@ -577,7 +577,7 @@ namespace RenreRa
 		//、リプレイ確認
 		private void Load_Replay()
 		{
-			Set_Mode(3);
+			Set_Mode(DEF.R_REPLAY);
 			Init_Select();
 			SE.Play(DEF.SE_CON4);
 		}
@@ -663,21 +663,21 @@ namespace RenreRa
 		private void Load_Idle()
 		{
 			Set_Timer(60);
-			Set_Mode(4);
+			Set_Mode(DEF.R_IDLE);
 
 			// GameSub 12 and 11 get their own menu states (4 and 3); every other value uses state
 			// 2. Meas_Idle switches on the same GameSub values.
 			if (Const.Get_GameSub() == DEF.R_T)
 			{
-				Menu.Set_State(4);
+				Menu.Set_State(DEF.MEN_RESULT_T);
 			}
 			else if (Const.Get_GameSub() == DEF.R_E)
 			{
-				Menu.Set_State(3);
+				Menu.Set_State(DEF.MEN_RESULT_E);
 			}
 			else
 			{
-				Menu.Set_State(2);
+				Menu.Set_State(DEF.MEN_RESULT_S);
 			}
 
 			// Input is ignored until the menu's own timer reaches zero.
@@ -765,7 +765,7 @@ namespace RenreRa
 					}
 
 					// Runs after any confirm, including the tweet cases that re-enter the wait.
-					Menu.Set_State(-1);
+					Menu.Set_State(DEF.MEN_NONE);
 				}
 			}
 		}

@@ -37,7 +37,7 @@ namespace RenreRa
         private Game_TimerProc Timer = new Game_TimerProc();
 
         //メダルの判定ビットと色（ResultProcと同じ並び）
-        private static readonly int[] iMedal = { DEF.SAVE_SPEED, DEF.SAVE_NOMIS, DEF.SAVE_MEDAL, DEF.SAVE_MEDAL_GET };
+        private static readonly int[] iMedal = { DEF.SAVE_SPEED, DEF.SAVE_NOMIS, DEF.SAVE_MEDAL, DEF.SAVE_OTHE1 };
         private static readonly Brush[] bMedal = { Brushes.Aqua, Brushes.Green, Brushes.Yellow, Brushes.Red };
 
         //記録消去の質問（T_CLEAR_*_Y の値で引く）
