@@ -941,8 +941,7 @@ namespace RenreRa
             int tempNum = (val ^ DEF.SAVE_SECRET);
             for (int i = 0; i < 4; i++)
             {
-                byte byteVal = (byte)(tempNum >> (8 * (i)) & 0xFF);
-                data[(num * 4) + (i)] = byteVal;
+                data[(num * 4) + (i)] = (byte)(tempNum >> (8 * (i)) & 0xFF);
             }
         }
 

@@ -117,7 +117,7 @@ namespace RenreRa
 
 		private bool Check_Image()
 		{
-			return Get_File() >= 0 && Get_SX() >= 0 ? true : false;
+			return Get_File() >= 0 && Get_SX() >= 0;
 		}
 
 		//--------

@@ -919,9 +919,7 @@ namespace RenreRa
 						}
 					}
 
-					string lText = "";
-
-					lText = "エリア:" + (Const.Get_Stage() + 1).ToString("00") + "/" + (Const.Max_Stage() + 1).ToString("00");
+					string lText = "エリア:" + (Const.Get_Stage() + 1).ToString("00") + "/" + (Const.Max_Stage() + 1).ToString("00");
 					g.DrawString(lText, fnt20, Brushes.Red, 1 + 10, 1 + 10); 
 					g.DrawString(lText, fnt20, Brushes.Red, 10, 10);
 
@@ -1725,7 +1723,7 @@ namespace RenreRa
 			for (int i = 0; i < Stage.Len_Light(); i++)
 			{
 				// Hit is treated as a diameter. Example: hit 64 gives a radius of 32.
-				double r = (double)(Stage.Get_L_Hit(i) / 2.0);
+				double r = Stage.Get_L_Hit(i) / 2.0;
 				double dX = Stage.Get_L_X(i) - In_P.Get_PX();
 				double dY = Stage.Get_L_Y(i) - In_P.Get_PY();
 				double tVal = Math.Sqrt(dX * dX + dY * dY);

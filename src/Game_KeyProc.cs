@@ -66,8 +66,7 @@ namespace RenreRa
 				for(int time=0;time<Len_Replay();time++)
 				{
 					// Key counts are capped at 120 by Set, so they fit in a byte.
-					byte le_s8Get = (byte)Get_Replay(time,key);
-					line[key*Len_Replay()+time+3] = le_s8Get;
+					line[key*Len_Replay()+time+3] = (byte)Get_Replay(time,key);
 				}
 			}
 			File.WriteAllBytes(path, line);
@@ -82,17 +81,15 @@ namespace RenreRa
 			byte[] file = File.ReadAllBytes(path);
 			// Only header byte 2 is used. Stage and version are not checked, and a file shorter
 			// than 144019 bytes throws an index exception.
-			Set_Operate((file[2]==1)?true:false);
-			bool OPmode = Check_Operate();
+			Set_Operate(file[2]==1);
 			for(int key=0;key<DEF.KEY_MAX;key++)
 			{
 				for(int time=0;time<Len_Replay();time++)
 				{
-					int le_s32Get = (int)file[key*Len_Replay()+time+3];
-					Set_Replay(time,key,le_s32Get);
+					Set_Replay(time,key,file[key*Len_Replay()+time+3]);
 				}
 			}
-			return OPmode;
+			return Check_Operate();
 		}
 
 		//	初期化

@@ -432,14 +432,12 @@ namespace RenreRa
 			{
 				Rectangle dispRect = new Rectangle(x,y,w,h);
 
-				System.Drawing.Imaging.ColorMatrix le_mat = this.CMCalc;
 				//	ImageAttributes 抽出範囲
-				System.Drawing.Imaging.ImageAttributes le_aa = this.IACalc;
-				le_aa.SetColorMatrix(le_mat);
+				IACalc.SetColorMatrix(CMCalc);
 				// The source rectangle is the whole cropped clone. The destination size comes from
 				// SW and SH, so the sprite is drawn unscaled.
 				g.DrawImage(imgCh[Get_Mirror()],dispRect,0,0,
-						Get_SW(),Get_SH(),GraphicsUnit.Pixel,le_aa);
+						Get_SW(),Get_SH(),GraphicsUnit.Pixel,IACalc);
 			}
 		}
 		public void Dist()

@@ -1166,7 +1166,7 @@ namespace RenreRa
             // Half-width of the cursor triangle swings between -10 and 10 as the timer moves by 12
             // degrees a tick, which gives a turn every 30 ticks; at 90 degrees the triangle
             // collapses to a line.
-            int use_D = (int)((double)10 * Math.Cos(this.Get_CursorTimer() * Math.PI / 180));
+            int use_D = (int)(10 * Math.Cos(this.Get_CursorTimer() * Math.PI / 180));
             int In_iDist_R = 12;
             System.Drawing.Point[] p = new System.Drawing.Point[]
           {

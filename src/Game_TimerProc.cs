@@ -41,16 +41,16 @@ namespace RenreRa
         private int MaxTime = 180000;
 
         //文字を赤くするかフラグ
-        private bool bLimit = new bool();
+        private bool bLimit;
 
         //フォントサイズ
-        private int iFontSize = new int();
+        private int iFontSize;
 
         //ベストならTrue
-        private bool bRecord = new bool();
+        private bool bRecord;
 
         //背景が白ならTrue
-        private bool bBlack = new bool();
+        private bool bBlack;
 
 
         //変数の初期化
