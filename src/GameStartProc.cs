@@ -3083,9 +3083,9 @@ namespace RenreRa
 				int cVal1 = 100;
 				// Tiles are 64 px and the view is 640x480. Example: Max_X 19 gives 20*64-100-640 =
 				// 540 as the right limit, with 100 as the left.
-				int limX = (Stage.Get_Max_X() + 1) * 64 - cVal1 - 640;
+				int limX = (Stage.Get_Max_X() + 1) * 64 - cVal1 - DEF.WIN_W;
 				int cVal2 = 164;  //124としたらブロック範囲が見えるようになる
-				int limY = (Stage.Get_Max_Y() + 1) * 64 - cVal2 - 480;
+				int limY = (Stage.Get_Max_Y() + 1) * 64 - cVal2 - DEF.WIN_H;
 
 				if (nowX < cVal1)
 				{

@@ -384,17 +384,17 @@ namespace RenreRa
 			// Background parallax: it scrolls at half camera speed and repeats every 640 px.
 			// Camera X 700 with PX 0 gives -700 % 1280 = -700, then /2 = -350, which is shifted
 			// below to 640-350-1 = 289.
-			int PX = (Get_PX() - Camera.Get_X())%(640*Par)/Par;
+			int PX = (Get_PX() - Camera.Get_X())%(DEF.WIN_W*Par)/Par;
 			if(PX < 0)
 			{
-				PX = 640 + PX - 1; 
+				PX = DEF.WIN_W + PX - 1; 
 			}
 			if(Check_View())
 			{
 				g.DrawImage(imgBG,PX,Get_PY(),imgBG.Width,imgBG.Height );
 				// A second copy is drawn 640 px to the left so the gap left of the first copy is
 				// covered.
-				g.DrawImage(imgBG,PX-640,Get_PY(),imgBG.Width,imgBG.Height );
+				g.DrawImage(imgBG,PX-DEF.WIN_W,Get_PY(),imgBG.Width,imgBG.Height );
 			}
 		}
 
@@ -418,7 +418,7 @@ namespace RenreRa
 		{
 			if(Check_Siren())
 			{
-				using(SolidBrush brush = new SolidBrush(Color.FromArgb(Get_Siren(),Color.Red)))	{g.FillRectangle(brush,0,0,640,480);}
+				using(SolidBrush brush = new SolidBrush(Color.FromArgb(Get_Siren(),Color.Red)))	{g.FillRectangle(brush,0,0,DEF.WIN_W,DEF.WIN_H);}
 			}
 		}
 
@@ -428,7 +428,7 @@ namespace RenreRa
 			{
 				// Full-screen 640x480 overlay in the fade colour. It is skipped once alpha reaches
 				// 0.
-				using(SolidBrush brush = Get_Color())	{g.FillRectangle(brush,0,0,640,480);}
+				using(SolidBrush brush = Get_Color())	{g.FillRectangle(brush,0,0,DEF.WIN_W,DEF.WIN_H);}
 			}
 		}
 		

@@ -104,10 +104,10 @@ namespace RenreRa {
 				int wk_iY = Get_View_PY()-wk_iHit/2+32;
 				// Skips drawing when the disc lies wholly outside a 640x480 view widened by a 128
 				// px margin.
-				if(wk_iX+wk_iHit >= -128 &
-				   wk_iX-wk_iHit <= 768 &
-				   wk_iY+wk_iHit >= -128 &
-				   wk_iY-wk_iHit <= 608	) {
+				if(wk_iX+wk_iHit >= DEF.VIEW_X_MIN &
+				   wk_iX-wk_iHit <= DEF.VIEW_X_MAX &
+				   wk_iY+wk_iHit >= DEF.VIEW_Y_MIN &
+				   wk_iY-wk_iHit <= DEF.VIEW_Y_MAX	) {
 					using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
 							FromArgb(128, 255, 255, 0)))
 						g.FillEllipse(wk_br, wk_iX, wk_iY, wk_iHit, wk_iHit);

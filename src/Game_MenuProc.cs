@@ -227,7 +227,7 @@ namespace RenreRa {
 				if(Get_State() != DEF.MEN_MISS) {
 					using(SolidBrush wk_br = new SolidBrush(System.Drawing.Color.
 							FromArgb(64, System.Drawing.Color.Black)))
-						g.FillRectangle(wk_br, 0, 0, 640, 480);
+						g.FillRectangle(wk_br, 0, 0, DEF.WIN_W, DEF.WIN_H);
 				}
 				View_Box(g);
 				// Text and cursor appear only after the box has finished sliding.

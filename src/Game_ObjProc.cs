@@ -206,10 +206,10 @@ namespace RenreRa
 		public bool Check_View()
 		{
 			// Objects count as visible up to 128 px outside the 640x480 screen.
-			return ((Get_View_PX() >= -128)
-				&&	(Get_View_PX() <= 640+128)
-				&&	(Get_View_PY() >= -128)
-				&&	(Get_View_PY() <= 480+128));
+			return ((Get_View_PX() >= DEF.VIEW_X_MIN)
+				&&	(Get_View_PX() <= DEF.VIEW_X_MAX)
+				&&	(Get_View_PY() >= DEF.VIEW_Y_MIN)
+				&&	(Get_View_PY() <= DEF.VIEW_Y_MAX));
 		}
 
 		//	タイマー
@@ -352,7 +352,7 @@ namespace RenreRa
 			int Low = 100;								// X軸のカメラ移動可能な最小の値
 			// The right limit leaves a 100 px margin. With map_x=29: 30*64-100-640 = 1180. If High
 			// is below Low, the second branch wins and x ends at High.
-			int High = (map_x+1)*64-Low-640;			// X軸のカメラ移動可能な最大の値
+			int High = (map_x+1)*64-Low-DEF.WIN_W;			// X軸のカメラ移動可能な最大の値
 			if(x < Low)		{	x = Low;	}	// X軸最小であれば
 			else if(x > High)	{	x = High;	}	// X軸最大であれば
 
@@ -369,7 +369,7 @@ namespace RenreRa
 			int y = Get_PY() - 240;		// 主人公をY軸の真ん中に持ってくる
 			int Low = 164;								// Y軸のカメラ移動可能な最小の値
 			// With map_y=9: 640-164-480 = -4, below Low, so y ends at -4.
-			int High = (map_y+1)*64-Low-480;			// Y軸のカメラ移動可能な最大の値
+			int High = (map_y+1)*64-Low-DEF.WIN_H;			// Y軸のカメラ移動可能な最大の値
 			if(y < Low)	{	y = Low;	}				// Y軸最小であれば
 			else if(y > High)	{	y = High;	}		// Y軸最大であれば
 
@@ -428,7 +428,7 @@ namespace RenreRa
 			int w = Get_PW();
 			int h = Get_PH();
 			// カメラ外にある端の画像を表示しないように if文で条件分け
-			if(x+w>0 && x<640	&& y+h>0 && y<480)
+			if(x+w>0 && x<DEF.WIN_W	&& y+h>0 && y<DEF.WIN_H)
 			{
 				Rectangle dispRect = new Rectangle(x,y,w,h);
 

@@ -1102,8 +1102,8 @@ namespace RenreRa
                 int In_iDist_H = this.Get_PH();
                 // Skips drawing when the sprite lies fully outside the 640x480 view.
                 if (
-                    In_iDist_X + In_iDist_W > 0 && In_iDist_X < 640 &&
-                    In_iDist_Y + In_iDist_H > 0 && In_iDist_Y < 480
+                    In_iDist_X + In_iDist_W > 0 && In_iDist_X < DEF.WIN_W &&
+                    In_iDist_Y + In_iDist_H > 0 && In_iDist_Y < DEF.WIN_H
                 )
                 {
                     System.Drawing.Rectangle dist = new System.Drawing.Rectangle(In_iDist_X, In_iDist_Y, In_iDist_W, In_iDist_H);

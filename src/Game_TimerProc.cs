@@ -59,20 +59,20 @@ namespace RenreRa
         public string Get_MM()
         {
             // Frames to whole minutes, e.g. 3690 frames are 123 s, giving "02".
-            return (Get_Timer() / 30 / 60).ToString("00");
+            return (Get_Timer() / DEF.FPS / 60).ToString("00");
         }
 
         public string Get_SS()
         {
             // Seconds within the minute, e.g. 3690 frames give 123 % 60, so "03".
-            return (Get_Timer() / 30 % 60).ToString("00");
+            return (Get_Timer() / DEF.FPS % 60).ToString("00");
         }
 
         public string Get_XX()
         {
             // Hundredths of a second, e.g. 45 frames give 4500 / 30 = 150, and 150 % 100 is "50".
             // Steps come in 3 or 4 hundredths, since one frame is 1/30 s.
-            return (Get_Timer() * 100 / 30 % 100).ToString("00");
+            return (Get_Timer() * 100 / DEF.FPS % 100).ToString("00");
         }
 
         private bool Check_Max()

@@ -210,7 +210,7 @@ namespace RenreRa
 
             int XS = (int)(xsize * Get_LoadState());
 
-            gBack.FillRectangle(Brushes.Black, 0, 0, 640, 480);         //背景
+            gBack.FillRectangle(Brushes.Black, 0, 0, DEF.WIN_W, DEF.WIN_H);         //背景
             gBack.FillRectangle(Brushes.Gray, posx, posy, xsize, ysize); //背景バー
             gBack.FillRectangle(Brushes.White, posx, posy, XS, ysize);    //ロードしたとこ
 
@@ -251,7 +251,7 @@ namespace RenreRa
         public void View()
         {
             //二重バッファリングで描画
-            gBack.FillRectangle(Brushes.Black, 0, 0, 640, 480);
+            gBack.FillRectangle(Brushes.Black, 0, 0, DEF.WIN_W, DEF.WIN_H);
             CCalc.View(gBack);
             picCanvas.Image = BackCanvas;
         }
@@ -264,7 +264,7 @@ namespace RenreRa
             this.Icon = new Icon("data/icon.dat");               //アイコン画像セット
             this.AutoScaleBaseSize = new Size(5, 12);           //基本のクライアント領域の大きさ
             this.StartPosition = FormStartPosition.CenterScreen;//画面出す場所
-            this.ClientSize = new Size(640, 480);               //クライアント領域の大きさ
+            this.ClientSize = new Size(DEF.WIN_W, DEF.WIN_H);               //クライアント領域の大きさ
             this.Text = Const.Get_Title();                      //タイトル
             this.Name = "Pal_MainForm";                         //フォーム名
 

@@ -387,7 +387,7 @@ namespace RenreRa
 			{
 				using (SolidBrush br = new SolidBrush(Color.FromArgb(iVal, Color.White)))
 				{
-					g.FillRectangle(br, 0, 0, 640, 480);
+					g.FillRectangle(br, 0, 0, DEF.WIN_W, DEF.WIN_H);
 				}
 			}
 		}
@@ -484,7 +484,7 @@ namespace RenreRa
 			{
 				using (SolidBrush br = new SolidBrush(Color.FromArgb(iVal, Color.BlueViolet)))
 				{
-					g.FillRectangle(br, 0, 0, 640, 480);
+					g.FillRectangle(br, 0, 0, DEF.WIN_W, DEF.WIN_H);
 				}
 			}
 			
@@ -620,7 +620,7 @@ namespace RenreRa
 		{
 			using (SolidBrush br = new SolidBrush(Color.FromArgb(160, Color.Black)))
 			{
-				g.FillRectangle(br, 0, 0, 640, 480);
+				g.FillRectangle(br, 0, 0, DEF.WIN_W, DEF.WIN_H);
 			}
 			
 			string[] sList = new string[]
