@@ -176,7 +176,7 @@ namespace RenreRa
 
 
 
-        #region CommonProc2
+        #region CameraProc2
 
         //==================================
         ///  インスタンス

@@ -301,18 +301,18 @@ namespace RenreRa
 		}
 
 		// Switchを追加
-		public void Add_Switch(int color, int x, int y)
+		public void Add_Switch(int map, int x, int y)
 		{
 			// Same grow-by-one pattern; Len_Switch() on the next line already sees the new length,
 			// so the new switch goes in the last slot.
 			Switch.CopyTo(Switch = new Game_SwitchProc[Len_Switch() + 1], 0);
-			Switch[Len_Switch() - 1] = new Game_SwitchProc(color, x, y);
+			Switch[Len_Switch() - 1] = new Game_SwitchProc(map, x, y);
 		}
 
 		// 色を変える
-		public void Change_Switch(int color, int index)
+		public void Change_Switch(int state, int index)
 		{
-			Switch[index].Set_State(color);
+			Switch[index].Set_State(state);
 			Switch[index].Load_Switch();
 		}
 
@@ -364,10 +364,10 @@ namespace RenreRa
 		}
 
 		// エネミーを追加
-		public void Add_Enemy(int color, int x, int y)
+		public void Add_Enemy(int map, int x, int y)
 		{
 			Enemy.CopyTo(Enemy = new Game_EnemyProc[Len_Enemy() + 1], 0);
-			Enemy[Len_Enemy() - 1] = new Game_EnemyProc(color, x, y);
+			Enemy[Len_Enemy() - 1] = new Game_EnemyProc(map, x, y);
 		}
 
 		// 内容取得
@@ -414,10 +414,10 @@ namespace RenreRa
 		}
 
 		// 追加
-		public void Add_Light(int color, int x, int y)
+		public void Add_Light(int map, int x, int y)
 		{
 			Light.CopyTo(Light = new Game_LightProc[Len_Light() + 1], 0);
-			Light[Len_Light() - 1] = new Game_LightProc(color, x, y);
+			Light[Len_Light() - 1] = new Game_LightProc(map, x, y);
 		}
 
 		// 内容取得
@@ -456,10 +456,10 @@ namespace RenreRa
 		public int Get_Rope_Y(int index) { return Rope[index].Get_PY(); }
 		public int Get_Rope_Hit(int index) { return Rope[index].Get_Hit(); } // 発見範囲
 		public int Get_Rope_Hit_X(int index) { return Rope[index].Get_H_X(); }
-		public void Add_Rope_X(int color, int In_iVal) { Rope[color].Add_PX(In_iVal); }
-		public void Add_Rope_Hit_X(int color, int In_iVal) { Rope[color].Add_H_X(In_iVal); }
-		public void Add_Rope_Hit_Y(int color, int In_iVal) { Rope[color].Add_H_Y(In_iVal); }
-		public void Init_Rope_Hit_Y(int color) { Rope[color].Init_H_Y(); }
+		public void Add_Rope_X(int index, int In_iVal) { Rope[index].Add_PX(In_iVal); }
+		public void Add_Rope_Hit_X(int index, int In_iVal) { Rope[index].Add_H_X(In_iVal); }
+		public void Add_Rope_Hit_Y(int index, int In_iVal) { Rope[index].Add_H_Y(In_iVal); }
+		public void Init_Rope_Hit_Y(int index) { Rope[index].Init_H_Y(); }
 		public int Grid_Rope_X(int index) { return Rope[index].Grid_X(); }
 		public int Grid_Rope_Y(int index) { return Rope[index].Grid_Y(); }
 		public bool Check_Rope_RightAlg(int index) { return Rope[index].Check_RightAlg(); } // 向き取得
@@ -482,10 +482,10 @@ namespace RenreRa
 		}
 
 		// 追加
-		public void Add_Red(int color, int x, int y)
+		public void Add_Red(int map, int x, int y)
 		{
 			Red.CopyTo(Red = new Game_RedProc[Len_Red() + 1], 0);
-			Red[Len_Red() - 1] = new Game_RedProc(color, x, y);
+			Red[Len_Red() - 1] = new Game_RedProc(map, x, y);
 		}
 
 		// 内容取得
@@ -881,10 +881,10 @@ namespace RenreRa
 		}
 
 		// 追加
-		public void Add_Number(int color, int x, int y)
+		public void Add_Number(int sx, int x, int y)
 		{
 			Number.CopyTo(Number = new Game_NumberProc[Len_Number() + 1], 0);
-			Number[Len_Number() - 1] = new Game_NumberProc(color, x, y);
+			Number[Len_Number() - 1] = new Game_NumberProc(sx, x, y);
 		}
 
 		// 数字を減らす

@@ -9,7 +9,7 @@ namespace RenreRa
 	{
 		//----変数宣言----
 		//、オーディオファイル
-		private SoundPlayer[] BGMList;
+		private SoundPlayer[] SEList;
 		private string[] sList;
 		private int iSelect;
 
@@ -45,7 +45,7 @@ namespace RenreRa
 		//、初期化
 		public void Init()
 		{
-			BGMList = new SoundPlayer[0];
+			SEList = new SoundPlayer[0];
 			sList = new string[0];
 			Set_Select(-1);
 		}
@@ -55,8 +55,8 @@ namespace RenreRa
 		{
 			// The array grows by one per Add, copying the old entries into the new array; index
 			// order is insertion order, which Get_Hash relies on.
-			BGMList.CopyTo(BGMList = new SoundPlayer[BGMList.Length + 1], 0);
-			BGMList[BGMList.Length - 1] = new SoundPlayer("data/" + In_sFile);
+			SEList.CopyTo(SEList = new SoundPlayer[SEList.Length + 1], 0);
+			SEList[SEList.Length - 1] = new SoundPlayer("data/" + In_sFile);
 
 			sList.CopyTo(sList = new string[sList.Length + 1], 0);
 			sList[sList.Length - 1] = In_sFile;
@@ -71,7 +71,7 @@ namespace RenreRa
 			
 			if (Check_Select())
 			{
-				BGMList[Get_Select()].Play();
+				SEList[Get_Select()].Play();
 			}
 		}
 		public void Play(string In_sFile)
@@ -84,7 +84,7 @@ namespace RenreRa
 		{
 			if (Check_Select())
 			{
-				BGMList[Get_Select()].Stop();
+				SEList[Get_Select()].Stop();
 			}
 		}
 
@@ -108,8 +108,8 @@ namespace RenreRa
 		{
 			for (int i = 0; i < sList.Length; i++)
 			{
-				BGMList[i].Stop();
-				BGMList[i].Dispose();
+				SEList[i].Stop();
+				SEList[i].Dispose();
 			}
 		}
 	}
