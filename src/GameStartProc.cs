@@ -2096,7 +2096,7 @@ namespace RenreRa
 				int sX = Stage.Get_C_X(i);
 				int sY = Stage.Get_C_Y(i);
 
-				if (((sX <= pX) && (pX < sX + 64)) && ((sY <= pY) && (pY < sY + 64)))
+				if (((sX <= pX) && (pX < sX + DEF.MAP_W)) && ((sY <= pY) && (pY < sY + DEF.MAP_H)))
 				{
 					iVal = i;
 					break;
@@ -3083,9 +3083,9 @@ namespace RenreRa
 				int cVal1 = 100;
 				// Tiles are 64 px and the view is 640x480. Example: Max_X 19 gives 20*64-100-640 =
 				// 540 as the right limit, with 100 as the left.
-				int limX = (Stage.Get_Max_X() + 1) * 64 - cVal1 - DEF.WIN_W;
+				int limX = (Stage.Get_Max_X() + 1) * DEF.MAP_W - cVal1 - DEF.WIN_W;
 				int cVal2 = 164;  //124としたらブロック範囲が見えるようになる
-				int limY = (Stage.Get_Max_Y() + 1) * 64 - cVal2 - DEF.WIN_H;
+				int limY = (Stage.Get_Max_Y() + 1) * DEF.MAP_H - cVal2 - DEF.WIN_H;
 
 				if (nowX < cVal1)
 				{

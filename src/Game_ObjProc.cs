@@ -135,10 +135,10 @@ namespace RenreRa
 		/// Tiles are 64 px. C# division truncates toward zero, so for negative positions -1/64 is 0
 		/// and -1%64 is -1.
 		/// </summary>
-		public int Grid_X() {return Get_PX()/64;}
-		public int Grid_Y() {return Get_PY()/64;}
-		public int Map_X() {return Get_PX()%64;}
-		public int Map_Y() {return Get_PY()%64;}
+		public int Grid_X() {return Get_PX()/DEF.MAP_W;}
+		public int Grid_Y() {return Get_PY()/DEF.MAP_H;}
+		public int Map_X() {return Get_PX()%DEF.MAP_W;}
+		public int Map_Y() {return Get_PY()%DEF.MAP_H;}
 		public bool Check_Half_X() {return Map_X()>=32;}
 		public bool Check_Half_Y() {return Map_Y()>=32;}
 		public bool Check_Quat_X() {return Map_X()>=16;}
@@ -165,8 +165,8 @@ namespace RenreRa
 		public void Set_Map(int x,int y)
 		{
 			// Places the object on the bottom pixel row of the cell. Cell (3,2) gives (192,191).
-			Set_Pos(x*64, 
-					(y+1)*64-1);
+			Set_Pos(x*DEF.MAP_W, 
+					(y+1)*DEF.MAP_H-1);
 		}
 
 		private int iSX;
@@ -352,7 +352,7 @@ namespace RenreRa
 			int Low = 100;								// X軸のカメラ移動可能な最小の値
 			// The right limit leaves a 100 px margin. With map_x=29: 30*64-100-640 = 1180. If High
 			// is below Low, the second branch wins and x ends at High.
-			int High = (map_x+1)*64-Low-DEF.WIN_W;			// X軸のカメラ移動可能な最大の値
+			int High = (map_x+1)*DEF.MAP_W-Low-DEF.WIN_W;			// X軸のカメラ移動可能な最大の値
 			if(x < Low)		{	x = Low;	}	// X軸最小であれば
 			else if(x > High)	{	x = High;	}	// X軸最大であれば
 
@@ -369,7 +369,7 @@ namespace RenreRa
 			int y = Get_PY() - 240;		// 主人公をY軸の真ん中に持ってくる
 			int Low = 164;								// Y軸のカメラ移動可能な最小の値
 			// With map_y=9: 640-164-480 = -4, below Low, so y ends at -4.
-			int High = (map_y+1)*64-Low-DEF.WIN_H;			// Y軸のカメラ移動可能な最大の値
+			int High = (map_y+1)*DEF.MAP_H-Low-DEF.WIN_H;			// Y軸のカメラ移動可能な最大の値
 			if(y < Low)	{	y = Low;	}				// Y軸最小であれば
 			else if(y > High)	{	y = High;	}		// Y軸最大であれば
 

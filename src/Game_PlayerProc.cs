@@ -917,11 +917,11 @@ namespace RenreRa
         }
         public void Right_Map_X()
         {
-            this.Add_PX(64);
+            this.Add_PX(DEF.MAP_W);
         }
         public void Left_Map_X()
         {
-            this.Add_PX(-64);
+            this.Add_PX(-DEF.MAP_W);
         }
         public void Zero_Map_X()
         {
@@ -929,11 +929,11 @@ namespace RenreRa
         }
         public void Up_Map_Y()
         {
-            this.Add_PY(-64);
+            this.Add_PY(-DEF.MAP_H);
         }
         public void Down_Map_Y()
         {
-            this.Add_PY(64);
+            this.Add_PY(DEF.MAP_H);
         }
         public void Zero_Map_Y()
         {

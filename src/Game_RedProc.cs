@@ -115,8 +115,8 @@ namespace RenreRa
                     vY = +1;
                     break;
             }
-            vX *= 64;
-            vY *= 64;
+            vX *= DEF.MAP_W;
+            vY *= DEF.MAP_H;
             // Moves the origin back by half the beam vector so the 64-pixel beam is centred on the
             // tile; e.g. state 91 gives a vector of (64,-64) and a shift of (-32,+32).
             this.Add_Pos(-vX / 2, -vY / 2);

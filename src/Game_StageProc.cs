@@ -119,13 +119,13 @@ namespace RenreRa
 			iGoal_X = In_iVal;
 			// Pixel anchor for the goal: one tile (64 px) right of its cell, and 1.4 tiles down,
 			// truncated. Cell (2, 3) gives (192, 281).
-			iGoal_V_X = (In_iVal + 1) * 64;
+			iGoal_V_X = (In_iVal + 1) * DEF.MAP_W;
 		}
 		// y
 		public void Set_Goal_Y(int In_iVal)
 		{
 			iGoal_Y = In_iVal;
-			iGoal_V_Y = (int)((In_iVal + 1.4) * 64.0);
+			iGoal_V_Y = (int)((In_iVal + 1.4) * DEF.MAP_H);
 		}
 
 		// 値取得
@@ -167,14 +167,14 @@ namespace RenreRa
 		public void Set_Medal_X(int In_iVal)
 		{
 			iMedal_X = In_iVal;
-			iMedal_V_X = (In_iVal + 1) * 64;
+			iMedal_V_X = (In_iVal + 1) * DEF.MAP_W;
 		}
 		// y
 		public void Set_Medal_Y(int In_iVal)
 		{
 			iMedal_Y = In_iVal;
 			// Same 1.4-tile offset as the goal; cell (2, 3) gives y = (int)(4.4 * 64) = 281.
-			iMedal_V_Y = (int)((In_iVal + 1.4) * 64.0);
+			iMedal_V_Y = (int)((In_iVal + 1.4) * DEF.MAP_H);
 		}
 
 		// 値取得
@@ -712,7 +712,7 @@ namespace RenreRa
 										// For a reversed rope the start also moves 64 pixels right
 										// per merged cell, so a run of three cells ends with its
 										// start shifted 128 pixels from the first cell.
-										Add_Rope_X(index, 64);
+										Add_Rope_X(index, DEF.MAP_W);
 										baData[Tmp] = DEF.MAP_NONE;
 									}
 									else
@@ -742,7 +742,7 @@ namespace RenreRa
 
 					Map[i, j] = new Game_MapProc(
 									state,
-									i * 64, j * 64,
+									i * DEF.MAP_W, j * DEF.MAP_H,
 									iNormalSY
 								);
 				}
@@ -858,7 +858,7 @@ namespace RenreRa
 							break;
 					}
 
-					g.FillRectangle(brush, x, y, 64, 64);
+					g.FillRectangle(brush, x, y, DEF.MAP_W, DEF.MAP_H);
 					// A new brush is made and disposed for each block every frame.
 					brush.Dispose();
 				}
@@ -1125,8 +1125,8 @@ namespace RenreRa
 			// Visible range in cells: one column and row before the camera cell, then 10 + 2
 			// columns and 7 + 2 rows after it, clamped to the map. Camera x = 640 gives columns 9
 			// to 20.
-			int beforeMax_X = Camera.Get_X() / 64 - 1;
-			int beforeMax_Y = Camera.Get_Y() / 64 - 1;
+			int beforeMax_X = Camera.Get_X() / DEF.MAP_W - 1;
+			int beforeMax_Y = Camera.Get_Y() / DEF.MAP_H - 1;
 			int Maxpx_X = beforeMax_X + 10 + 2;
 			int Maxpx_Y = beforeMax_Y + 7 + 2;
 
