@@ -84,7 +84,7 @@ namespace RenreRa
 			bCan_Camera = In_bVal;
 		}
 
-		private bool Check_Camera()
+		private bool Check_Can_Camera()
 		{
 			return bCan_Camera;
 		}
@@ -1420,7 +1420,7 @@ namespace RenreRa
 			Stage.Meas();
 
 			//視点切り替え確定
-			if (Check_Camera() && (Player[Get_Camera()].Get_State() != DEF.OBJ_C_IDLE) && (Player[Get_Camera()].Get_State() != DEF.OBJ_EYE) && (G_Key.Check(DEF.KEY_C) == 1))
+			if (Check_Can_Camera() && (Player[Get_Camera()].Get_State() != DEF.OBJ_C_IDLE) && (Player[Get_Camera()].Get_State() != DEF.OBJ_EYE) && (G_Key.Check(DEF.KEY_C) == 1))
 			{
 				// The switch sound is skipped in state 5, but the view still changes.
 				if (Player[Get_Camera()].Get_State() != DEF.OBJ_NYAA)

@@ -44,7 +44,7 @@ namespace RenreRa
      キーを押したときのイベント
     void Eve_KeyUp(object sender, KeyEventArgs e)
      キーを離したときのイベント
-    void Update_EveKey(KeyEventArgs e, bool Bop)
+    void Update_EveKey(KeyEventArgs e, bool In_bDown)
      キー情報判定
 
     void Eve_Closing(object sender, FormClosingEventArgs e)
@@ -461,45 +461,45 @@ namespace RenreRa
         }
 
         //キー入力情報判定
-        private void Update_EveKey(KeyEventArgs e, bool Bop)
+        private void Update_EveKey(KeyEventArgs e, bool In_bDown)
         {
             //上
-            if (e.KeyCode == Keys.Up) { Key.Set_EveKey(DEF.KEY_UP, Bop); }
+            if (e.KeyCode == Keys.Up) { Key.Set_EveKey(DEF.KEY_UP, In_bDown); }
             //下
-            if (e.KeyCode == Keys.Down) { Key.Set_EveKey(DEF.KEY_DOWN, Bop); }
+            if (e.KeyCode == Keys.Down) { Key.Set_EveKey(DEF.KEY_DOWN, In_bDown); }
             //右
-            if (e.KeyCode == Keys.Right) { Key.Set_EveKey(DEF.KEY_RIGHT, Bop); }
+            if (e.KeyCode == Keys.Right) { Key.Set_EveKey(DEF.KEY_RIGHT, In_bDown); }
             //左
-            if (e.KeyCode == Keys.Left) { Key.Set_EveKey(DEF.KEY_LEFT, Bop); }
+            if (e.KeyCode == Keys.Left) { Key.Set_EveKey(DEF.KEY_LEFT, In_bDown); }
             //Esc
-            if (e.KeyCode == Keys.Escape) { Key.Set_EveKey(DEF.KEY_ESC, Bop); }
+            if (e.KeyCode == Keys.Escape) { Key.Set_EveKey(DEF.KEY_ESC, In_bDown); }
 
             //Z
-            if (e.KeyCode == Keys.Z) { Key.Set_EveKey(DEF.KEY_Z, Bop); }
+            if (e.KeyCode == Keys.Z) { Key.Set_EveKey(DEF.KEY_Z, In_bDown); }
             //X
-            if (e.KeyCode == Keys.X) { Key.Set_EveKey(DEF.KEY_X, Bop); }
+            if (e.KeyCode == Keys.X) { Key.Set_EveKey(DEF.KEY_X, In_bDown); }
             //C
-            if (e.KeyCode == Keys.C) { Key.Set_EveKey(DEF.KEY_C, Bop); }
+            if (e.KeyCode == Keys.C) { Key.Set_EveKey(DEF.KEY_C, In_bDown); }
             //V
-            if (e.KeyCode == Keys.V) { Key.Set_EveKey(DEF.KEY_V, Bop); }
+            if (e.KeyCode == Keys.V) { Key.Set_EveKey(DEF.KEY_V, In_bDown); }
 
             //A
-            if (e.KeyCode == Keys.A) { Key.Set_EveKey(DEF.KEY_A, Bop); }
+            if (e.KeyCode == Keys.A) { Key.Set_EveKey(DEF.KEY_A, In_bDown); }
             //S
-            if (e.KeyCode == Keys.S) { Key.Set_EveKey(DEF.KEY_S, Bop); }
+            if (e.KeyCode == Keys.S) { Key.Set_EveKey(DEF.KEY_S, In_bDown); }
             //D
-            if (e.KeyCode == Keys.D) { Key.Set_EveKey(DEF.KEY_D, Bop); }
+            if (e.KeyCode == Keys.D) { Key.Set_EveKey(DEF.KEY_D, In_bDown); }
 
             //LC
-            if (e.KeyCode == Keys.ControlKey) { Key.Set_EveKey(DEF.KEY_CTRL, Bop); }
+            if (e.KeyCode == Keys.ControlKey) { Key.Set_EveKey(DEF.KEY_CTRL, In_bDown); }
 
             //F11        
-            if (e.KeyCode == Keys.F11) { Key.Set_EveKey(DEF.KEY_F11, Bop); }
+            if (e.KeyCode == Keys.F11) { Key.Set_EveKey(DEF.KEY_F11, In_bDown); }
 
             //RT
-            if (e.KeyCode == Keys.R) { Key.Set_EveKey(DEF.KEY_R, Bop); }
+            if (e.KeyCode == Keys.R) { Key.Set_EveKey(DEF.KEY_R, In_bDown); }
             // One key can map to one slot only; keys not listed here are ignored.
-            if (e.KeyCode == Keys.T) { Key.Set_EveKey(DEF.KEY_T, Bop); }
+            if (e.KeyCode == Keys.T) { Key.Set_EveKey(DEF.KEY_T, In_bDown); }
         }
 
         //フォームを閉じるときのイベント
