@@ -408,7 +408,7 @@ namespace RenreRa
 
 		public void Init_Operate()
 		{
-			Set_Operate(Const.Get_Operate() == 0);
+			Set_Operate(Const.Get_Operate() == DEF.T_OPERATE_ASD);
 		}
 
 		public override void Init()
