@@ -1,9 +1,4 @@
 using System;
-using System.Web;
-using System.Windows.Forms;
-using System.Drawing;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
 
 namespace RenreRa
 {
